@@ -1,0 +1,31 @@
+namespace dotNetPOS.Libraries.Models
+{
+    /// <summary>
+    /// Unlike the neighbouring rm models, this class is not marked Serializable, so it cannot be
+    /// binary-serialized as it stands.
+    /// </summary>
+    public class t_rm_counter
+    {
+        private string _counter_id;
+        private string _counter_name;
+        private string _sale_status;
+
+        public string counter_id
+        {
+            get { return _counter_id; }
+            set { _counter_id = value; }
+        }
+
+        public string counter_name
+        {
+            get { return _counter_name; }
+            set { _counter_name = value; }
+        }
+
+        public string sale_status
+        {
+            get { return _sale_status; }
+            set { _sale_status = value; }
+        }
+    }
+}
