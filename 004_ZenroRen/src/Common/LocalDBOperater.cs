@@ -28,11 +28,6 @@ namespace ZenroRen.Common
             set { _TableNameList = value; }
         }
 
-        /// <summary>
-        /// 本地数据库连接
-        /// </summary>
-        public IDatabaseHelper DBHelper { get; set; }
-
 
         /// <summary>
         /// 初始化本地数据库操作器

@@ -12,7 +12,7 @@ namespace EVMETOR.Middleware.Utils
             {
                 zipOutputStream.Password = pwd;
                 zipOutputStream.SetLevel(6);//压缩质量和压缩速度的平衡点
-                ICSharpCode.SharpZipLib.Checksums.Crc32 _Crc32 = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+                ICSharpCode.SharpZipLib.Checksum.Crc32 _Crc32 = new ICSharpCode.SharpZipLib.Checksum.Crc32();
                 using (System.IO.FileStream _FileStream = new System.IO.FileStream(strFile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite))
                 {
                     System.IO.StreamReader _StreamReader = new System.IO.StreamReader(_FileStream, System.Text.Encoding.Default);
@@ -66,7 +66,7 @@ namespace EVMETOR.Middleware.Utils
         {
             if (strFile[strFile.Length - 1] != System.IO.Path.DirectorySeparatorChar)
                 strFile += System.IO.Path.DirectorySeparatorChar;
-            ICSharpCode.SharpZipLib.Checksums.Crc32 _Crc32 = new ICSharpCode.SharpZipLib.Checksums.Crc32();
+            ICSharpCode.SharpZipLib.Checksum.Crc32 _Crc32 = new ICSharpCode.SharpZipLib.Checksum.Crc32();
 
             string[] filenames = System.IO.Directory.GetFileSystemEntries(strFile);
             foreach (string file in filenames)// 打包结构
