@@ -125,12 +125,12 @@ namespace ZenroRen.Core
                 {
                     return false;
                 }
-                string filename = "ServiceSetting" + "\\" + "UserSetting.bat";
+                string filename = Path.Combine("ServiceSetting", "UserSetting.bat");
                 if (!File.Exists(filename))
                 {
                     // Fallback for a working directory that differs from the application folder,
                     // for example when the program is started from a shortcut or a scheduler.
-                    filename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServiceSetting") + "\\" + "UserSetting.bat";
+                    filename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ServiceSetting", "UserSetting.bat");
                     if (!File.Exists(filename))
                     {
                         return false;
@@ -204,7 +204,7 @@ namespace ZenroRen.Core
                 {
                     return false;
                 }
-                string filename = "ServiceSetting" + "\\" + "SyncSetting.bat";
+                string filename = Path.Combine("ServiceSetting", "SyncSetting.bat");
                 if (!File.Exists(filename))
                 {
                     return false;
@@ -256,7 +256,7 @@ namespace ZenroRen.Core
                 }
                 // The settings are written to a temporary file first and only then moved over the
                 // real file, so a failed serialization leaves the previous settings untouched.
-                tempFileName = "ServiceSetting" + "\\" + "UserSetting" + "_Temp.bat";
+                tempFileName = Path.Combine("ServiceSetting", "UserSetting" + "_Temp.bat");
                 if (File.Exists(tempFileName))
                 {
                     File.Delete(tempFileName);
@@ -275,7 +275,7 @@ namespace ZenroRen.Core
                         fs.Dispose();
                 }
 
-                fileName = "ServiceSetting" + "\\" + "UserSetting" + ".bat";
+                fileName = Path.Combine("ServiceSetting", "UserSetting" + ".bat");
                 // File.Move throws if the target exists, so the old file is deleted first; if the
                 // program stops between the delete and the move, only the temporary file is left.
                 if (File.Exists(fileName))
