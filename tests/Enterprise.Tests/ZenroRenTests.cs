@@ -64,6 +64,28 @@ namespace Enterprise.Tests
         }
 
         [Fact]
+        public void Start_WithASettingsFileHoldingAnotherType_RefusesItAndOpensTheWizard()
+        {
+            Ui.Run(ui =>
+            {
+                // The settings reader accepts only the program's own types and basic collections.
+                Directory.CreateDirectory("ServiceSetting");
+                using (FileStream fs = File.Create(SettingFile))
+                {
+                    new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(fs, new Uri("http://127.0.0.1/"));
+                }
+                ui.When<ServiceSettingForm>(f => Ui.Call(f, "btnCencel_Click"));
+                using (MainForm form = new MainForm())
+                {
+                    Assert.Null(form.serviceSetting.UserSettingInfo);
+                    Assert.Equal("未设置", Ui.Get<Label>(form, "lbUserAccount").Text);
+                    ui.Pump(() => ui.Handled, 10000);
+                }
+                Assert.True(ui.Handled);
+            });
+        }
+
+        [Fact]
         public void Wizard_ProductEditionAndAccountSteps_CheckWhatANewUserTypes()
         {
             Ui.Run(ui =>
