@@ -64,11 +64,12 @@ namespace Enterprise.Tests
         }
 
         [Fact]
-        public void Start_WithASettingsFileHoldingAnotherType_RefusesItAndOpensTheWizard()
+        public void Start_WithASettingsFileHoldingNoUserSetting_CountsAsNoSettingsAndOpensTheWizard()
         {
             Ui.Run(ui =>
             {
-                // The settings reader accepts only the program's own types and basic collections.
+                // A settings file that holds something else (here a type the reader refuses) counts
+                // as no settings.
                 Directory.CreateDirectory("ServiceSetting");
                 using (FileStream fs = File.Create(SettingFile))
                 {
