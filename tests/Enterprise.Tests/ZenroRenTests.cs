@@ -136,13 +136,21 @@ namespace Enterprise.Tests
                         Ui.Get<TextBox>(f, "txtDBPort").Text = port;
                         Ui.Call(f, "btnCheckDBConnect_Click");
                     }
+                    Ui.Call(f, "btnHelp_Click");
                     Ui.Call(f, "btnCencel_Click");
                     done = true;
+                });
+                string help = null;
+                ui.When<SettingHelpForm>(f =>
+                {
+                    help = Ui.Get<TextBox>(f, "txtHelp").Text;
+                    Ui.Call(f, "btnClose_Click");
                 });
                 using (MainForm form = new MainForm())
                 {
                     ui.Pump(() => done, 10000);
                 }
+                Assert.Contains("测试连接", help);
                 Assert.Equal(new[] { "edition enabled True", "branch step 3 pos95_branch", "eshop5 edition enabled False", "hq step 2", "still step 2", "db step 3" }, seen);
                 string port65535 = "“数据库端口”需在1~65535之间。";
                 Assert.Equal(new[] {
