@@ -416,7 +416,7 @@ namespace dotNetPOS.Libraries.UnionPay
                             // the old trace number and the first 12 after the slash are the old
                             // reference.
                             string[] parts = flow["memo"].Split('/');
-                            if (parts.Length > 0)
+                            if (parts.Length > 1)
                             {
                                 if (parts[0].Length >= 6)
                                     oldTraceNo = parts[0].Substring(0, 6);
@@ -436,7 +436,7 @@ namespace dotNetPOS.Libraries.UnionPay
                             // For this bank the memo is written as traceNo + "/" + RRN (see the
                             // result handling below), so the split recovers both parts.
                             string[] memoParts = flow["memo"].Split('/');
-                            if (memoParts.Length > 0)
+                            if (memoParts.Length > 1)
                             {
                                 oldTraceNo = memoParts[0];
                                 RRN = memoParts[1];
@@ -1347,7 +1347,7 @@ namespace dotNetPOS.Libraries.UnionPay
                         }
                         string[] tempsec = dt["memo"].Split('/');
                         string oldTrace, oldRef;
-                        if (tempsec.Length > 0)
+                        if (tempsec.Length > 1)
                         {
                             oldTrace = tempsec[0];
                             oldRef = tempsec[1];

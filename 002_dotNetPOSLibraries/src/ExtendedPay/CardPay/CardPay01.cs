@@ -26,7 +26,7 @@ namespace dotNetPOS.Libraries.ExtendedPay.CardPay
                 errMsg = "扩展扣款接口设置中端口格式设置不正确！";
                 return false;
             }
-            string tranceNo = DateTime.Now.ToString("yyyyMMddhhmmss");
+            string tranceNo = DateTime.Now.ToString("yyyyMMddHHmmss");
             Random rand = new Random();
             int rightNumber = rand.Next(1475, 6741) % 10;
             tranceNo = "20001" + tranceNo + rightNumber.ToString();
@@ -35,10 +35,10 @@ namespace dotNetPOS.Libraries.ExtendedPay.CardPay
             socketStr += "BJXF";//帧头
             socketStr += "00000001";//接入单位号
             socketStr += "01";//数据包类型
-            socketStr += DateTime.Now.ToString("yyyyMMddhhmmss");//送交易时间
+            socketStr += DateTime.Now.ToString("yyyyMMddHHmmss");//送交易时间
             socketStr += string.Format("{0:00000000000000000000}", tranceNo);//终端机交易流水号,固定20001开头
             socketStr += string.Format("{0:0000000000}", amt * 100);//交易金额(10位)
-            socketStr += DateTime.Now.ToString("yyyyMMddhhmmss");//交易时间
+            socketStr += DateTime.Now.ToString("yyyyMMddHHmmss");//交易时间
             socketStr += "0000000000000000";//终端号
             socketStr += "0";//终端状态
             socketStr += "0";//报文响应状态

@@ -27,7 +27,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
 
         private string errMsg = string.Empty; //错误信息
 
-        EVMETOR.UnionPay.Bank upbank = new EVMETOR.UnionPay.Bank();
+        velbeRio.UnionPayBank upbank = new velbeRio.UnionPayBank();
 
         public void BankSetup()
         {

@@ -87,7 +87,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 tmp = "查询";
             }
             if (respond_code == "00")
-                MsgBox.Show("提示", "银联接口" + tmp + "成功。");
+                MsgBox.Show("银联接口" + tmp + "成功。", "提示");
             else
                 MsgBox.Show("银联接口" + tmp + "失败，返回码：" + respond_code + "，返回信息：" + strshow, RetailGlobal.AppTitle);
 

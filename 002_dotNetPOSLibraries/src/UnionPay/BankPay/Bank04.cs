@@ -229,9 +229,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     }
                     string m_Strmemo = d2["memo"];
                     m_Strmemo = m_Strmemo.Trim().PadRight(8, '0');
-                    // Unlike a sale, the void amount is right-padded, and ret may be negative
-                    // here.
-                    string mBuffTmp = (ret * 100).ToString().PadRight(12, '0');
+                    // As in a sale, the void amount goes in whole cents left-padded to 12 digits;
+                    // ret may be negative here.
+                    string mBuffTmp = Convert.ToInt32(ret * 100).ToString().PadLeft(12, '0');
                     strBufin = strD
                       + Space(6 - strD.Trim().Length)
                     + " " + strP + Space(6 - strP.Trim().Length) + " 20 " + mBuffTmp;
@@ -242,7 +242,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     strBufin = strD
                          + Space(6 - strD.Trim().Length)
                         + " " + strP + Space(6 - strP.Trim().Length) + " " + type + " "
-                        + (ret * 100).ToString().PadRight(12, '0');
+                        + Convert.ToInt32(ret * 100).ToString().PadLeft(12, '0');
                     break;
                 default:
                     return bankTemp;

@@ -302,11 +302,11 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     DateTime dtm = Convert.ToDateTime(d1["oper_date"]);
                     m_Strmemo = m_Strmemo.Trim().PadRight(8, '0');
                     strRefer = strRefer.Trim().PadRight(15, '0');
-                    // The month and day are padded on the right, so March 5 gives "30" and "50".
-                    // strTransDate is built but never sent.
+                    // The month and day are zero-padded on the left, so March 5 gives "03" and
+                    // "05". strTransDate is built but never sent.
                     string strTransDate = dtm.Year.ToString()
-                        + dtm.Month.ToString().PadRight(2, '0')
-                        + dtm.Day.ToString().PadRight(2, '0');
+                        + dtm.Month.ToString().PadLeft(2, '0')
+                        + dtm.Day.ToString().PadLeft(2, '0');
 
                     //金额
                     i32Ret = Convert.ToInt32(ret * 100);
@@ -367,8 +367,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     m_Strmemo = m_Strmemo.Trim().PadRight(8, '0');
                     strRefer = strRefer.Trim().PadRight(15, '0');
                     strTransDate = dtm.Year.ToString()
-                        + dtm.Month.ToString().PadRight(2, '0')
-                        + dtm.Day.ToString().PadRight(2, '0');
+                        + dtm.Month.ToString().PadLeft(2, '0')
+                        + dtm.Day.ToString().PadLeft(2, '0');
                    
                     //金额
                     i32Ret = Convert.ToInt32(ret * 100);
@@ -377,9 +377,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     input.transamount = strReid.ToCharArray();
                     input.oldpostrace = sysRefNo.ToCharArray();
                     input.oldhosttrace = m_Strmemo.ToCharArray();
-                    // Sends a month-and-day value built with the same right padding, for example
-                    // March 5 gives "3050".
-                    input.oldtransdate = (dtm.Month.ToString().PadRight(2, '0') + dtm.Day.ToString().PadRight(2, '0')).ToCharArray();
+                    // Sends the original month and day as MMDD, for example March 5 gives
+                    // "0305".
+                    input.oldtransdate = (dtm.Month.ToString().PadLeft(2, '0') + dtm.Day.ToString().PadLeft(2, '0')).ToCharArray();
                     break;
                 default:
                     return bankTemp;

@@ -106,9 +106,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             // at its expected offset.
             string cashierno = cashNo.PadRight(8, ' ');
             string oper_id = cashierNo.PadRight(8, ' ');
-            Random randomTraceNum = new System.Random();
+            string randomTraceNum = new System.Random().Next(0, 999).ToString();
             int intTemp;
-            randomTraceNum.Next(0, 999);
             // The flags are cleared on every call so a success from an earlier transaction cannot
             // carry over into this one.
             ib_sign_in = false;

@@ -108,7 +108,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string oper_id = RetailGlobal.CashierNo;
             if (oper_id.Length >= 7)
             {
-                oper_id = oper_id.Substring(7);
+                oper_id = oper_id.Substring(0, 7);
             }
             else
             {

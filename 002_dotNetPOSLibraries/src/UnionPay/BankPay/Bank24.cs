@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using dotNetPOS.Libraries.Models;
 using System.IO;
-using dotNetPOS_BLL;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;//处理非托管代码的工具
 using dotNetPOS.Libraries.Common;
@@ -211,12 +210,11 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     }
 
                     // The stored memo has the form "sequence/track" written by a successful sale
-                    // below; Split always returns at least one element, so the else branch never
-                    // runs, and a memo without '/' makes the [1] index throw.
+                    // below; a memo without '/' takes the else branch.
                     string[] splitfor = dic["memo"].Split(new Char[] { '/' });
                     string xzcardno;
                     string rethpsvrseq;
-                    if (splitfor.Length > 0)
+                    if (splitfor.Length > 1)
                     {
                         xzcardno = splitfor[0];
                         rethpsvrseq = splitfor[1];

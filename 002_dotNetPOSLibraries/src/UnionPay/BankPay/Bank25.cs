@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using dotNetPOS.Libraries.Models;
 using System.IO;
-using dotNetPOS_BLL;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;//处理非托管代码的工具
 using dotNetPOS.Libraries.Common;
@@ -249,12 +248,12 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
 
 
                     // The memo read here is "amount/sequence/payment-kind" as written by a sale
-                    // below; records with fewer than three parts make the indexing throw.
+                    // below; records with fewer than three parts take the else branch.
                     string[] splitfor = dic["memo"].Split(new Char[] { '/' });
                     string xzcardno;
                     string rethpsvrseq = "";
                     string rettype;
-                    if (splitfor.Length > 0)
+                    if (splitfor.Length > 2)
                     {
                         xzcardno = splitfor[0];//卡号
                         rethpsvrseq = splitfor[1];//流水号

@@ -230,9 +230,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     string s_transAmount = i.ToString().PadLeft(12,'0');
                     
                     str_input.transAmount = s_transAmount;	//金额 
-                    // Padding width is taken from the cashier number length, not from the flow
-                    // number.
-                    str_input.CashTraceNum = Common.Gfunc.GetFlowNo().Trim() + Space(20 - cashierNo.Trim().Length);
+                    str_input.CashTraceNum = Common.Gfunc.GetFlowNo().Trim().PadRight(20);
 
                     // ReturnWay picks the terminal transaction: 0 sends a card sale (01), 1 sends
                     // type 16, and 2 or 3 stop with a message. Any other value leaves type as 01.
@@ -334,7 +332,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     i = Convert.ToInt32(decPayMoney * 100);
                     s_transAmount = i.ToString().PadLeft(12, '0');
                     str_input.transAmount = s_transAmount;	//金额 
-                    str_input.CashTraceNum = Common.Gfunc.GetFlowNo().Trim() + Space(20 - cashierNo.Trim().Length);
+                    str_input.CashTraceNum = Common.Gfunc.GetFlowNo().Trim().PadRight(20);
                     // A refund on the same calendar day as the original payment is sent as type 02
                     // with the original terminal trace; on a later day it is sent as type 03 with
                     // the host trace and the original MMDD date, e.g. 5 March gives "0305".

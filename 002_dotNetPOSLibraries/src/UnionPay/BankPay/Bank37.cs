@@ -674,7 +674,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                 MsgBox.Show("交易失败!接口定义的返回值有误。", RetailGlobal.AppTitle);
                 return bank;
             }
-            // Index 2 is the system log number and is stored as the card number, not index 1.
+            // Index 1 is the card number, index 2 the system log number.
             retCode = getStr[2];
             retMemo = getStr[3];
             // Success is recognised by the text after a '|' in the reply, not by a code.
@@ -687,7 +687,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                 decimal tempAdecSumPay = Math.Round(Convert.ToDecimal(retMemo), 2);
                 string strRetD = "EMVBankPay";
 
-                bank.Card_no = retCode;
+                bank.Card_no = getStr[1];
                 bank.Pay_way = "CRD";
                 bank.Pay_amount = tempAdecSumPay;
                 bank.Memo = strRetD;

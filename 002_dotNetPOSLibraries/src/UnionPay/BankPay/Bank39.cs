@@ -7,7 +7,6 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using dotNetPOS.Libraries.BLL;
 using dotNetPOS.Libraries.Common;
-using dotNetPOS.Libraries.Models.Pub;
 #endregion
 
 namespace dotNetPOS.Libraries.UnionPay.BankPay

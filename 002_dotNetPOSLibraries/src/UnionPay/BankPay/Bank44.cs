@@ -187,7 +187,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                             {
                                 sale_money = (sale_money * 100 - sale_money * 100 % 10) / 100;
                             }
-                            if (RetailGlobal.PosDctMax == 0.1M)
+                            if (RetailGlobal.PosDctMax == 0.01M)
                             {
                                 sale_money = (sale_money * 100 - sale_money * 100 % 100) / 100;
                             }
