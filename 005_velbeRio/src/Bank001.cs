@@ -129,10 +129,9 @@ namespace velbeRio
                     }
 
 
-                    // Whole days between today's midnight and the original sale time. A sale
-                    // earlier today gives 0 and a sale yesterday gives at least 0 but under 1, so
-                    // both become a void. Older sales become a refund.
-                    int ls_days = (ld_sysdate - ld_transdata).Days;
+                    // Whole calendar days between the original sale and today: a sale earlier
+                    // today becomes a void, older sales become a refund.
+                    int ls_days = (ld_sysdate - ld_transdata.Date).Days;
                     ls_transamt = Convert.ToInt32((input.Amount * 100)).ToString().PadLeft(12, '0');
                     // Voids keep the requested code, so a "R" request for a same-day sale is still
                     // sent as "R" but reported as Cancel.
