@@ -1,0 +1,295 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using dotNetPOS.Libraries.BLL;
+using dotNetPOS.Libraries.Common;
+using dotNetPOS.Libraries.DAL;
+using dotNetPOS.Libraries.UnionPay;
+using dotNetPOS.Libraries.UnionPay.BankPay;
+using Microsoft.Win32;
+using Xunit;
+using BankResult = dotNetPOS.Libraries.Models.Bank;
+
+// Bank-card payments as the POS program makes them: it fills the static bank settings, picks a BankNN
+// by its number and calls IUnionPay. The cashier's dialogs (and message boxes) are answered by a
+// WinForms timer inside their modal loops.
+public class UnionPayTests : IDisposable
+{
+    const string Flow = "01202612140001";
+
+    public UnionPayTests()
+    {
+        Environment.CurrentDirectory = Application.StartupPath;
+        string item = Path.Combine(Application.StartupPath, "item.db"), sale = Path.Combine(Application.StartupPath, "sale.db");
+        if (!File.Exists(item) || !File.Exists(sale))
+        {
+            var create = new CreateLocalDBDal(item, sale);
+            create.CreateItemDb();
+            create.CreateSaleDb();
+            create.CloseLocalDB();
+        }
+        Sql(true, "delete from t_bd_payment_info; delete from t_rm_cashier; delete from t_sys_pos_printer");
+        Sql(true, "insert into t_bd_payment_info(pay_way, pay_flag, pay_name, rate, other_flag) values ('CRD','0','银行卡',1,'000'), ('RMB','0','人民币',1,'000'), ('USD','0','美元',6.4,'000'), ('HID','0','隐藏',1,'001'), ('EXT','1','外部',1,'000')");
+        Sql(true, "insert into t_rm_cashier(cashier_id, cashier_name, cashier_pw, cashier_grant) values ('1001','收银员','1','0'), ('9001','主管','9',@g)",
+            new SQLiteParameter("@g", new string('1', 40)));
+        Sql(true, "insert into t_sys_pos_printer(dev_name, dev_std, port_type, printer_hz, printer_cut) values ('POS58', 0, 'LPT', '1', '27,105')");
+        Sql(false, "delete from t_rm_payflow; delete from t_rm_operator_log");
+        RetailGlobal.CashNo = "01";
+        RetailGlobal.CashierNo = "1001";
+        RetailGlobal.BranchNo = "0001";
+        RetailGlobal.FlowNo = 1;
+        RetailGlobal.IsPayAsSaleTotalAmt = true;
+        RetailGlobal.IsUseYLK = true;
+        RetailGlobal.YLprinterAllow = false;
+        RetailGlobal.PrintCut = true;
+        RetailGlobal.PrinterPort = "LPT1";
+        RetailGlobal.PosPrinter.PrinterName = "POS58";
+        BankResult.Card_inter = "1";
+        BankResult.Print_card = "1";
+        BankResult.Print_num = 1;
+        Environment.SetEnvironmentVariable("ALLINPAY_CARD", "6222021001112223334");
+        Clean();
+    }
+
+    public void Dispose()
+    {
+        Clean();
+        Environment.SetEnvironmentVariable("ALLINPAY_CARD", null);
+    }
+
+    static void Clean()
+    {
+        Registry.LocalMachine.DeleteSubKeyTree(velbeRio.Config.RegKeyPath, false);
+        foreach (string f in new[] { "toprint.txt", "print.txt", "LPT1" }) File.Delete(f);
+    }
+
+    static void Sql(bool item, string sql, params SQLiteParameter[] ps)
+    {
+        var dal = RetailGlobal.Bll._dal;
+        (item ? dal.dbPosItem : dal.dbPosSale).ExecuteSql(sql, ps);
+    }
+
+    static string Printed()
+    {
+        return File.Exists("LPT1") ? Encoding.GetEncoding(936).GetString(File.ReadAllBytes("LPT1")) : "";
+    }
+
+    static void Click(Form f, string handler)
+    {
+        Type t = f.GetType();
+        MethodInfo m = null;
+        for (; m == null && t != null; t = t.BaseType) m = t.GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic);
+        m.Invoke(f, new object[] { null, EventArgs.Empty });
+    }
+
+    static void Set(Form f, string control, string text)
+    {
+        f.Controls.Find(control, true)[0].Text = text;
+    }
+
+    // Answers each modal form once it is shown; message boxes are recorded and closed.
+    sealed class Dialogs : IDisposable
+    {
+        readonly Timer timer = new Timer { Interval = 50 };
+        readonly List<Form> seen = new List<Form>();
+        readonly Dictionary<Type, Action<Form>> answers = new Dictionary<Type, Action<Form>>();
+        public readonly List<string> Messages = new List<string>();
+
+        public Dialogs()
+        {
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (!f.Visible || seen.Contains(f)) continue;
+                    seen.Add(f);
+                    Action<Form> answer;
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
+                        f.BeginInvoke((Action)f.Close);
+                    }
+                    else if (answers.TryGetValue(f.GetType(), out answer))
+                        f.BeginInvoke((Action)(() => answer(f)));
+                }
+            };
+            timer.Start();
+        }
+
+        public Dialogs On<T>(Action<T> answer) where T : Form
+        {
+            answers[typeof(T)] = f => answer((T)f);
+            return this;
+        }
+
+        public void Dispose() { timer.Dispose(); }
+    }
+
+    // Bank00 configured as velbeRio's FrmSetup writes it: the SISS test module, 1 slip copy.
+    static Bank00 SetUpBank00()
+    {
+        var bank = new Bank00();
+        using (new Dialogs().On<velbeRio.FrmSetup>(f =>
+        {
+            var cbo = (ComboBox)f.Controls.Find("cboBank", true)[0];
+            foreach (object item in cbo.Items) if (item is velbeRio.Bank000) cbo.SelectedItem = item;
+            Set(f, "txtTerminalNo", "T0001");
+            Set(f, "txtMerchantNo", "M0001");
+            Set(f, "txtPrintNum", "1");
+            ((Button)f.AcceptButton).PerformClick();
+        }))
+            bank.BankSetup();
+        return bank;
+    }
+
+    static BankResult Bank00Sale(Bank00 bank, string confirm)
+    {
+        string offered = null;
+        using (new Dialogs().On<velbeRio.FrmPayAmount>(f =>
+        {
+            offered = f.Controls.Find("txtAmount", true)[0].Text;
+            Set(f, "txtAmount", confirm);
+            ((Button)f.AcceptButton).PerformClick();
+        }))
+        {
+            BankResult paid = bank.SelectCardPay(100m, 30m, "01", "1001", Flow, "A");
+            Assert.Equal("70", offered);
+            return paid;
+        }
+    }
+
+    [Fact]
+    public void Bank00SaleChargesTheRemainingAmountThroughTheTestModule()
+    {
+        BankResult paid = Bank00Sale(SetUpBank00(), "70");
+        Assert.Equal(70m, paid.Pay_amount);
+        Assert.Matches("^45635100[0-9]{11}$", paid.Card_no);
+        Assert.Equal(5, paid.Memo.Split('/').Length);
+        Assert.Equal("A", paid.Sell_way);
+        Assert.Equal("CRD", paid.Pay_way);
+    }
+
+    [Fact]
+    public void Bank00SlipPrintsThroughPosPrintOnlyWhenTheSettingsAskForIt()
+    {
+        Bank00 bank = SetUpBank00();
+        BankResult.Card_inter = "0";
+        Bank00Sale(bank, "70");
+        Assert.Equal("", Printed());
+
+        BankResult.Card_inter = "1";
+        Bank00Sale(bank, "70");
+        string slip = Printed();
+        Assert.Contains("交易类型:消费", slip);
+        Assert.Contains("交易金额:70", slip);
+        Assert.EndsWith("\x1bi", slip);
+    }
+
+    [Fact]
+    public void Bank00RefundFindsTheSaleByItsReference()
+    {
+        Bank00 bank = SetUpBank00();
+        BankResult paid = Bank00Sale(bank, "70");
+        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, card_no, pay_amount, oper_date, memo) values (1, 1, @f, 'CRD', 'A', @c, 70, @d, @m)",
+            new SQLiteParameter("@f", Flow), new SQLiteParameter("@c", paid.Card_no), new SQLiteParameter("@d", DateTime.Now), new SQLiteParameter("@m", paid.Memo));
+
+        BankResult refunded;
+        string reference = paid.Memo.Split('/')[0];
+        using (new Dialogs().On<velbeRio.FrmSysTranno>(f => { Set(f, "txtReferenceNo", reference); ((Button)f.AcceptButton).PerformClick(); }))
+            refunded = bank.SelectCardRET(90m, 0m, "01", "1001", Flow, "B");
+        Assert.Equal(70m, refunded.Pay_amount);
+        Assert.Equal("B", refunded.Sell_way);
+        Assert.Contains("交易类型:退货", Printed());
+    }
+
+    [Fact]
+    public void Bank00CancelledDialogReturnsAnEmptyBank()
+    {
+        Bank00 bank = SetUpBank00();
+        BankResult paid;
+        using (var d = new Dialogs().On<velbeRio.FrmPayAmount>(f => f.CancelButton.PerformClick()))
+        {
+            paid = bank.SelectCardPay(100m, 30m, "01", "1001", Flow, "A");
+            Assert.Equal(new[] { "交易失败：原因：取消交易！" }, d.Messages);
+        }
+        Assert.Equal(0m, paid.Pay_amount);
+        Assert.Equal("", paid.Card_no);
+        Assert.Equal("", paid.Memo);
+        Assert.Equal("", Printed());
+    }
+
+    [Fact]
+    public void Bank00SignInReachesTheTestModule()
+    {
+        Bank00 bank = SetUpBank00();
+        Bank00Sale(bank, "70");
+        Assert.True(File.Exists("toprint.txt"));
+        using (var d = new Dialogs())
+        {
+            bank.SelectBankFunc("01", "1001", Flow);
+            Assert.Empty(d.Messages);
+        }
+        // The module's sign-in ("0") clears the previous slip before it answers.
+        Assert.False(File.Exists("toprint.txt"));
+    }
+
+    [Fact]
+    public void FrmPayWayListsWaysChecksAmountAndMemoAndAsksForGrant()
+    {
+        List<string> ways = null;
+        var form = new FrmPayWay("CRD", 50m, true);
+        using (var d = new Dialogs()
+            .On<FrmJudgeGrant>(g => { Set(g, "txtCashierId", "9001"); Set(g, "txtPassword", "9"); Click(g, "btnOk_Click"); })
+            .On<FrmPayWay>(f =>
+            {
+                var cb = (ComboBox)f.Controls.Find("cbPayWay", true)[0];
+                ways = cb.Items.Cast<object>().Select(i => cb.GetItemText(i)).ToList();
+                Set(f, "txtAmount", "60");
+                Click(f, "btnOk_Click");
+                Set(f, "txtAmount", "40");
+                Set(f, "txtRemark", new string('x', 101));
+                Click(f, "btnOk_Click");
+                Set(f, "txtRemark", "ok");
+                cb.SelectedIndex = ways.IndexOf("[RMB]人民币");
+                Set(f, "txtAmount", "40");
+                Click(f, "btnOk_Click");
+            }))
+        {
+            form.ShowDialog();
+            Assert.Equal(new[] { "银联付款付款金额不能大于应付金额50！", "备注内容长度不能超过100个字符！" }, d.Messages);
+        }
+        Assert.Equal(new[] { "[CRD]银行卡", "[RMB]人民币", "[USD]美元" }, ways);
+        Assert.False(form.IsCancel);
+        Assert.Equal("RMB", form.ReturnPayWay);
+        Assert.Equal(40m, form.ReturnMoney);
+        Assert.Equal("ok", form.ReturnMemo);
+        Assert.Equal("9001", RetailGlobal.Bll._dal.dbPosSale.GetObjectSingle("select other1 from t_rm_operator_log where oper_type = 'GRA'", new SQLiteParameter[0]));
+    }
+
+    [Theory]
+    [InlineData(typeof(Bank34))]
+    [InlineData(typeof(Bank37))]
+    public void AllinpayBanksSignInAndSell(Type type)
+    {
+        var bank = (IUnionPay)Activator.CreateInstance(type);
+        BankResult.Bank_no = type.Name.Substring(4);
+        using (var d = new Dialogs().On<FrmBank>(f => ((Button)f.Controls.Find("btnFunc1", true)[0]).PerformClick()))
+        {
+            bank.SelectBankFunc("01", "1001", Flow);
+            Assert.Equal(new[] { "签到成功。" }, d.Messages);
+        }
+
+        BankResult paid;
+        using (var d = new Dialogs().On<FrmPayWay>(f => Click(f, "btnOk_Click")))
+            paid = bank.SelectCardPay(88.5m, 0m, "01", "1001", Flow, "A");
+        Assert.Equal(88.5m, paid.Pay_amount);
+        Assert.Equal("6222021001112223334", paid.Card_no);
+        Assert.Matches("^[0-9]{6}/[0-9]{12}$", paid.Memo);
+        Assert.Contains("金额:88.50", Printed());
+    }
+}
