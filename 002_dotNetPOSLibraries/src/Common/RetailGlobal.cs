@@ -9,7 +9,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 using dotNetPOS.Libraries.Models;
 using dotNetPOS.Libraries.BLL;
-using dotNetPOS.Libraries.DAL.MSSql;
 using dotNetPOS.Libraries.Devices;
 using dotNetPOS.Libraries.ExtendedPay;
 

@@ -70,7 +70,7 @@ namespace dotNetPOS.Libraries.Common
             string result = "";
             try
             {
-                result = Gfunc.GetDicValue(RetailGlobal.SysParm, key.ToUpper(), string.Empty);
+                result = Gfunc.GetDicValue(RetailGlobal.SysParm, key.ToUpper(), def);
                 return result;
             }
             catch

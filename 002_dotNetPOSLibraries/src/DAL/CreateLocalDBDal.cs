@@ -556,7 +556,7 @@ namespace dotNetPOS.Libraries.DAL
                                 sale_man varchar(4),
                                 memo varchar(40),
                                 voucher_no varchar(14),
-                                shift_no varcahr(9),
+                                shift_no varchar(9),
                                 posid varchar(4),
                                 pay_name varchar(40),
                                 convert_amt numeric(15,2) default(0),
@@ -664,7 +664,7 @@ namespace dotNetPOS.Libraries.DAL
                                 sale_man varchar(4),
                                 memo varchar(40),
                                 voucher_no varchar(14),
-                                shift_no varcahr(9),
+                                shift_no varchar(9),
                                 posid varchar(4),
                                 constraint pk_t_rm_payflow primary key(com_no) )";
                 _posSaleHelper.ExecuteSql(sql);

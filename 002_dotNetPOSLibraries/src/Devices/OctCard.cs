@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using dotNetPOS.Libraries.Message;
+using dotNetPOS.Libraries.DAL.SqlServer;
 using System.Data.SqlClient;
 using dotNetPOS.Libraries.Models;
 using dotNetPOS.Libraries.Devices;

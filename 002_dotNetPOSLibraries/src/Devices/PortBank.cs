@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using System.IO.Ports;
 
-using dotNetPOS.Libraries.Forms;
 
 namespace dotNetPOS.Libraries.Devices {
     /// <summary>

@@ -180,7 +180,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
                 throw exc;
             }
             finally
@@ -500,7 +500,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
                 if (_hDev >= 0)
                     rf_beep(_hDev, 50);
                 throw exc;
@@ -585,7 +585,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
 
                 if (hDev >= 0)
                     dv_beep(hDev, 50);
@@ -635,7 +635,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
 
                 if (hDev >= 0)
                     dv_beep(hDev, 50);
@@ -675,7 +675,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
                 if(_hDev>=0) rf_beep(_hDev, 50);
                 throw exc;
             }
@@ -743,7 +743,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
 
                 if (hDev >= 0)
                     dv_beep(hDev, 50);
@@ -828,7 +828,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
 
                 if (hDev >= 0)
                     dv_beep(hDev, 50);
@@ -882,7 +882,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
 
                 if (hDev >= 0)
                     dv_beep(hDev, 50);
@@ -942,7 +942,7 @@ namespace dotNetPOS.Libraries.Devices
             }
             catch (Exception exc)
             {
-                dotNetPOS.Libraries.Utils.Logger.Error(exc);
+                dotNetPOS.Libraries.Logger.Error(exc);
                 if (_hDev >= 0)
                     rf_beep(_hDev, 50);
                 throw exc;

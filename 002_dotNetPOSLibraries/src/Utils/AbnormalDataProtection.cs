@@ -63,7 +63,7 @@ namespace dotNetPOS.Libraries.Utils
                     // would shift the columns.
                     strSaleFlow = saleflow.flow_id.ToString() + "\t" +
                                 saleflow.flow_no.ToString() + "\t" +
-                                RetailGlobal.StoreNo.ToString() + "\t" +
+                                saleflow.branch_no.ToString() + "\t" +
                                 saleflow.item_no.ToString() + "\t" +
                                 saleflow.source_price.ToString() + "\t" +
                                 saleflow.sale_price.ToString() + "\t" +
@@ -153,7 +153,7 @@ namespace dotNetPOS.Libraries.Utils
 
                     strPayFlow = payftow.flow_id.ToString() + "\t" +
                                  payftow.flow_no.ToString() + "\t" +
-                                 RetailGlobal.StoreNo.ToString() + "\t" +
+                                 payftow.branch_no.ToString() + "\t" +
                                  payftow.sale_amount.ToString() + "\t" +
                                  payftow.pay_way.ToString() + "\t" +
                                  payftow.sell_way.ToString() + "\t" +

@@ -8,7 +8,7 @@ using dotNetPOS.Libraries.BLL;
 
 using System.IO.Ports;
 using System.Runtime.InteropServices;
-using Logger = dotNetPOS.Libraries.Utils.Logger;
+using Logger = dotNetPOS.Libraries.Logger;
 
 namespace dotNetPOS.Libraries.UnionPay.BankPay
 {

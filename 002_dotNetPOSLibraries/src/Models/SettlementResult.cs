@@ -1,0 +1,9 @@
+namespace dotNetPOS.Libraries.Models
+{
+    /// <summary>
+    /// 科智会员服务的请求/应答 (serialized as JSON by KeZhiMemberSevice)
+    /// </summary>
+    public class SettlementResult
+    {
+    }
+}
