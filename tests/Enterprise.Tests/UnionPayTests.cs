@@ -68,10 +68,16 @@ public class UnionPayTests : IDisposable
         foreach (string f in new[] { "toprint.txt", "print.txt", "LPT1" }) File.Delete(f);
     }
 
-    static void Sql(bool item, string sql, params SQLiteParameter[] ps)
+    static object Sql(bool item, string sql, params SQLiteParameter[] ps)
     {
-        var dal = RetailGlobal.Bll._dal;
-        (item ? dal.dbPosItem : dal.dbPosSale).ExecuteSql(sql, ps);
+        using (var c = new SQLiteConnection("Data Source=" + Path.Combine(Application.StartupPath, item ? "item.db" : "sale.db")))
+        {
+            c.Open();
+            var cmd = c.CreateCommand();
+            cmd.CommandText = sql;
+            cmd.Parameters.AddRange(ps);
+            return cmd.ExecuteScalar();
+        }
     }
 
     static string Printed()
@@ -268,7 +274,7 @@ public class UnionPayTests : IDisposable
         Assert.Equal("RMB", form.ReturnPayWay);
         Assert.Equal(40m, form.ReturnMoney);
         Assert.Equal("ok", form.ReturnMemo);
-        Assert.Equal("9001", RetailGlobal.Bll._dal.dbPosSale.GetObjectSingle("select other1 from t_rm_operator_log where oper_type = 'GRA'", new SQLiteParameter[0]));
+        Assert.Equal("9001", Sql(false, "select other1 from t_rm_operator_log where oper_type = 'GRA'"));
     }
 
     [Theory]
