@@ -14,10 +14,12 @@ namespace velbeRio
         public abstract BankParm Request(BankParm input);
 
         /// <summary>
-        /// 签到、查询、结算、重打印等功能交易; 模块没有另行实现时按交易类型交给 Request
+        /// 签到、查询、结算、重打印等功能交易; 模块没有另行实现时按交易类型交给 Request.
+        /// 收银端以交易类型 0 (金额 0) 请求签到.
         /// </summary>
         public virtual BankParm Function(BankParm input)
         {
+            if (input.TransType == TransType.None) input.TransType = TransType.SignIn;
             return Request(input);
         }
     }
