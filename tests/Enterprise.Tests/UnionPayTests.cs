@@ -112,16 +112,16 @@ public class UnionPayTests : IDisposable
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (!f.Visible || seen.Contains(f)) continue;
+                    if (f.IsDisposed || !f.IsHandleCreated || !f.Visible || seen.Contains(f)) continue;
                     seen.Add(f);
                     Action<Form> answer;
                     if (f.GetType().Name == "MessageBoxForm")
                     {
                         Messages.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(f));
-                        f.BeginInvoke((Action)f.Close);
+                        answer = m => m.Close();
                     }
-                    else if (answers.TryGetValue(f.GetType(), out answer))
-                        f.BeginInvoke((Action)(() => answer(f)));
+                    else if (!answers.TryGetValue(f.GetType(), out answer)) continue;
+                    f.BeginInvoke((Action)(() => { if (!f.IsDisposed && f.Visible) answer(f); }));
                 }
             };
             timer.Start();
@@ -297,5 +297,62 @@ public class UnionPayTests : IDisposable
         Assert.Equal("6222021001112223334", paid.Card_no);
         Assert.Matches("^[0-9]{6}/[0-9]{12}$", paid.Memo);
         Assert.Contains("金额:88.50", Printed());
+    }
+
+    // Every other bank reaches its terminal through software these machines lack: the sale runs up to
+    // that call and stops there, with the exception or the message its own code gives.
+    [Theory]
+    [InlineData("01", "DllNotFoundException: LibSand.dll")]
+    [InlineData("02", "DllNotFoundException: KeeperClient.dll")]
+    [InlineData("03", "连接银联pos失败！")]
+    [InlineData("04", "C:/bmp/PFACE.TXT")]
+    [InlineData("05", "连接银联pos失败！")]
+    [InlineData("06", "连接银联pos失败:c:\\gmc\\softpos.dll")]
+    [InlineData("07", "DllNotFoundException: nlnxsw.dll")]
+    [InlineData("08", "DllNotFoundException: C:\\ricom\\trans.dll")]
+    [InlineData("09", "DllNotFoundException: sPosDll.dll")]
+    [InlineData("10", "DllNotFoundException: sPosDll.dll")]
+    [InlineData("11", "FileNotFoundException")]
+    [InlineData("12", "连接银联pos失败:KeeperClient.DLL")]
+    [InlineData("13", "DllNotFoundException: posmis.DLL")]
+    [InlineData("14", "lymis/request.txt")]
+    [InlineData("15", "DllNotFoundException: c:\\gmc\\posinf.dll")]
+    [InlineData("16", "连接银联pos失败:C:\\gmc\\card\\interface.dll")]
+    [InlineData("17", "连接银联pos失败！")]
+    [InlineData("18", "连接银联pos失败:umsDevTool_sp30.dll")]
+    [InlineData("20", "连接银联pos失败:hzmispos.dll")]
+    [InlineData("21", "DllNotFoundException: trans.dll")]
+    [InlineData("22", "连接银联pos失败:sldll.dll")]
+    [InlineData("23", "DllNotFoundException: posmis.DLL")]
+    [InlineData("24", "连接银联pos失败:sPosDll.dll")]
+    [InlineData("25", "连接银联pos失败:c:\\gmc\\KeeperClient.dll")]
+    [InlineData("26", "连接银联pos失败！")]
+    [InlineData("27", "DllNotFoundException: posinf.dll")]
+    [InlineData("28", "InvalidActiveXStateException")]
+    [InlineData("29", "DllNotFoundException: sldll.dll")]
+    [InlineData("30", "连接银联pos失败！")]
+    [InlineData("31", "DllNotFoundException: MisPos.dll")]
+    [InlineData("32", "连接银联pos失败:KeeperClient.dll")]
+    [InlineData("33", "连接银联pos失败！")]
+    [InlineData("35", "连接银联pos失败:KeeperClient.DLL")]
+    [InlineData("38", "银联pos交易失败！")]
+    [InlineData("39", "连接银联pos失败:MisPosClient.dll")]
+    [InlineData("40", "DllNotFoundException: XgdProxy.dll")]
+    [InlineData("41", "连接银联pos失败:ICBCMIS.DLL")]
+    [InlineData("43", "连接银联pos失败:c:\\gmc\\softpos.dll")]
+    [InlineData("44", "DllNotFoundException: posmis.DLL")]
+    public void OtherBanksStopAtTheirVendorCall(string no, string stop)
+    {
+        BankResult.Bank_no = no.TrimStart('0');
+        var bank = (IUnionPay)Activator.CreateInstance(typeof(IUnionPay).Assembly.GetType("dotNetPOS.Libraries.UnionPay.BankPay.Bank" + no));
+        BankResult paid = null;
+        string seen;
+        using (var d = new Dialogs().On<FrmPayWay>(f => Click(f, "btnOk_Click")).On<FrmPayWayNew>(f => Click(f, "btnOk_Click")))
+        {
+            Exception e = Record.Exception(() => paid = bank.SelectCardPay(20m, 0m, "01", "1001", Flow, "A"));
+            seen = (e == null ? "" : e.GetType().Name + ": " + e.Message + " | ") + string.Join(" | ", d.Messages);
+        }
+        Assert.Contains(stop, seen);
+        Assert.True(paid == null || paid.Pay_amount == 0);
     }
 }
