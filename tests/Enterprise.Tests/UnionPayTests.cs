@@ -21,6 +21,9 @@ using BankResult = dotNetPOS.Libraries.Models.Bank;
 public class UnionPayTests : IDisposable
 {
     const string Flow = "01202612140001";
+    readonly decimal dctMax = RetailGlobal.PosDctMax;
+    readonly bool saleTotal = RetailGlobal.IsPayAsSaleTotalAmt, useYlk = RetailGlobal.IsUseYLK;
+    readonly string port = RetailGlobal.PrinterPort, printer = RetailGlobal.PosPrinter.PrinterName, dir = Environment.CurrentDirectory;
 
     public UnionPayTests()
     {
@@ -59,6 +62,12 @@ public class UnionPayTests : IDisposable
     public void Dispose()
     {
         Clean();
+        RetailGlobal.PosDctMax = dctMax;
+        RetailGlobal.IsPayAsSaleTotalAmt = saleTotal;
+        RetailGlobal.IsUseYLK = useYlk;
+        RetailGlobal.PrinterPort = port;
+        RetailGlobal.PosPrinter.PrinterName = printer;
+        Environment.CurrentDirectory = dir;
         Environment.SetEnvironmentVariable("ALLINPAY_CARD", null);
     }
 
@@ -297,6 +306,58 @@ public class UnionPayTests : IDisposable
         Assert.Equal("6222021001112223334", paid.Card_no);
         Assert.Matches("^[0-9]{6}/[0-9]{12}$", paid.Memo);
         Assert.Contains("金额:88.50", Printed());
+    }
+
+    [Fact]
+    public void Bank34RefundFollowsTheSameDayRulesAndVoidsOnTheTerminal()
+    {
+        var bank = new Bank34();
+        BankResult.Bank_no = "34";
+        using (new Dialogs().On<FrmBank>(f => ((Button)f.Controls.Find("btnFunc1", true)[0]).PerformClick()))
+            bank.SelectBankFunc("01", "1001", Flow);
+        BankResult paid;
+        using (new Dialogs().On<FrmPayWay>(f => Click(f, "btnOk_Click")))
+            paid = bank.SelectCardPay(50m, 0m, "01", "1001", Flow, "A");
+        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, card_no, pay_amount, oper_date, memo) values (1, 1, @f, 'CRD', 'A', @c, 50, @d, @m)",
+            new SQLiteParameter("@f", Flow), new SQLiteParameter("@c", paid.Card_no), new SQLiteParameter("@d", DateTime.Now), new SQLiteParameter("@m", paid.Memo));
+        string trace = paid.Memo.Split('/')[0];
+
+        Func<decimal, Tuple<BankResult, List<string>>> refund = amount =>
+        {
+            using (var d = new Dialogs().On<FrmSysTranno>(f => { Set(f, "txtNo", trace); Click(f, "btnOk_Click"); }))
+                return Tuple.Create(bank.SelectCardRET(amount, 0m, "01", "1001", Flow, "B"), d.Messages);
+        };
+        var part = refund(30m);
+        Assert.Equal(new[] { "当天撤消银联卡付款，必须全退！" }, part.Item2);
+        Assert.Equal(0m, part.Item1.Pay_amount);
+        var over = refund(80m);
+        Assert.Equal(new[] { "当前退货金额80.00大于原单号为" + Flow + "]的小票对应CRD的付款金额50.00，不能撤消银联卡付款！" }, over.Item2);
+        var full = refund(50m);
+        Assert.Empty(full.Item2);
+        Assert.Equal(50m, full.Item1.Pay_amount);
+        Assert.Equal(paid.Card_no, full.Item1.Card_no);
+        Assert.Equal("B", full.Item1.Sell_way);
+        var again = refund(50m);
+        Assert.Equal(new[] { "交易失败 代码: 25 原因：找不到原始交易" }, again.Item2);
+        Assert.Equal(0m, again.Item1.Pay_amount);
+    }
+
+    [Fact]
+    public void Bank00WithoutSettingsAsksForSetupAndTruncatesToPosDctMax()
+    {
+        var bank = new Bank00();
+        using (var d = new Dialogs())
+        {
+            Assert.Equal(0m, bank.SelectCardPay(100m, 30m, "01", "1001", Flow, "A").Pay_amount);
+            Assert.Equal(new[] { "交易失败：原因：请先设置银联接口！" }, d.Messages);
+        }
+        bank = SetUpBank00();
+        RetailGlobal.IsPayAsSaleTotalAmt = false;
+        RetailGlobal.PosDctMax = 0.1M;
+        string offered = null;
+        using (new Dialogs().On<velbeRio.FrmPayAmount>(f => { offered = f.Controls.Find("txtAmount", true)[0].Text; ((Button)f.AcceptButton).PerformClick(); }))
+            Assert.Equal(12.3m, bank.SelectCardPay(12.37m, 0m, "01", "1001", Flow, "A").Pay_amount);
+        Assert.Equal("12.30", offered);
     }
 
     // Every other bank reaches its terminal through software these machines lack: the sale runs up to
