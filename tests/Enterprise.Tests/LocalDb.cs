@@ -2,9 +2,9 @@ using System.IO;
 using System.Windows.Forms;
 using dotNetPOS.Libraries.DAL;
 
-// item.db and sale.db beside the program, where DalBase (RetailGlobal.Bll, TouchScreenItemBll) opens them: made
-// fresh once per run by CreateLocalDBDal, as a POS program does at start. Call Ensure() before the first use of
-// RetailGlobal.Bll; Item/Sale give a second connection to put rows in or read them back.
+// item.db and sale.db beside the program, where DalBase (RetailGlobal.Bll, TouchScreenItemBll) opens them: created
+// (when missing or left empty) and upgraded by CreateLocalDBDal, as a POS program does at start. Call Ensure()
+// before the first use of RetailGlobal.Bll; Item/Sale give a second connection to put rows in or read them back.
 static class LocalDb
 {
     static bool _made;
@@ -14,8 +14,11 @@ static class LocalDb
     public static void Ensure()
     {
         if (_made) return;
-        File.Delete(Path.Combine(Dir, "item.db"));
-        File.Delete(Path.Combine(Dir, "sale.db"));
+        foreach (string f in new[] { "item.db", "sale.db" })
+        {
+            var fi = new FileInfo(Path.Combine(Dir, f));
+            if (fi.Exists && fi.Length == 0) fi.Delete();
+        }
         var dal = new CreateLocalDBDal(Path.Combine(Dir, "item.db"), Path.Combine(Dir, "sale.db"));
         dal.CreateItemDb();
         dal.UpdateItemDb();
