@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows.Forms;
 using dotNetPOS.Libraries.BLL;
 using dotNetPOS.Libraries.Common;
-using dotNetPOS.Libraries.DAL;
 using dotNetPOS.Libraries.UnionPay;
 using dotNetPOS.Libraries.UnionPay.BankPay;
 using Microsoft.Win32;
@@ -28,14 +27,7 @@ public class UnionPayTests : IDisposable
     public UnionPayTests()
     {
         Environment.CurrentDirectory = Application.StartupPath;
-        string item = Path.Combine(Application.StartupPath, "item.db"), sale = Path.Combine(Application.StartupPath, "sale.db");
-        if (!File.Exists(item) || !File.Exists(sale))
-        {
-            var create = new CreateLocalDBDal(item, sale);
-            create.CreateItemDb();
-            create.CreateSaleDb();
-            create.CloseLocalDB();
-        }
+        LocalDb.Ensure();
         Sql(true, "delete from t_bd_payment_info; delete from t_rm_cashier; delete from t_sys_pos_printer");
         Sql(true, "insert into t_bd_payment_info(pay_way, pay_flag, pay_name, rate, other_flag) values ('CRD','0','银行卡',1,'000'), ('RMB','0','人民币',1,'000'), ('USD','0','美元',6.4,'000'), ('HID','0','隐藏',1,'001'), ('EXT','1','外部',1,'000')");
         Sql(true, "insert into t_rm_cashier(cashier_id, cashier_name, cashier_pw, cashier_grant) values ('1001','收银员','1','0'), ('9001','主管','9',@g)",

@@ -5,7 +5,7 @@ using dotNetPOS.Libraries.Common;
 namespace dotNetPOS.Libraries.BLL
 {
     /// <summary>
-    /// 窗体：银联功能选择(签到、签退、结算、查询、重打印等,各银行按编号 1-8 解释)
+    /// 窗体：银联功能选择(1 签到;2-8 签退、结算、查询、重打印等,各银行按编号自行解释)
     /// </summary>
     public class FrmBank : Form
     {
@@ -53,7 +53,7 @@ namespace dotNetPOS.Libraries.BLL
 
         private void InitializeComponent()
         {
-            string[] funcNames = { "签到", "签退/对账", "结算", "查询", "重打印", "其他6", "其他7", "其他8" };
+            string[] funcNames = { "签到", "功能2", "功能3", "功能4", "功能5", "功能6", "功能7", "功能8" };
             this.lbTitle = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.txtArgument = new System.Windows.Forms.TextBox();
