@@ -352,6 +352,24 @@ public class UnionPayTests : IDisposable
         Assert.Equal("12.30", offered);
     }
 
+    // A stored memo without the parts a refund needs is refused before the terminal is called.
+    [Theory]
+    [InlineData("15", "123456")]
+    [InlineData("24", "123456")]
+    [InlineData("25", "123456/000000000001")]
+    public void RefundOfAMemoWithoutItsPartsIsRefused(string no, string memo)
+    {
+        BankResult.Bank_no = no;
+        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, pay_amount, oper_date, memo) values (1, 1, @f, 'CRD', 'A', 20, @d, @m)",
+            new SQLiteParameter("@f", Flow), new SQLiteParameter("@d", DateTime.Now), new SQLiteParameter("@m", memo));
+        var bank = (IUnionPay)Activator.CreateInstance(typeof(IUnionPay).Assembly.GetType("dotNetPOS.Libraries.UnionPay.BankPay.Bank" + no));
+        using (var d = new Dialogs().On<FrmSysTranno>(f => { Set(f, "txtNo", "123456"); Click(f, "btnOk_Click"); }))
+        {
+            Assert.Equal(0m, bank.SelectCardRET(20m, 0m, "01", "1001", Flow, "B").Pay_amount);
+            Assert.Equal(new[] { "系统流水号123456有误！" }, d.Messages);
+        }
+    }
+
     // Every other bank reaches its terminal through software these machines lack: the sale runs up to
     // that call and stops there, with the exception or the message its own code gives.
     [Theory]
