@@ -276,15 +276,34 @@ namespace Enterprise.Tests
                 Ui.Call(form, "btnClearLog_Click");
                 Assert.Equal("", form.txtSyncLog.Text);
 
-                NotifyIcon tray = Ui.Get<NotifyIcon>(form, "notifyIcon1");
-                var exit = new ToolStripItemClickedEventArgs(Ui.Get<ToolStripMenuItem>(form, "closePrograme"));
-                ui.Answer = DialogResult.No;
-                Ui.Call(form, "MinMenu_ItemClicked", null, exit);
-                Assert.False(form.IsDisposed);
-                ui.Answer = DialogResult.Yes;
-                Ui.Call(form, "MinMenu_ItemClicked", null, exit);
-                Assert.True(form.IsDisposed);
-                Assert.False(tray.Visible);
+                // Application.Exit asks every open form to close and then posts a quit message to
+                // the thread that opened the process's first window (maybe another test's). A form
+                // of this test refuses that close, which ends Exit before the quit message and
+                // shows that the exit was asked for.
+                bool exitAsked = false;
+                using (Form guard = new Form() { ShowInTaskbar = false })
+                {
+                    guard.FormClosing += (s, e) =>
+                    {
+                        if (e.CloseReason == CloseReason.ApplicationExitCall)
+                        {
+                            exitAsked = true;
+                            e.Cancel = true;
+                        }
+                    };
+                    guard.Show();
+                    NotifyIcon tray = Ui.Get<NotifyIcon>(form, "notifyIcon1");
+                    var exit = new ToolStripItemClickedEventArgs(Ui.Get<ToolStripMenuItem>(form, "closePrograme"));
+                    ui.Answer = DialogResult.No;
+                    Ui.Call(form, "MinMenu_ItemClicked", null, exit);
+                    Assert.False(form.IsDisposed);
+                    Assert.False(exitAsked);
+                    ui.Answer = DialogResult.Yes;
+                    Ui.Call(form, "MinMenu_ItemClicked", null, exit);
+                    Assert.True(form.IsDisposed);
+                    Assert.False(tray.Visible);
+                    Assert.True(exitAsked);
+                }
                 Assert.Equal(new[] { "确定要退出程序吗？自动同步功能将不可用！", "确定要退出程序吗？自动同步功能将不可用！" }, ui.Messages);
             });
         }
