@@ -108,7 +108,7 @@ namespace ZenroRen.Common
                 response.Success = false;
                 response.Message = string.Format(
                     "连接失败，无法打开总部库IP为“{0}”端口为“{1}”所请求的数据库“{2}”，用户“{3}”登陆失败，请确认网络连接是否畅通，数据库设置是否正确。",
-                    userSetting.HeadDBIP, userSetting.HeadDBPort, userSetting.HeadDBName, userSetting.DBAccount);
+                    userSetting.HeadDBIP, userSetting.HeadDBPort, userSetting.HeadDBName, userSetting.HeadDBAccount);
                 return response;
             }
         }

@@ -71,7 +71,7 @@ namespace ZenroRen.Common
         /// </summary>
         public static void InitAndDelUpdateFile()
         {
-            var updatePath = string.Format("{0}//Update", UITools.GetAppicaltinPath());
+            var updatePath = string.Format("{0}//Update", GetAppExecutablePath());
             if (!Directory.Exists(updatePath))
             {
                 Directory.CreateDirectory(updatePath);

@@ -665,9 +665,7 @@ namespace ZenroRen.Core
                         // Integer percent of batches done; with 3 batches it reports 33, 66 and
                         // 100.
                         iPerc = outInt * 100 / lstOuter.Count;
-                        // The record count is batches times perGetSize, so with 12 suppliers the
-                        // last batch reports 15 of 12.
-                        ReportUploadProgress(syncSettingForm, string.Format("正在同步供应商信息，已同步{0}%，同步{1}条记录，共{2}条记录。", iPerc.ToString(), (outInt*perGetSize).ToString(), list.Count.ToString()), iPerc);
+                        ReportUploadProgress(syncSettingForm, string.Format("正在同步供应商信息，已同步{0}%，同步{1}条记录，共{2}条记录。", iPerc.ToString(), Math.Min(outInt*perGetSize, list.Count).ToString(), list.Count.ToString()), iPerc);
                         List<Supplier> lstTemp = JsonHelper.DeserializeJsonToList<Supplier>(serviceResponse.Data);
                         ResponseInfo rs = _localDBOperater.SaveSuppliyerEvmetorInfo(lstTemp);
                         if(!rs.Success)

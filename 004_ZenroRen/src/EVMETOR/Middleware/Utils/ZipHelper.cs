@@ -128,9 +128,9 @@ namespace EVMETOR.Middleware.Utils
                 string fileName = System.IO.Path.GetFileName(theEntry.Name); //文件名
                 if (dir != " ")  //创建文件夹
                 {
-                    if (!System.IO.Directory.Exists(fileDir + "\\" + dir))
+                    path = fileDir + "\\" + dir;
+                    if (!System.IO.Directory.Exists(path))
                     {
-                        path = fileDir + "\\" + dir;
                         System.IO.Directory.CreateDirectory(path);
                     }
                 }
