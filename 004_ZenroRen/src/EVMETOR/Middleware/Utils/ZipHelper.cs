@@ -177,8 +177,8 @@ namespace EVMETOR.Middleware.Utils
 
         private static bool IsInsideDirectory(string baseDir, string target)
         {
-            string basePath = System.IO.Path.GetFullPath(baseDir).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
-            string fullTarget = System.IO.Path.GetFullPath(target);
+            string basePath = System.IO.Path.GetFullPath(baseDir.Replace('\\', System.IO.Path.DirectorySeparatorChar)).TrimEnd('\\', '/') + System.IO.Path.DirectorySeparatorChar;
+            string fullTarget = System.IO.Path.GetFullPath(target.Replace('\\', System.IO.Path.DirectorySeparatorChar));
             return fullTarget.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
         #endregion
