@@ -336,9 +336,9 @@ namespace Enterprise.Tests
         }
 
         /// <summary>
-        /// Runs a test on its own UI thread in a fresh working directory (where the program keeps
-        /// ServiceSetting\), and answers the dialogs the code opens: a timer on that thread sees
-        /// each message box (records its text and answers it) and each form given to When.
+        /// Runs a test in a fresh working directory (where the program keeps ServiceSetting\), and
+        /// answers the dialogs the code opens: a timer on the test's thread sees each message box
+        /// (records its text and answers it) and each form given to When.
         /// </summary>
         sealed class Ui
         {
@@ -355,35 +355,23 @@ namespace Enterprise.Tests
                 string dir = Path.Combine(Path.GetTempPath(), "zenroren-" + Guid.NewGuid().ToString("N"));
                 Directory.CreateDirectory(dir);
                 string oldDir = Environment.CurrentDirectory;
-                Exception failure = null;
-                Thread thread = new Thread(() =>
-                {
-                    Ui ui = new Ui();
-                    using (System.Windows.Forms.Timer timer = ui.NewTimer())
-                    {
-                        try { body(ui); }
-                        catch (Exception e) { failure = e; }
-                    }
-                    if (failure == null)
-                    {
-                        failure = ui.error;
-                    }
-                });
-                thread.SetApartmentState(ApartmentState.STA);
+                Ui ui = new Ui();
                 try
                 {
                     Environment.CurrentDirectory = dir;
-                    thread.Start();
-                    thread.Join();
+                    using (System.Windows.Forms.Timer timer = ui.NewTimer())
+                    {
+                        body(ui);
+                    }
                 }
                 finally
                 {
                     Environment.CurrentDirectory = oldDir;
                     try { Directory.Delete(dir, true); } catch (IOException) { }
                 }
-                if (failure != null)
+                if (ui.error != null)
                 {
-                    throw new Exception(failure.Message, failure);
+                    throw new Exception(ui.error.Message, ui.error);
                 }
             }
 
