@@ -139,7 +139,7 @@ namespace dotNetPOS.Libraries.Devices
                 MsgBox.Show("初始化客显时，" + ex.Message, RetailGlobal.AppTitle);
             }
 
-            if (name == "海信HK_VC110abced")
+            if (name == "海信HK_VC110acbd")
             {
                 VC110_Init();
             }

@@ -88,9 +88,8 @@ namespace dotNetPOS.Libraries.Devices
         {
             throw new NotSupportedException();
         }
-        private void PrepareRwCard()
+        private void PrepareRwCard(int icdev)
         {
-            int icdev = dc_init(_PortNum, _BaudRate);
             if (icdev < 0)
             {
                 throw new ApplicationException(@"读写器初始化失败");
@@ -134,11 +133,9 @@ namespace dotNetPOS.Libraries.Devices
         {
             int icdev = dc_init(_PortNum, _BaudRate);
             StringBuilder sdata = new StringBuilder();
-            // PrepareRwCard opens its own handle that is never exited, while reads use the handle
-            // from this method.
             try
             {
-                PrepareRwCard();
+                PrepareRwCard(icdev);
 
                 // Block 8 holds the card ID, block 9 the encrypted balance.
                 if (dc_read(icdev, 8, sdata) != 0)
@@ -166,7 +163,7 @@ namespace dotNetPOS.Libraries.Devices
             int icdev = dc_init(_PortNum, _BaudRate);
             try
             {
-                PrepareRwCard();
+                PrepareRwCard(icdev);
                 if (dc_write(icdev, 8, new StringBuilder(cardId)) != 0)
                 {
                     throw new ApplicationException(Language.GetString("#0457"));
@@ -202,7 +199,7 @@ namespace dotNetPOS.Libraries.Devices
             decimal retValue = 0;
             try
             {
-                PrepareRwCard();
+                PrepareRwCard(icdev);
                 StringBuilder sdata = new StringBuilder();
                 if (dc_read(icdev, 9, sdata) != 0)
                 {
@@ -233,7 +230,7 @@ namespace dotNetPOS.Libraries.Devices
             int icdev = dc_init(_PortNum, _BaudRate);
             try
             {
-                PrepareRwCard();
+                PrepareRwCard(icdev);
                 StringBuilder sdata = new StringBuilder();
                 // Reads block 8 first so a balance is never written to a card other than the one
                 // the caller meant.

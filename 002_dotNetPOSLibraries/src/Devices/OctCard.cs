@@ -407,7 +407,7 @@ namespace dotNetPOS.Libraries.Devices {
                 else if (octviptype.Equals("诚希")) {
                     m1pass = _oct_m1_pass;
                     _devReadWirter = new RW_SURE_32WC();
-                    _devReadWirter.Init(vipcomm, 9600, m1pass);
+                    _devReadWirter.Init(vipcomm, 9600, RetailGlobal.VipIcCardType);
                 }
                 else if (octviptype.Equals("桑达(KB63RFID)")) {
                     // These models are stored in RetailGlobal.CardReadWirter instead of this
@@ -460,7 +460,7 @@ namespace dotNetPOS.Libraries.Devices {
                 else if (octviptype.Equals("诚希")) {
                     m1pass = _oct_m1_pass;
                     _devReadWirter = new RW_SURE_32WC();
-                    _devReadWirter.Init(vipcomm, 9600, m1pass);
+                    _devReadWirter.Init(vipcomm, 9600, RetailGlobal.VipIcCardType);
                 }
                 else if (octviptype.Equals("明华澳汉RF-EYE-U010-WH") && octsavictype.Equals("M1")) {
                     m1pass = _oct_m1_pass;

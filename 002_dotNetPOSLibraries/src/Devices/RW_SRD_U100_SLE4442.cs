@@ -521,15 +521,17 @@ namespace dotNetPOS.Libraries.Devices
                 dv_beep(icdev, 20);
                 ic_exit(icdev);                     //关闭打开的接口
                 MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                return "";
             }
             if (!(Check_ICRW_Pass(icdev)))
             {
                 dv_beep(icdev, 20);
                 ic_exit(icdev);                     //关闭打开的接口
                 MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                return "";
             }
 
-            System.Text.StringBuilder counter = new System.Text.StringBuilder();
+            System.Text.StringBuilder counter = new System.Text.StringBuilder(32);
             if (srd_4442(icdev, 0x40, 32, counter) != 0)
             {
                 dv_beep(icdev, 20);
@@ -567,6 +569,7 @@ namespace dotNetPOS.Libraries.Devices
                 dv_beep(icdev, 20);
                 ic_exit(icdev);                     //关闭打开的接口
                 MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                return;
             }
 
             if (!(Check_ICRW_Pass(icdev)))
@@ -574,11 +577,12 @@ namespace dotNetPOS.Libraries.Devices
                 dv_beep(icdev, 20);
                 ic_exit(icdev);                     //关闭打开的接口
                 MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                return;
             }
             try
             {
                 string strCard;
-                StringBuilder counter1 = new StringBuilder();
+                StringBuilder counter1 = new StringBuilder(32);
                 if (srd_4442(icdev, 32, 32, counter1) != 0)
                 {
                     dv_beep(icdev, 20);
@@ -643,6 +647,7 @@ namespace dotNetPOS.Libraries.Devices
                 dv_beep(icdev, 20);
                 ic_exit(icdev);                     //关闭打开的接口
                 MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                return 0;
             }
             //读取金额
             if (!(Check_ICRW_Pass(icdev)))
@@ -650,9 +655,10 @@ namespace dotNetPOS.Libraries.Devices
                 dv_beep(icdev, 20);
                 ic_exit(icdev);                     //关闭打开的接口
                 MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                return 0;
             }
 
-            System.Text.StringBuilder counter1 = new System.Text.StringBuilder();
+            System.Text.StringBuilder counter1 = new System.Text.StringBuilder(32);
             if (srd_4442(icdev, 0x60, 32, counter1) != 0)
             {
                 dv_beep(icdev, 20);
@@ -709,7 +715,7 @@ namespace dotNetPOS.Libraries.Devices
                 }
 
 
-                StringBuilder counter1 = new StringBuilder();
+                StringBuilder counter1 = new StringBuilder(32);
                 if (srd_4442(icdev, 32, 32, counter1) != 0)
                 {
                     dv_beep(icdev, 20);

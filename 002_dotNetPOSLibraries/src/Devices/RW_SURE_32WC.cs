@@ -262,6 +262,7 @@ namespace dotNetPOS.Libraries.Devices
                 MsgBox.Show("读卡数据失败!不能写卡!");
                 return false;
             }
+            strSaidstr = strSaid.ToString();
             if (!string.IsNullOrEmpty(strSaidstr))
             {
                 if (strSaidstr.Trim() == "CYDEVO")
@@ -276,6 +277,7 @@ namespace dotNetPOS.Libraries.Devices
                 MsgBox.Show("读卡数据失败!不能写卡!");
                 return false;
             }
+            strSaidstr = strSaid.ToString();
             if (strSaidstr == "FFFFFFFFFFFFFF" || strSaidstr == "CYDEVO")
             {
                 MsgBox.Show("空卡不能转换，请换卡！");
@@ -312,10 +314,10 @@ namespace dotNetPOS.Libraries.Devices
                     break;
                 case 43:
                     sPassWord = "XXXX";
-                    if (wr_asc(0, 1022, 2, ref sPassWord) < 0)
+                    if (wr_asc(0, 1022, 2, ref sPassWord) >= 0)
                     {
                         strSaidstr = "          ";
-                        if (rd_asc(0, 1022, 2, ref strSaidstr) < 0)
+                        if (rd_asc(0, 1022, 2, ref strSaidstr) >= 0)
                         {
                             if (strSaidstr.Trim() == sPassWord)
                             {

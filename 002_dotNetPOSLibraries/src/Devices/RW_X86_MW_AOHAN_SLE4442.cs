@@ -560,7 +560,7 @@ namespace dotNetPOS.Libraries.Devices
                 sucid = data_asc1.ToString().Trim();
                 _cardtemp = sucid;
 
-                if (_cardtemp == "FFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFF" || _cardtemp.Substring(0, 7) == "CYDEVO")
+                if (_cardtemp == "FFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFF" || _cardtemp.StartsWith("CYDEVO"))
                 {
                     _cardtemp = "";
                 }

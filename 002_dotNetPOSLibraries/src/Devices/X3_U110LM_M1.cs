@@ -263,6 +263,7 @@ namespace dotNetPOS.Libraries.Devices
             {
                 Int16 rltd = -1;
                 PrepareRwCard(_KeyPassNull);
+                rltd = rf_authentication_key(_hDev, 0, 0x08, _KeyPassNull);
 
                 if (rltd != 0)
                 {
