@@ -72,7 +72,7 @@ def main():
     print("ready " + path, flush=True)
     try:
         while True:
-            r, _, _ = select.select(watch, [], [], 0.1)
+            r, _, _ = select.select(watch, [], [], 0.02 if a.proto in PUSH else 0.1)
             if sys.stdin in r and not os.read(sys.stdin.fileno(), 1024):
                 break
             if master in r:
