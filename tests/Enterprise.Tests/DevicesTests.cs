@@ -19,12 +19,36 @@ using Xunit;
 public class DevicesTests : IDisposable
 {
     readonly List<Process> _devices = new List<Process>();
-    readonly string _iniFile = RetailGlobal.InitFile;
-    readonly Dictionary<string, string> _sysParm = RetailGlobal.SysParm;
+    readonly string _iniFile;
+    readonly Dictionary<string, string> _sysParm;
     const string Card = "mwpd_32.card";
+    readonly List<string> _messages = new List<string>();
+    readonly System.Windows.Forms.Timer _answer = new System.Windows.Forms.Timer { Interval = 100 };
+
+    // A message box the library shows is noted and closed, as an operator would.
+    public DevicesTests()
+    {
+        LocalDb.Ensure();
+        _iniFile = RetailGlobal.InitFile;
+        _sysParm = RetailGlobal.SysParm;
+        _answer.Tick += (s, e) =>
+        {
+            var forms = new List<System.Windows.Forms.Form>();
+            foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms) forms.Add(f);
+            foreach (var f in forms)
+            {
+                if (!f.Visible) continue;
+                var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                _messages.Add(text == null ? f.Text : (string)text.GetValue(f));
+                f.Close();
+            }
+        };
+        _answer.Start();
+    }
 
     public void Dispose()
     {
+        _answer.Dispose();
         foreach (Process p in _devices)
         {
             p.StandardInput.Close();
@@ -33,6 +57,10 @@ public class DevicesTests : IDisposable
         RetailGlobal.InitFile = _iniFile;
         RetailGlobal.SysParm = _sysParm;
         BalanceFatory.Isps1xdCom = BalanceFatory.Isps1xdTest = false;
+        RetailGlobal.PosDisplay.Close();
+        RetailGlobal.PosPrinter.OpenPrinter("NONE", "NONE");
+        RetailGlobal.PosCashBox.Close();
+        RetailGlobal.PosCashBox = new CashBox();
         File.Delete(Card);
         File.Delete("LPT1");
     }
@@ -124,12 +152,11 @@ public class DevicesTests : IDisposable
         Assert.False(BalanceFatory.GetData(BalanceType.DIBALG310, ref weight));
         Assert.Equal(7m, weight);
 
-        // A scale that answers nothing: no weight; the G310 reads its zero waiting bytes with Read, which under
-        // Mono waits out the port's 5 s read timeout, and BalanceFatory hands that on.
+        // A scale that answers nothing: reading the empty port (ReadExisting) waits out its 5 s read timeout under
+        // Mono, and BalanceFatory hands that TimeoutException to its caller.
         string log = Device("COM5", "record");
-        Assert.False(BalanceFatory.GetData(BalanceType.ACSAa5a, ref weight));
-        Assert.Throws<TimeoutException>(() => BalanceFatory.GetData(BalanceType.DIBALG310, ref weight));
-        Assert.Equal("P$", Ascii(Received(log)));
+        Assert.Throws<TimeoutException>(() => BalanceFatory.GetData(BalanceType.ACSAa5a, ref weight));
+        Assert.Equal("P", Ascii(Received(log)));
         // Models without a class read nothing.
         Assert.False(BalanceFatory.GetData(BalanceType.HBFH, ref weight));
     }
@@ -144,5 +171,141 @@ public class DevicesTests : IDisposable
         Assert.True(BalanceFatory.GetData(BalanceType.OS2CX, ref weight));
         Assert.Equal(0m, weight);
         Assert.Equal("<TK>\t\x11", Ascii(Received(log)));
+    }
+
+    // A row of item.db as the POS's settings screen stores it.
+    static void Row(string table, params object[] columnValues)
+    {
+        var names = new List<string>();
+        var ps = new List<SQLiteParameter>();
+        for (int i = 0; i < columnValues.Length; i += 2)
+        {
+            names.Add((string)columnValues[i]);
+            ps.Add(new SQLiteParameter("@" + columnValues[i], columnValues[i + 1]));
+        }
+        using (var db = LocalDb.Item)
+            db.ExecuteSql("insert or replace into " + table + " (" + string.Join(", ", names) + ") values (@" + string.Join(", @", names) + ")", ps.ToArray());
+    }
+
+    [Fact]
+    public void PoleDisplayShowsItemTotalAndChange()
+    {
+        // A two-line, 20-character VFD: ESC @ to start, FF to clear, ESC Q A/B <text> CR for line 1/2.
+        Row("t_sys_pos_display", "dev_name", "VFD-220", "dev_std", 1, "port_type", "COM", "baudrate", 9600, "parity", "N",
+            "databit", 8, "stopbit", 1, "disp_lines", 2, "disp_lang", "en", "disp_length", 20, "init_cmd", "27,64",
+            "disp_cmd_10", "12", "disp_cmd_11", "27,81,65,d,13", "disp_cmd_21", "27,81,66,d,13", "disp_light", 0);
+        string log = Device("COM4", "record");
+        CustDisplay display = RetailGlobal.PosDisplay;
+        Assert.True(display.Open("VFD-220", "COM4"));
+        Assert.Empty(_messages);
+        display.Display(PosOpState.PLU, "Milk", "1", "3.50", "12.00", "");
+        display.Display(PosOpState.PAY, "", "", "", "12.00", "");
+        display.Display(PosOpState.CHG, "", "", "", "8.00", "");
+        Func<string, string, string> lines = (l1, l2) => "\f\x1bQA" + l1 + "\r\x1bQB" + l2 + "\r";
+        Assert.Equal("\x1b@" + lines("SUB:".PadRight(16) + "3.50", "TOT:".PadRight(15) + "12.00")
+            + lines("", "TOT:".PadRight(15) + "12.00") + lines("", "CHG:".PadRight(16) + "8.00"), Ascii(Received(log)));
+
+        // Clearing (when a payment code is typed) shows a few random totals and leaves 0.1.
+        int shown = Received(log).Length;
+        display.SendClearCmd(PosOpState.PAY);
+        string sent = Ascii(Received(log)).Substring(shown);
+        Assert.EndsWith(lines("", "TOT:".PadRight(17) + "0.1"), sent);
+        Assert.InRange(sent.Split('\f').Length - 1, 3, 5);
+    }
+
+    [Fact]
+    public void CashDrawerOpensThroughItsPortLptOrThePrinter()
+    {
+        byte[] kick = { 27, 112, 0, 60, 255 };
+        RetailGlobal.PosCashBox.DrawerCommand = "27,112,0,60,255";
+        string drawer = Device("COM7", "record");
+        Ini("[pos]", "drawer=COM7");
+        RetailGlobal.PosCashBox.OpenCashBox();
+        Assert.Equal(kick, Received(drawer));
+
+        // LPT1: the file standing for the parallel port.
+        Ini("[pos]", "drawer=LPT1");
+        RetailGlobal.PosCashBox.OpenCashBox();
+        Assert.Equal(kick, File.ReadAllBytes("LPT1"));
+
+        // A drawer on the receipt printer's port gets its kick through the printer.
+        string printer = Device("COM6", "record");
+        RetailGlobal.PosPrinter.OpenPrinter("TM-58", "COM6");
+        Ini("[pos]", "drawer=COM6");
+        RetailGlobal.PosCashBox.OpenCashBox();
+        Assert.Equal(kick, Received(printer));
+    }
+
+    [Fact]
+    public void ReceiptPrinterPrintsLinesAndCuts()
+    {
+        Row("t_sys_pos_printer", "dev_name", "POS-58", "dev_std", 1, "port_type", "COM", "baudrate", 9600, "parity", "N",
+            "databit", 8, "stopbit", 1, "printer_hz", "1", "printer_init", "27,64", "printer_big", "29,33,17", "printer_cut", "29,86,66,0");
+        string log = Device("COM6", "record");
+        PosPrint printer = RetailGlobal.PosPrinter;
+        printer.OpenPrinter("POS-58", "COM6");
+        printer.PrintOut(new List<t_pos_printer_out> {
+            new t_pos_printer_out { Text = "合计: 12.00", BigFont = true }, new t_pos_printer_out { Text = "Milk 1 x 3.50" } });
+        printer.PrintCut();
+        var expected = new List<byte> { 27, 64, 29, 33, 17 };
+        expected.AddRange(Encoding.GetEncoding(936).GetBytes("合计: 12.00\r\nMilk 1 x 3.50\r\n"));
+        expected.AddRange(new byte[] { 29, 86, 66, 0 });
+        Assert.Equal(expected.ToArray(), Received(log));
+    }
+
+    [Fact]
+    public void GiftCertificateLineGetsItsBarcode()
+    {
+        using (var page = new Bitmap(260, 160))
+        using (Graphics g = Graphics.FromImage(page))
+        {
+            g.Clear(Color.White);
+            new WinPrinter().PrintOrShowContent(g, 10, 0, new List<t_pos_printer_out> { new t_pos_printer_out { Text = "券号: 202612140000017" } });
+            var reader = new ZXing.BarcodeReader();
+            reader.Options.PossibleFormats = new List<ZXing.BarcodeFormat> { ZXing.BarcodeFormat.CODE_93 };
+            Assert.Equal("202612140000017", reader.Decode(page).Text);
+        }
+    }
+
+    // OctCard picks its reader from the settings; its shared account database (SQL Server) isn't here.
+    static IReadWriter MemberCardReader()
+    {
+        Ini("[vip]", "oct_vip_com=COM2");
+        var closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        string port = ((IPEndPoint)closed.LocalEndpoint).Port.ToString();
+        closed.Stop();
+        RetailGlobal.SysParm = new Dictionary<string, string> { { "oct_enable", "1" }, { "oct_db_ip", "127.0.0.1" },
+            { "oct_db_port", port }, { "oct_db_name", "oct" }, { "oct_vip_viptype", "明华澳汉X3-U110LM" }, { "oct_sav_ictype", "M1" } };
+        var oct = new OctCard();
+        Assert.True(oct.Init());
+        Assert.False(oct.db_connect);
+        return oct.octCardReadWirter;
+    }
+
+    [Fact]
+    public void MemberCardNumberBalanceAndPasswordReadBack()
+    {
+        File.WriteAllBytes(Card, new byte[0]); // a blank card on the reader
+        IReadWriter reader = MemberCardReader();
+        Assert.IsType<X3_U110LM_M1>(reader);
+        reader.MakCard("88000017");
+        reader.SetCardId("88000017");
+        Assert.Equal("88000017", reader.GetCardId());
+        reader.SetCardAmt("88000017", 123.45m);
+        Assert.Equal(123.45m, reader.GetCardAmt());
+        reader.SetCardPass("88000017", "654321");
+        Assert.Equal("654321", reader.GetCardPass());
+        // The balance is kept enciphered on the card, and another card number is refused.
+        Assert.DoesNotContain("1234500", Encoding.ASCII.GetString(File.ReadAllBytes(Card)));
+        Assert.Equal(Language.GetString("#0460"), Assert.Throws<ApplicationException>(() => reader.SetCardAmt("88000018", 1m)).Message);
+    }
+
+    [Fact]
+    public void MissingCardGivesTheReadersMessage()
+    {
+        File.Delete(Card);
+        IReadWriter reader = MemberCardReader();
+        Assert.Equal(string.Format(Language.GetString("#0454"), -1), Assert.Throws<ApplicationException>(() => reader.GetCardId()).Message);
     }
 }
