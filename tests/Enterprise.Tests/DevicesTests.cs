@@ -162,6 +162,16 @@ public class DevicesTests : IDisposable
     }
 
     [Fact]
+    public void OverloadedScaleGivesNoWeight()
+    {
+        Device("COM5", "scale OS2CX 150");
+        ScalePort("COM5");
+        decimal weight = 0;
+        Assert.False(BalanceFatory.GetData(BalanceType.OS2CX, ref weight));
+        Assert.Equal(0m, weight);
+    }
+
+    [Fact]
     public void TareSendsTheScalesTareCommand()
     {
         string log = Device("COM5", "scale OS2CX 1.25");
@@ -307,5 +317,40 @@ public class DevicesTests : IDisposable
         File.Delete(Card);
         IReadWriter reader = MemberCardReader();
         Assert.Equal(string.Format(Language.GetString("#0454"), -1), Assert.Throws<ApplicationException>(() => reader.GetCardId()).Message);
+    }
+
+    [Fact]
+    public void VendorDllDevicesStopAtTheirLibrary()
+    {
+        // Joined from the call a POS program makes down to the vendor library, which Windows alone has.
+        Ini("[vip]", "vip_com=COM1");
+        Device("COM3", "record"); // PS1XD probes its port before its DLL; the VC110 display opens its port
+        ScalePort("COM3");
+        Row("t_sys_pos_display", "dev_name", "海信HK_VC110acbd", "dev_std", 1, "port_type", "COM", "baudrate", 9600, "parity", "N",
+            "databit", 8, "stopbit", 1, "disp_lines", 1, "disp_lang", "di", "disp_length", 10);
+        decimal weight = 0;
+        var calls = new (string, Action)[] {
+            ("mwrf32.dll", () => { var r = new RW_X86_MW_RF35LT_M1(); r.Init("COM1", 9600, ""); r.GetCardId(); }),
+            ("mwrf32_U.dll", () => new RW_X86_MW_RF35LT_M1_USB().Init("COM1", 9600, "")),
+            ("mwrf32_U.dll", () => new RF_EYE_U010_WH().Init("COM1", 9600, "")),
+            ("mwrf32_U010.dll", () => { var r = new RF_EYE_U010_WH_M1_Pass(); r.Init("COM1", 9600, ""); r.GetCardId(); }),
+            ("mwhrf_bj.dll", () => new URF_35H_MEM_MT_M1().Init("USB", 9600, "")),
+            ("MasterRDnew.dll", () => new KB63RFID_M1().Init("COM1", 19200, "")),
+            ("dcrf32.dll", () => new D3_M1().Init("3", 115200, "")),
+            ("mwic_32.dll", () => new RW_X86_MW_AOHAN_SLE4442().Init("COM1", 9600, "")),
+            ("Mwic_32_new.dll", () => new RW_SRD_U100_SLE4442().Init("COM1", 9600, "")),
+            ("sure32wc.dll", () => new RW_SURE_32WC().Init("COM1", 9600, "SLE4442")),
+            ("gbbb.dll", () => { var r = new TBOX(); r.Init("COM1", 9600, ""); r.GetCardId(); }),
+            ("KeyCard.dll", () => new SLECardReadWriter().ReaderCardNo()),
+            ("wfOsd.dll", () => new OSDWriter_WF().Init()),
+            ("PS1DLL.dll", () => BalanceFatory.GetData(BalanceType.PS1XD, ref weight)),
+            ("HSDisplay.dll", () => RetailGlobal.PosDisplay.Open("海信HK_VC110acbd", "COM3")),
+        };
+        foreach (var call in calls)
+        {
+            Exception e = Record.Exception(call.Item2);
+            Assert.True(e != null && (e is DllNotFoundException || e.Message.StartsWith(Language.GetString("#0450"))) && e.Message.Contains(call.Item1), call.Item1 + ": " + e);
+        }
+        Assert.Empty(_messages);
     }
 }
