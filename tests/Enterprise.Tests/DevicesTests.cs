@@ -19,6 +19,7 @@ using Xunit;
 public class DevicesTests : IDisposable
 {
     readonly List<Process> _devices = new List<Process>();
+    readonly List<string> _logs = new List<string>();
     readonly string _iniFile;
     readonly Dictionary<string, string> _sysParm;
     const string Card = "mwpd_32.card";
@@ -54,6 +55,7 @@ public class DevicesTests : IDisposable
             p.StandardInput.Close();
             if (!p.WaitForExit(3000)) p.Kill();
         }
+        foreach (string log in _logs) File.Delete(log);
         RetailGlobal.InitFile = _iniFile;
         RetailGlobal.SysParm = _sysParm;
         BalanceFatory.Isps1xdCom = BalanceFatory.Isps1xdTest = false;
@@ -79,6 +81,7 @@ public class DevicesTests : IDisposable
     string Device(string port, string mode)
     {
         string log = Path.Combine(Path.GetTempPath(), "dev-" + Guid.NewGuid().ToString("N") + ".bin");
+        _logs.Add(log);
         var psi = new ProcessStartInfo("python3", string.Format("\"{0}\" --link {1} --log \"{2}\" {3}",
             Path.Combine(Stubs, "SerialDevice", "serial_device.py"), port, log, mode))
         { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = Environment.CurrentDirectory };
