@@ -375,23 +375,22 @@ namespace dotNetPOS.Libraries.BLL
             bool flg = false;
             // Only the text left after removing the due amount is tested. The amount is stripped
             // from either end as "0.00" text, e.g. due 12.50 and input "12.50" + digits.
-            if (!string.IsNullOrEmpty(strInpt) && _returnText.Length > 16)
+            if (!string.IsNullOrEmpty(strInpt) && strInpt.Length > 16)
             {
                 if (strInpt.StartsWith(_payAmt.ToString("0.00")))
                 {
-                    strInpt = strInpt.Substring(strInpt.IndexOf(_payAmt.ToString("0.00")) + 1);
+                    strInpt = strInpt.Substring(strInpt.IndexOf(_payAmt.ToString("0.00")) + _payAmt.ToString("0.00").Length);
                 }
                 if (strInpt.EndsWith(_payAmt.ToString("0.00")))
                 {
                     strInpt = strInpt.Substring(0, strInpt.IndexOf(_payAmt.ToString("0.00")));
                 }
-                // The first match with the `^10|11|...` pattern clears the customer display and
-                // sets isNotPrivate. The `^` binds only to the first alternative, so the other
-                // prefixes may match anywhere in the string.
-                Regex r = new Regex("^10|11|12|13|14|15\\d{16}");
+                // A match with either card-number pattern clears the customer display and sets
+                // isNotPrivate.
+                Regex r = new Regex("^(10|11|12|13|14|15)\\d{16}");
                 if (!(flg = r.IsMatch(strInpt)))
                 {
-                    r = new Regex("^25|26|27|28|29|30\\d{14,22}");
+                    r = new Regex("^(25|26|27|28|29|30)\\d{14,22}");
                     flg = r.IsMatch(strInpt);
                 }
                 if (flg)
