@@ -5,7 +5,7 @@
 // It keeps its members and their points and the settlements made: a query finds a member by card number, a
 // settlement adds one point per whole yuan paid to the member, a sale return takes back the points of the
 // settlement it names.
-// Usage: mono KeZhiService.exe <port> <zm9.ini> <cardNo>:<name>:<points> [...]
+// Usage: mono KeZhiService.exe <port> <zm9.ini> <vipno>:<name>:<points> [...]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,7 +40,7 @@ namespace KeZhiService
             for (int i = 2; i < args.Length; i++)
             {
                 string[] m = args[i].Split(':');
-                members[m[0]] = new JObject { ["cardNo"] = m[0], ["name"] = m[1], ["points"] = decimal.Parse(m[2]) };
+                members[m[0]] = new JObject { ["vipno"] = m[0], ["name"] = m[1], ["points"] = decimal.Parse(m[2]) };
             }
 
             HttpListener listener = new HttpListener();
@@ -75,7 +75,7 @@ namespace KeZhiService
         private static JObject Query(JObject req)
         {
             JObject member;
-            if (!members.TryGetValue((string)req["cardNo"] ?? "", out member)) return Result("1", "会员不存在");
+            if (!members.TryGetValue((string)req["vipno"] ?? "", out member)) return Result("1", "会员不存在");
             JObject ret = Result("0", "");
             ret.Merge(member);
             return ret;
@@ -84,14 +84,13 @@ namespace KeZhiService
         private static JObject Settle(JObject req)
         {
             JObject member;
-            string flowNo = (string)req["flowNo"] ?? "";
-            if (!members.TryGetValue((string)req["cardNo"] ?? "", out member)) return Result("1", "会员不存在");
+            string flowNo = (string)req["flowno"] ?? "";
+            if (!members.TryGetValue((string)req["vipno"] ?? "", out member)) return Result("1", "会员不存在");
             if (flowNo.Length == 0 || settlements.ContainsKey(flowNo)) return Result("2", "小票" + flowNo + "已结算");
-            decimal points = Math.Floor((decimal)req["payAmount"]);
+            decimal points = Math.Floor((decimal)req["payamount"]);
             member["points"] = (decimal)member["points"] + points;
-            settlements[flowNo] = new JObject { ["cardNo"] = member["cardNo"], ["points"] = points, ["returned"] = false };
+            settlements[flowNo] = new JObject { ["vipno"] = member["vipno"], ["points"] = points, ["returned"] = false };
             JObject ret = Result("0", "");
-            ret["addPoints"] = points;
             ret["points"] = member["points"];
             return ret;
         }
@@ -99,14 +98,13 @@ namespace KeZhiService
         private static JObject SaleReturn(JObject req)
         {
             JObject settlement;
-            string flowNo = (string)req["flowNo"] ?? "";
+            string flowNo = (string)req["flowno"] ?? "";
             if (!settlements.TryGetValue(flowNo, out settlement)) return Result("3", "小票" + flowNo + "不存在");
             if ((bool)settlement["returned"]) return Result("4", "小票" + flowNo + "已退货");
-            JObject member = members[(string)settlement["cardNo"]];
+            JObject member = members[(string)settlement["vipno"]];
             member["points"] = (decimal)member["points"] - (decimal)settlement["points"];
             settlement["returned"] = true;
             JObject ret = Result("0", "");
-            ret["returnPoints"] = settlement["points"];
             ret["points"] = member["points"];
             return ret;
         }
