@@ -13,7 +13,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 
-namespace CardPayService
+namespace Stubs.CardPayService
 {
     public static class Program
     {

@@ -14,7 +14,7 @@ using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
-namespace KeZhiService
+namespace Stubs.KeZhiService
 {
     public static class Program
     {

@@ -12,7 +12,7 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-namespace TakOrderService
+namespace Stubs.TakOrderService
 {
     public static class Program
     {

@@ -5,5 +5,7 @@ namespace dotNetPOS.Libraries.Models
     /// </summary>
     public class LoginParam
     {
+        /// <summary>会员卡号</summary>
+        public string vipno { get; set; }
     }
 }

@@ -5,5 +5,7 @@ namespace dotNetPOS.Libraries.Models
     /// </summary>
     public class SaleReturnKeZhiParam
     {
+        /// <summary>原小票号</summary>
+        public string flowno { get; set; }
     }
 }

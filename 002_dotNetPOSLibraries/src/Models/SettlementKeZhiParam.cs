@@ -5,5 +5,11 @@ namespace dotNetPOS.Libraries.Models
     /// </summary>
     public class SettlementKeZhiParam
     {
+        /// <summary>小票号</summary>
+        public string flowno { get; set; }
+        /// <summary>会员卡号</summary>
+        public string vipno { get; set; }
+        /// <summary>消费金额</summary>
+        public double payamount { get; set; }
     }
 }
