@@ -1,10 +1,15 @@
 using System;
+using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Windows.Forms;
+using dotNetPOS.Libraries.BLL;
 using dotNetPOS.Libraries.Common;
+using dotNetPOS.Libraries.DAL;
 using dotNetPOS.Libraries.ExtendedPay.CardPay;
 using dotNetPOS.Libraries.Models;
 using dotNetPOS.Libraries.OrderService;
@@ -161,5 +166,41 @@ public class ServicesTests
         RetailGlobal.PosExpComNo = StandIn.FreePort().ToString();
         Assert.False(pay.Pay(1m, ref err, ref cardNo));
         Assert.Equal("连接端口失败，请检查扩展扣款接口设置中IP和端口是否设置正确！", err);
+    }
+
+    [Fact]
+    public void FrmPayWay_tells_a_card_number_typed_into_the_dialog_from_an_amount()
+    {
+        LocalDb.Ensure();
+        using (SqlLiteHelper item = LocalDb.Item)
+        {
+            item.ExecuteSql("delete from t_bd_payment_info where pay_way = @w", new[] { new SQLiteParameter("@w", "CRD") });
+            item.ExecuteSql("insert into t_bd_payment_info(pay_way, pay_flag, pay_name, rate, other_flag) values (@w, '0', @n, 1, '000')",
+                new[] { new SQLiteParameter("@w", "CRD"), new SQLiteParameter("@n", "银行卡") });
+        }
+        // The amounts below are over the amount due, so OK refuses them with a message box (closed here) and the
+        // dialog stays open with what its card-number check decided.
+        Timer closer = new Timer { Interval = 50 };
+        closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray()) f.Close(); };
+        closer.Start();
+        FrmPayWay form = new FrmPayWay("CRD", 12.50m, false);
+        form.Show();
+        Func<string, string, bool> ok = (amount, memo) =>
+        {
+            form.Controls.Find("txtAmount", true)[0].Text = amount;
+            form.Controls.Find("txtRemark", true)[0].Text = memo;
+            typeof(FrmPayWay).GetMethod("btnOk_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+            return (bool)typeof(FrmPayWay).GetField("isNotPrivate", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        };
+        try
+        {
+            Assert.False(ok("120", "table 11, 12 and 13 paid 1500"));
+            Assert.True(ok("12.50" + "1012345678901234567", ""));
+        }
+        finally
+        {
+            closer.Dispose();
+            form.Close();
+        }
     }
 }
