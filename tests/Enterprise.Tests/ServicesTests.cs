@@ -15,7 +15,8 @@ using dotNetPOS.Libraries.Models;
 using dotNetPOS.Libraries.OrderService;
 using Xunit;
 
-// Part 002's services against the stand-ins in stubs/: KeZhi member points, take-out orders, extended card payment.
+// Part 002's services against the stand-ins in stubs/ (KeZhi member points, take-out orders, extended card payment)
+// and FrmPayWay's card-number check.
 public class ServicesTests
 {
     /// <summary>A stand-in from stubs/ (built beside the tests), run under mono on a free 127.0.0.1 port.</summary>
@@ -117,16 +118,20 @@ public class ServicesTests
     {
         ToStandIn.Port = StandIn.FreePort();
         RetailGlobal.EnableTakOrderTestUrl = false;
+        TakOrderService service = new TakOrderService();
+        TakeOutOrder order = new TakeOutOrder { order_no = "MT20261214001", shop_id = "S01", business_type = "1" };
         using (new StandIn("TakOrderService", ToStandIn.Port))
         {
-            TakOrderService service = new TakOrderService();
-            TakeOutOrder order = new TakeOutOrder { order_no = "MT20261214001", shop_id = "S01", business_type = "1" };
             Assert.True(service.ReceiveOrder(order).IsSuccesss);
             Assert.True(service.CancelOrder(order).IsSuccesss);
             TakOrdResponse again = service.CancelOrder(order);
             Assert.False(again.IsSuccesss);
             Assert.Equal("OrderCancelled", again.ErrorCode);
         }
+        // With the service gone the error is handed back, not thrown.
+        TakOrdResponse down = service.ReceiveOrder(order);
+        Assert.False(down.IsSuccesss);
+        Assert.NotEqual("", down.ErrorMessage);
     }
 
     [Fact]
