@@ -307,7 +307,8 @@ namespace ZenroRenService
                     {
                         do { invite = random.Next(0, 100000000).ToString("D8"); } while (invites.ContainsValue(invite));
                         invites[custNo] = invite;
-                        supplier["QRCodeBuildDate"] = DateTime.Now;
+                        DateTime now = DateTime.Now;
+                        supplier["QRCodeBuildDate"] = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
                     }
                     supplier["InviteCode"] = invite;
                     supplier["AttentionQRCode"] = string.Format("{0}/qrcode/{1}", baseUrl, custNo);

@@ -30,7 +30,7 @@ namespace ZenroRen.Common
 
                 // The file name comes from Relation_no, so two suppliers with the same Relation_no
                 // share one image file.
-                string filePath = string.Format("{0}\\{1}.png", "QRCodeImage", item.Relation_no);
+                string filePath = Path.Combine("QRCodeImage", item.Relation_no + ".png");
                 // MinValue stays in place when no file exists, so the download always runs in that
                 // case.
                 DateTime lastTime = DateTime.MinValue;

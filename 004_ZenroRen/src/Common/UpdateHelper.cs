@@ -240,7 +240,7 @@ namespace ZenroRen.Common
             try
             {
                 ExecutablePathStr = ExecutablePathStr.Replace(" ", "&nbsp;");
-                updatePath = updatePath.Replace(" ", "&nbsp;");
+                updatePath = updatePath.Replace(" ", "&nbsp;").Replace('\\', Path.DirectorySeparatorChar);
                 LogHelper.LogInfo(string.Format("开始更新更新程序：{0}\r\n", updaterFilePath), "InfoAppender");
                 ProcessStartInfo info = new ProcessStartInfo(updaterFilePath);
                 info.Arguments = updatePath + " " + ExecutablePathStr;
