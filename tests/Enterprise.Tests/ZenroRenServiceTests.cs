@@ -448,8 +448,14 @@ static class Driver {
     [Fact]
     public void HeadOfficeLoginFailureNamesTheHeadOfficeAccount()
     {
-        var setting = new UserSetting { HeadDBIP = "127.0.0.1", HeadDBPort = "1", HeadDBName = "hq", HeadDBAccount = "hq_user", DBAccount = "shop_user" };
+        // A port that takes the connection and closes it: no SQL Server answers there.
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        listener.BeginAcceptTcpClient(r => listener.EndAcceptTcpClient(r).Close(), null);
+        string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+        var setting = new UserSetting { HeadDBIP = "127.0.0.1", HeadDBPort = port, HeadDBName = "hq", HeadDBAccount = "hq_user", DBAccount = "shop_user" };
         ResponseInfo result = new ZenroRen.Common.LocalDBOperater(setting.GetDBConnectString()).CheckHeadDBConnect(setting);
+        listener.Stop();
         Assert.False(result.Success);
         Assert.Contains("用户“hq_user”登陆失败", result.Message);
     }
