@@ -481,17 +481,18 @@ namespace ZenroRenService
             {
                 return Fail("缺少订单或订单明细。");
             }
-            JObject accepted = new JObject { ["OrderList"] = Store(security, orders, heads), ["OrderDetailList"] = Store(security, orderLines, lines) };
-            int newOrders = ((JArray)accepted["OrderList"]).Count;
+            int newOrders;
+            JObject accepted = new JObject { ["OrderList"] = Store(security, orders, heads, out newOrders), ["OrderDetailList"] = Store(security, orderLines, lines, out _) };
             int count;
             unnotifiedSms[security] = (unnotifiedSms.TryGetValue(security, out count) ? count : 0) + newOrders;
             unnotifiedWeiXin[security] = (unnotifiedWeiXin.TryGetValue(security, out count) ? count : 0) + newOrders;
             return Ok(accepted.ToString(Formatting.None));
         }
 
-        // Stores the rows that carry a Flow_id and answers their FlowIDs.
-        private static JArray Store(string security, Dictionary<string, Dictionary<string, JObject>> table, JArray rows)
+        // Stores the rows that carry a Flow_id and answers their FlowIDs; added: how many were new.
+        private static JArray Store(string security, Dictionary<string, Dictionary<string, JObject>> table, JArray rows, out int added)
         {
+            added = 0;
             Dictionary<string, JObject> stored;
             if (!table.TryGetValue(security, out stored))
             {
@@ -504,6 +505,10 @@ namespace ZenroRenService
                 if (id == null || id.Type == JTokenType.Null)
                 {
                     continue;
+                }
+                if (!stored.ContainsKey(id.ToString()))
+                {
+                    added++;
                 }
                 stored[id.ToString()] = row;
                 ids.Add(new JObject { ["FlowID"] = id });

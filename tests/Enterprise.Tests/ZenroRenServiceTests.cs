@@ -141,15 +141,23 @@ public class ZenroRenServiceTests : IDisposable
     static string ClickForMessage(Form form, string handler)
     {
         string text = null;
+        // Read as soon as the box's loop is idle, in case another timer closes it first.
+        EventHandler read = (s, e) =>
+        {
+            foreach (Form f in Application.OpenForms)
+                if (f.GetType().Name == "MessageBoxForm" && text == null) text = (string)Field(f, "msgbox_text");
+        };
         var timer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
             foreach (Form f in Application.OpenForms)
-                if (f.GetType().Name == "MessageBoxForm") { timer.Stop(); text = (string)Field(f, "msgbox_text"); f.DialogResult = DialogResult.OK; return; }
+                if (f.GetType().Name == "MessageBoxForm") { timer.Stop(); read(s, e); f.DialogResult = DialogResult.OK; return; }
         };
+        Application.Idle += read;
         timer.Start();
         Click(form, handler);
         timer.Dispose();
+        Application.Idle -= read;
         return text;
     }
 
@@ -262,7 +270,7 @@ static class Driver {
             // Mono's WCF client may hang when called with the WinForms context (see the tests).
             System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             typeof(ZenroRen.MainForm).GetMethod(""btnCheckNewVersion_Click"", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
-            if (!form.bgw_DownloadUpdatePackage.IsBusy) Environment.Exit(3);
+            if (!form.bgw_DownloadUpdatePackage.IsBusy) { Console.WriteLine(""NOTHING STARTED""); Environment.Exit(3); }
         };
         answer.Start();
         click.Start();
@@ -287,7 +295,8 @@ static class Driver {
         return program;
     }
 
-    string RunProgram(string program, out int exitCode)
+    // The driver's output; it must end by itself (Mono may crash on the way out, so its exit code isn't read).
+    string RunProgram(string program)
     {
         string elsewhere = Path.Combine(work, "elsewhere");
         Directory.CreateDirectory(elsewhere);
@@ -302,9 +311,10 @@ static class Driver {
             driver.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
             driver.BeginOutputReadLine();
             driver.BeginErrorReadLine();
-            if (!driver.WaitForExit(90000)) driver.Kill();
+            bool ended = driver.WaitForExit(90000);
+            if (!ended) driver.Kill();
             driver.WaitForExit();
-            exitCode = driver.ExitCode;
+            lock (output) Assert.True(ended, output.ToString());
         }
         lock (output) return output.ToString();
     }
@@ -326,11 +336,10 @@ static class Driver {
         using (var service = new Service(NewVersionFolder(), string.Join(".", current)))
         {
             string program = InstallProgram(service.Port);
-            int exitCode;
-            string output = RunProgram(program, out exitCode);
+            string output = RunProgram(program);
             Assert.Contains("MESSAGE 已检测到新版本" + string.Join(".", current), output);
             Assert.Contains("PROGRESS 助手更新包下载完成。", output);
-            Assert.True(exitCode == 0, output);
+            Assert.DoesNotContain("NOTHING STARTED", output);
             Assert.True(File.Exists(Path.Combine(program, "Update", "AssistantUpdate.zip")));
             Assert.True(File.Exists(Path.Combine(program, "Update", "AssistantUpdate", "lang", "zh", "strings.txt")));
             // The updater runs on after the program has exited.
@@ -348,10 +357,9 @@ static class Driver {
         using (var service = new Service(NewVersionFolder(), UITools.GetAppVer()))
         {
             string program = InstallProgram(service.Port);
-            int exitCode;
-            string output = RunProgram(program, out exitCode);
+            string output = RunProgram(program);
             Assert.Contains("MESSAGE 已是最新版本，无需升级！服务器版本：" + UITools.GetAppVer(), output);
-            Assert.Equal(3, exitCode);
+            Assert.Contains("NOTHING STARTED", output);
             Assert.False(Directory.Exists(Path.Combine(program, "Update")));
         }
     }
