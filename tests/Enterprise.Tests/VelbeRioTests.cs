@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -20,14 +21,15 @@ public class VelbeRioTests : IDisposable
         File.Delete("toprint.txt");
     }
 
-    // Once a T is shown (modally), hands it to answer.
+    // Once a T is shown (modally), hands it to answer; forms that were open before are not its.
     static void WhenShown<T>(Action<T> answer) where T : Form
     {
+        var before = Application.OpenForms.Cast<Form>().ToList();
         var timer = new Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
             foreach (Form f in Application.OpenForms)
-                if (f is T && f.Visible) { timer.Dispose(); answer((T)f); return; }
+                if (f is T && f.Visible && !before.Contains(f)) { timer.Dispose(); answer((T)f); return; }
         };
         timer.Start();
     }

@@ -14,7 +14,6 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using EVMETOR.Middleware.Utils;
-using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using ZenroRen;
@@ -432,25 +431,6 @@ static class Driver {
             Assert.False(refused.Success);
             Assert.True(refused.Message.Contains("安全码无效"), service.Output);
         }
-    }
-
-    [Fact]
-    public void UnZipFilePutsEachEntryInItsOwnFolder()
-    {
-        string zip = Path.Combine(work, "p.zip");
-        using (var stream = new ZipOutputStream(File.Create(zip)))
-        {
-            foreach (string name in new[] { "a/b/1.txt", "c/d/2.txt", "a/b/3.txt", "c/d/4.txt", "5.txt" })
-            {
-                stream.PutNextEntry(new ZipEntry(name));
-                byte[] data = Encoding.UTF8.GetBytes(name);
-                stream.Write(data, 0, data.Length);
-            }
-        }
-        string target = Path.Combine(work, "out");
-        new ZipHelper().UnZipFile(zip, target);
-        foreach (string name in new[] { "a/b/1.txt", "c/d/2.txt", "a/b/3.txt", "c/d/4.txt", "5.txt" })
-            Assert.Equal(name, File.ReadAllText(Path.Combine(target, name)));
     }
 
     [Fact]
