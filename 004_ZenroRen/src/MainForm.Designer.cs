@@ -393,7 +393,7 @@ namespace ZenroRen
 		private System.Windows.Forms.Button btnServiceSetting;
 		private System.Windows.Forms.Button btnClearLog;
 		private System.Windows.Forms.Timer timer1;
-		private System.Windows.Forms.NotifyIcon notifyIcon1;
+		public System.Windows.Forms.NotifyIcon notifyIcon1;
 		private System.Windows.Forms.ContextMenuStrip MinMenu;
 		private System.Windows.Forms.ToolStripMenuItem closePrograme;
 		private System.Windows.Forms.Label lbUserSettingState;

@@ -79,13 +79,13 @@ namespace ZenroRen
 		private void Init()
 		{
 			this.serviceSetting = new AssistantHelper();
+            ResponseInfo response = this.serviceSetting.Init();
             string assitantProgrameName = this.serviceSetting.GetAssistantProgrameName();
             Text = string.Format("{0}{1}", assitantProgrameName, UITools.GetAppVer());
             notifyIcon1.BalloonTipText = string.Format("{0}运行中.....", assitantProgrameName);
             notifyIcon1.Text = assitantProgrameName;
             notifyIcon1.ShowBalloonTip(2000,"提示", notifyIcon1.BalloonTipText, ToolTipIcon.Info);
 			//如果运行参数不为空，则自动配置助手参数，参数中用双引号分开，前面是产品名，后面是数据库连接串
-            ResponseInfo response = this.serviceSetting.Init();
             // Exactly one double quote must split the argument, e.g. 产品名"Data Source=host;User
             // id=sa;password=x gives two parts; an empty argument or extra quotes leave startParam
             // unfilled.

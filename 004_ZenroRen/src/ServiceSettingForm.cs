@@ -650,6 +650,10 @@ namespace ZenroRen
                 // it.
                 btnNext.Visible = false;
             }
+            // Mono's TabControl shows the controls of a page attached while the form is shown only
+            // when the page is selected anew.
+            tabControl2.SelectedIndex = -1;
+            tabControl2.SelectedIndex = 0;
         }
         /// <summary>
         /// 步骤检查

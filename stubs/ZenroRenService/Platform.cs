@@ -169,7 +169,12 @@ namespace ZenroRenService
                     return Fail("账号或密码不正确。");
                 }
             }
+            // The program sends its head office's number (t_evmetor_customer) as CustomerGID.
             string custNo = Text(customer, "Cust_no");
+            if (string.IsNullOrEmpty(custNo))
+            {
+                custNo = Text(customer, "CustomerGID");
+            }
             if (string.IsNullOrEmpty(custNo))
             {
                 custNo = Guid.NewGuid().ToString("N");

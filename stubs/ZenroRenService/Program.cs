@@ -25,7 +25,7 @@ namespace ZenroRenService
                 string updater = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EvmetorScmAssistant.Updater.exe");
                 package = new UpdatePackage(args[1], updater, args.Length > 2 ? args[2] : null);
             }
-            SoapServer server = new SoapServer(port, new Platform(baseUrl, package, "云采订单助手"), package);
+            SoapServer server = new SoapServer(port, new Platform(baseUrl, package, "云采供应链订单助手"), package);
             server.Start();
             Console.WriteLine("listening on {0}/EVMETORScmService.asmx{1}", baseUrl,
                 package == null ? "" : string.Format(", update package {0}", package.Version));

@@ -33,19 +33,14 @@ public class ZenroRenServiceTests : IDisposable
     readonly string oldDirectory = Environment.CurrentDirectory;
     readonly SynchronizationContext oldContext = SynchronizationContext.Current;
 
-    // Mono's WCF client, called on a thread whose context is WinForms', now and then waits for a reply
-    // posted to that very context and hangs till its timeout: these tests call without that context.
     public ZenroRenServiceTests()
     {
         Directory.CreateDirectory(work);
         Environment.CurrentDirectory = work;
-        WindowsFormsSynchronizationContext.AutoInstall = false;
-        SynchronizationContext.SetSynchronizationContext(null);
     }
 
     public void Dispose()
     {
-        WindowsFormsSynchronizationContext.AutoInstall = true;
         SynchronizationContext.SetSynchronizationContext(oldContext);
         Environment.CurrentDirectory = oldDirectory;
         try { Directory.Delete(work, true); } catch (IOException) { }
@@ -167,14 +162,15 @@ public class ZenroRenServiceTests : IDisposable
         return form;
     }
 
-    // A head office registered on the platform with the SMS code, as the wizard's save sends it (10003, 10001).
+    // A head office registered on the platform with the SMS code, as the wizard's save sends it (10003, 10001);
+    // CustNo is the number its database holds (t_evmetor_customer), sent as CustomerGID.
     static AssistantHelper Register(Service service, string phone)
     {
-        var helper = new AssistantHelper { UserSettingInfo = new UserSetting { Account = phone, IsHeadquarters = true, Security = Utils.GetSecurity() } };
+        var helper = new AssistantHelper { UserSettingInfo = new UserSetting { Account = phone, IsHeadquarters = true, Security = Utils.GetSecurity(), CustNo = Utils.GetGUID() } };
         Assert.True(helper.GetRegisterQRCode(phone).Success);
         var customer = new Customer
         {
-            Cust_no = Utils.GetGUID(), Account = phone, PassWord = EVMETORSecurity.Md5Encrypt("abc123456"), IsRegister = true,
+            CustomerGID = helper.UserSettingInfo.CustNo, Account = phone, PassWord = EVMETORSecurity.Md5Encrypt("abc123456"), IsRegister = true,
             Security = helper.UserSettingInfo.Security, QRCode = service.WaitFor("SMS to " + phone + ": 注册验证码 ([0-9]{6})")
         };
         ServiceResponse reply = ServiceHelper.SendEVMETORRequest("10001", helper.UserSettingInfo.Security, JsonHelper.SerializeObject(customer));
@@ -187,6 +183,52 @@ public class ZenroRenServiceTests : IDisposable
         ServiceResponse reply = ServiceHelper.SendEVMETORRequest(messageNo, helper.UserSettingInfo.Security, "list");
         Assert.True(reply.Success, reply.ErrorMessage);
         return JArray.Parse(reply.Data);
+    }
+
+    // Mono's WCF client, called with WinForms' synchronization context, now and then (here about one
+    // call in 60) waits out its 1-minute timeout for a reply it had.
+    [Fact]
+    public void PlatformCallsFromAWinFormsThreadAnswerAtOnce()
+    {
+        using (var service = new Service())
+        {
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            for (int i = 0; i < 100; i++)
+            {
+                Stopwatch watch = Stopwatch.StartNew();
+                Assert.True(ServiceHelper.SendEVMETORRequest("10202", "", "GetAssistantPogramName").Success);
+                Assert.InRange(watch.ElapsedMilliseconds, 0, 10000);
+            }
+        }
+    }
+
+    // Without SQL Server the start's database check fails, and the start waits 20 s and tries again.
+    [Fact]
+    public void StartWithSavedSettingsShowsThePlatformsProgramName()
+    {
+        using (var service = new Service())
+        {
+            AssistantHelper helper = Register(service, "13800138004");
+            Assert.True(helper.SaveUserSetting(helper.UserSettingInfo).Success);
+            using (var form = new MainForm())
+            {
+                Assert.Equal("云采供应链订单助手" + UITools.GetAppVer(), form.Text);
+                Assert.Equal("云采供应链订单助手", ((NotifyIcon)Field(form, "notifyIcon1")).Text);
+            }
+        }
+    }
+
+    // The branch sends the number it reads from its head office's database.
+    [Fact]
+    public void BranchRegistersUnderItsHeadOffice()
+    {
+        using (var service = new Service())
+        {
+            AssistantHelper head = Register(service, "13800138005");
+            var branch = new AssistantHelper { UserSettingInfo = new UserSetting { CustNo = head.UserSettingInfo.CustNo, Account = "13800138005", Security = head.UserSettingInfo.Security } };
+            ResponseInfo reply = branch.SendBranchInitRequest();
+            Assert.True(reply.Success, reply.Message);
+        }
     }
 
     [Fact]
@@ -252,6 +294,7 @@ using System; using System.Reflection; using System.Windows.Forms;
 static class Driver {
     [STAThread] static void Main() {
         var form = new ZenroRen.MainForm();
+        form.notifyIcon1.Disposed += (s, e) => Console.WriteLine(""TRAY DISPOSED"");
         var answer = new Timer { Interval = 50 };
         answer.Tick += (s, e) => {
             foreach (Form f in Application.OpenForms) {
@@ -266,8 +309,6 @@ static class Driver {
         var click = new Timer { Interval = 500 };
         click.Tick += (s, e) => {
             click.Stop();
-            // Mono's WCF client may hang when called with the WinForms context (see the tests).
-            System.Threading.SynchronizationContext.SetSynchronizationContext(null);
             typeof(ZenroRen.MainForm).GetMethod(""btnCheckNewVersion_Click"", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
             if (!form.bgw_DownloadUpdatePackage.IsBusy) { Console.WriteLine(""NOTHING STARTED""); Environment.Exit(3); }
         };
@@ -339,6 +380,8 @@ static class Driver {
             Assert.Contains("MESSAGE 已检测到新版本" + string.Join(".", current), output);
             Assert.Contains("PROGRESS 助手更新包下载完成。", output);
             Assert.DoesNotContain("NOTHING STARTED", output);
+            // Left to its finalizer, Mono's tray icon hangs or crashes the exit.
+            Assert.Contains("TRAY DISPOSED", output);
             Assert.True(File.Exists(Path.Combine(program, "Update", "AssistantUpdate.zip")));
             Assert.True(File.Exists(Path.Combine(program, "Update", "AssistantUpdate", "lang", "zh", "strings.txt")));
             // The updater runs on after the program has exited.

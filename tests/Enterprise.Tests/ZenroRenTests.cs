@@ -104,7 +104,8 @@ namespace Enterprise.Tests
                     seen.Add("edition enabled " + edition.Enabled);
                     edition.SelectedIndex = 1;
                     Ui.Call(f, "btnNext_Click");
-                    seen.Add("branch step " + Ui.Get<int>(f, "CurrentStep") + " " + dbName.Text);
+                    // Each step's page shows its fields.
+                    seen.Add("branch step " + Ui.Get<int>(f, "CurrentStep") + " " + dbName.Text + " " + dbName.Visible);
                     Ui.Call(f, "btnLast_Click");
                     edition.SelectedIndex = 0;
                     // A headquarters-only product locks the edition.
@@ -112,7 +113,7 @@ namespace Enterprise.Tests
                     seen.Add("eshop5 edition enabled " + edition.Enabled);
                     product.SelectedItem = "商锐9.5";
                     Ui.Call(f, "btnNext_Click");
-                    seen.Add("hq step " + Ui.Get<int>(f, "CurrentStep"));
+                    seen.Add("hq step " + Ui.Get<int>(f, "CurrentStep") + " " + Ui.Get<TextBox>(f, "txtAccount").Visible);
 
                     FillAccount(f, "123", "", "", "");
                     Ui.Call(f, "btnGetQRCode_Click");          // phone number checked before any request
@@ -128,7 +129,7 @@ namespace Enterprise.Tests
                     seen.Add("still step " + Ui.Get<int>(f, "CurrentStep"));
                     FillAccount(f, "13800138000", "abc123456x", "abc123456x", "1234");
                     Ui.Call(f, "btnNext_Click");
-                    seen.Add("db step " + Ui.Get<int>(f, "CurrentStep"));
+                    seen.Add("db step " + Ui.Get<int>(f, "CurrentStep") + " " + dbName.Visible);
 
                     // Port 1-65535, checked before any connection is tried.
                     foreach (string port in new[] { "0", "65536", "x" })
@@ -151,7 +152,7 @@ namespace Enterprise.Tests
                     ui.Pump(() => done, 10000);
                 }
                 Assert.Contains("测试连接", help);
-                Assert.Equal(new[] { "edition enabled True", "branch step 3 pos95_branch", "eshop5 edition enabled False", "hq step 2", "still step 2", "db step 3" }, seen);
+                Assert.Equal(new[] { "edition enabled True", "branch step 3 pos95_branch True", "eshop5 edition enabled False", "hq step 2 True", "still step 2", "db step 3 True" }, seen);
                 string port65535 = "“数据库端口”需在1~65535之间。";
                 Assert.Equal(new[] {
                     "手机号码格式不正确。", "“密码”不能为空。",

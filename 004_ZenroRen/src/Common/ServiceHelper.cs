@@ -1,6 +1,7 @@
 using System;
 using ZenroRen.Model;
 using System.ServiceModel;
+using System.Threading;
 using ZenroRen.Core.Utils;
 using System.ServiceModel.Channels;
 
@@ -41,6 +42,10 @@ namespace ZenroRen.Common
                 }
 
                 string resultValue = string.Empty;
+                // Mono's WCF client, called on a thread with WinForms' synchronization context, now
+                // and then waits out its timeout for a reply it had: the call is made without it.
+                SynchronizationContext context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
                 try
                 {
                     //调用WebService
@@ -53,6 +58,10 @@ namespace ZenroRen.Common
                 {
                     response.Success = false;
                     response.ErrorMessage = "发送SISS服务失败，原因：" + ex.Message;
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(context);
                 }
             }
 

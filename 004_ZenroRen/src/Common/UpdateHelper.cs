@@ -246,6 +246,9 @@ namespace ZenroRen.Common
                 info.Arguments = updatePath + " " + ExecutablePathStr;
                 Process.Start(info);
                 LogHelper.LogInfo(string.Format("结束更新更新程序：{0}\r\n", updaterFilePath), "InfoAppender");
+                // Disposed here, on its own thread: Mono's tray icon is in no container, and its
+                // finalizer, run by Exit, calls into this thread and hangs or crashes the exit.
+                form.notifyIcon1.Dispose();
                 Environment.Exit(0);
             }
             catch (Exception ex)

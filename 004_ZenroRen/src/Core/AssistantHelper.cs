@@ -33,8 +33,7 @@ namespace ZenroRen.Core
             string name = "云采订单助手";
             try
             {
-                // Any failure, including a null UserSettingInfo, is swallowed so a name is always
-                // returned.
+                // Any failure is swallowed so a name is always returned.
                 ServiceResponse response = ServiceHelper.SendEVMETORRequest("10202", UserSettingInfo.Security, "GetAssistantPogramName");
                 if (response.Success)
                 {
