@@ -202,8 +202,13 @@ public class UnionPayTests : IDisposable
     {
         Bank00 bank = SetUpBank00();
         BankResult paid = Bank00Sale(bank, "70");
-        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, card_no, pay_amount, oper_date, memo) values (1, 1, @f, 'CRD', 'A', @c, 70, @d, @m)",
+        // The receipt was paid cash 10, card 70, cash 20; only the card payment is refunded.
+        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, card_no, pay_amount, oper_date, memo) values (1, 1, @f, 'RMB', 'A', '', 10, @d, ''), (2, 2, @f, 'CRD', 'A', @c, 70, @d, @m), (3, 3, @f, 'RMB', 'A', '', 20, @d, 'x')",
             new SQLiteParameter("@f", Flow), new SQLiteParameter("@c", paid.Card_no), new SQLiteParameter("@d", DateTime.Now), new SQLiteParameter("@m", paid.Memo));
+        File.Delete("LPT1"); // a refund cancelled at its reference prints no slip, not the sale's again
+        using (new Dialogs().On<velbeRio.FrmSysTranno>(f => f.CancelButton.PerformClick()))
+            Assert.Equal(0m, bank.SelectCardRET(90m, 0m, "01", "1001", Flow, "B").Pay_amount);
+        Assert.Equal("", Printed());
 
         BankResult refunded;
         string reference = paid.Memo.Split('/')[0];
@@ -218,6 +223,8 @@ public class UnionPayTests : IDisposable
     public void Bank00CancelledDialogReturnsAnEmptyBank()
     {
         Bank00 bank = SetUpBank00();
+        Bank00Sale(bank, "70");
+        File.Delete("LPT1"); // the paid sale's slip is not printed again
         BankResult paid;
         using (var d = new Dialogs().On<velbeRio.FrmPayAmount>(f => f.CancelButton.PerformClick()))
         {

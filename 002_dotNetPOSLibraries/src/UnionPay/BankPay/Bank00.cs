@@ -140,8 +140,6 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                  succ = 0;
                  errMsg = string.Empty;
 
-                 // printFileName is not cleared, so after a failed reply it still names the
-                 // previous receipt file.
                  if (!string.IsNullOrEmpty(printFileName)) PrintBank00(printFileName, "");
 
                 return BankInfo;
@@ -175,9 +173,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
 
                 decimal Money =  countMoney - removeMoney;
 
-                // "%" is passed as the trace pattern, so GetFlowMoney is given no trace filter
-                // here.
-                string CRD_TraceNo2 = "%";
+                // Only a card payment's memo as the bank module writes it (batch/system/UnionPay/
+                // time/trace) matches, so the receipt's cash and other payments are left out.
+                string CRD_TraceNo2 = "%/%/%/%/%";
 
                 Dictionary<string, string> fhk = RetailGlobal.Bll.GetFlowMoney(flowNo, CRD_TraceNo2);
 
@@ -267,6 +265,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
         /// </summary>
         public Models.Bank SetOutBank(string xml,Models.Bank inparm )
         {
+            // Only a successful reply names a slip; a failed one leaves none to print.
+            printFileName = string.Empty;
             if (string.IsNullOrEmpty( xml)) return inparm;
 
             XmlDocument doc = new XmlDocument();  
