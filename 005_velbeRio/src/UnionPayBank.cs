@@ -284,6 +284,8 @@ namespace velbeRio
         {
             BankParm bi = new BankParm();
             BankParm bo = new BankParm();
+            // The settings are loaded first: ParseInput falls back to their terminal and merchant numbers.
+            if (bank == null) Init();
             try
             {
                 //解释传入的字符串
@@ -295,7 +297,6 @@ namespace velbeRio
                 bo.MessageText = "传入参数不正确:" + ex.Message;
                 return ParseOutput(bo); ;
             }
-            if (bank == null) Init();
             if (bank == null)
             {
                 bo.Response = 0;

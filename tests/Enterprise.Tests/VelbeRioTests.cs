@@ -79,6 +79,9 @@ public class VelbeRioTests : IDisposable
         Assert.Equal("11", V(sale, "TransType"));
         Assert.Equal("12.34", V(sale, "Amount"));
         Assert.Matches("^45635100[0-9]{11}$", V(sale, "CardNo"));
+        // The first request of this UnionPayBank (made before FrmSetup wrote the settings) has the configured numbers.
+        Assert.Equal("T0001", V(sale, "TerminalNo"));
+        Assert.Equal("M0001", V(sale, "MerchantNo"));
         Assert.Equal(2, upbank.printNum);
         string reference = V(sale, "ReferenceNO"), memo = V(sale, "Memo");
         string[] parts = memo.Split('/');
@@ -96,9 +99,6 @@ public class VelbeRioTests : IDisposable
         Assert.Equal("12", V(refund, "TransType"));
         Assert.Equal("12.34", V(refund, "Amount"));
         Assert.Equal(parts[3], V(refund, "Memo").Split('/')[3]);
-        // The module is loaded by the sale (after its XML was read), so from now on the configured numbers fill in.
-        Assert.Equal("T0001", V(refund, "TerminalNo"));
-        Assert.Equal("M0001", V(refund, "MerchantNo"));
         Assert.Contains("交易类型:退货", File.ReadAllText(V(refund, "PrintFile"), Encoding.Default));
 
         string signIn = upbank.Request("<xml><TransType>21</TransType><OperID>1001</OperID><PosID>01</PosID></xml>");
