@@ -285,6 +285,36 @@ public class UnionPayTests : IDisposable
         Assert.Equal("9001", Sql(false, "select other1 from t_rm_operator_log where oper_type = 'GRA'"));
     }
 
+    // FrmPayWayNew is FrmPayWay with the payment-way group under the keypad: under Mono's font scaling the group, the
+    // amount box and the keys stay inside their places, and a clicked key types into the box that has the focus.
+    [Fact]
+    public void FrmPayWayNewShowsItsWaysAndItsKeypadTypesIntoTheFocusedBox()
+    {
+        var form = new FrmPayWayNew("CRD", 50m, true);
+        bool groupApart = false, amountInside = false, keysInside = false;
+        using (new Dialogs().On<FrmPayWayNew>(f =>
+        {
+            Control pad = f.Controls.Find("keyBoardWithBg1", true)[0], group = f.Controls.Find("gbWay", true)[0];
+            var amount = (TextBox)f.Controls.Find("txtAmount", true)[0];
+            groupApart = f.ClientRectangle.Contains(group.Bounds) && !group.Bounds.IntersectsWith(pad.Bounds);
+            amountInside = f.ClientRectangle.Contains(amount.Parent.Bounds);
+            keysInside = pad.Controls.Cast<Control>().All(k => pad.ClientRectangle.Contains(k.Bounds));
+            ((RadioButton)f.Controls.Find("rbFenqi", true)[0]).PerformClick();
+            amount.Select();
+            amount.SelectAll();
+            foreach (string key in new[] { "←", "1", "2", ".", "5", "00", "Enter" })
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pad.Controls.Cast<Control>().First(k => k.Text == key), new object[] { EventArgs.Empty });
+            f.Close(); // (as cancelled, should Enter not have reached the form)
+        }))
+            form.ShowDialog();
+        Assert.True(groupApart);
+        Assert.True(amountInside);
+        Assert.True(keysInside);
+        Assert.False(form.IsCancel);
+        Assert.Equal(12.5m, form.ReturnMoney);
+        Assert.Equal(2m, form.ReturnWay);
+    }
+
     [Theory]
     [InlineData(typeof(Bank34))]
     [InlineData(typeof(Bank37))]

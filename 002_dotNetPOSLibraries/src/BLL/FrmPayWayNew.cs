@@ -119,14 +119,15 @@ namespace dotNetPOS.Libraries.BLL
             this.gbWay.Controls.Add(this.rbPoint);
             this.gbWay.Controls.Add(this.lbFenqi);
             this.gbWay.Controls.Add(this.txtFenqi);
-            this.gbWay.Location = new System.Drawing.Point(19, 400);
+            // Below the keypad, in the base form's size as its font scaling left it (416 high as designed).
+            this.gbWay.Location = new System.Drawing.Point(19, this.ClientSize.Height - 16);
             this.gbWay.Name = "gbWay";
             this.gbWay.Size = new System.Drawing.Size(323, 80);
             this.gbWay.Text = "交易方式";
             // 
             // FrmPayWayNew
             // 
-            this.ClientSize = new System.Drawing.Size(360, 490);
+            this.ClientSize = new System.Drawing.Size(this.ClientSize.Width, this.gbWay.Bottom + 10);
             this.Controls.Add(this.gbWay);
             this.Name = "FrmPayWayNew";
             this.gbWay.ResumeLayout(false);

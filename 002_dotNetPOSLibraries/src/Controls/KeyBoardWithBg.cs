@@ -38,10 +38,12 @@ namespace dotNetPOS.Libraries.Controls
                     Controls.Add(key);
                 }
             }
-            Resize += new EventHandler(KeyBoardWithBg_Resize);
+            // On layout, not on resize: a form's font scaling sizes the keypad and then scales the keys
+            // again, which pushed the right column and bottom row out of it under Mono.
+            Layout += new LayoutEventHandler(KeyBoardWithBg_Layout);
         }
 
-        private void KeyBoardWithBg_Resize(object sender, EventArgs e)
+        private void KeyBoardWithBg_Layout(object sender, LayoutEventArgs e)
         {
             int w = Width / 4, h = Height / 4;
             for (int i = 0; i < Controls.Count; i++)
@@ -52,7 +54,22 @@ namespace dotNetPOS.Libraries.Controls
 
         private void Key_Click(object sender, EventArgs e)
         {
-            SendKeys.Send((string)((Control)sender).Tag);
+            string keys = (string)((Control)sender).Tag;
+            Control box = FindForm() == null ? null : FindForm().ActiveControl;
+            // SendKeys types into the active window, which Mono learns only from a window manager or the
+            // X input focus; with neither (a bare X server such as Xvfb) it types nothing. The key then
+            // goes to the focused control as the message loop hands it on: WM_KEYDOWN for a named key,
+            // WM_CHAR for what it types (a text box deletes on the backspace character).
+            if (Form.ActiveForm != null || box == null) { SendKeys.Send(keys); return; }
+            Keys key = keys == "{BACKSPACE}" ? Keys.Back : keys == "{ESC}" ? Keys.Escape : keys == "{ENTER}" ? Keys.Enter : keys == "{TAB}" ? Keys.Tab : Keys.None;
+            if (key != Keys.None) Deliver(box, 0x100, (int)key);
+            foreach (char c in key == Keys.None ? keys : key == Keys.Back ? "\b" : "") Deliver(box, 0x102, c);
+        }
+
+        private static void Deliver(Control box, int msg, int wParam)
+        {
+            Message m = Message.Create(box.Handle, msg, (IntPtr)wParam, IntPtr.Zero);
+            if (!box.PreProcessMessage(ref m)) box.WindowTarget.OnMessage(ref m);
         }
     }
 }
