@@ -202,8 +202,13 @@ public class UnionPayTests : IDisposable
     {
         Bank00 bank = SetUpBank00();
         BankResult paid = Bank00Sale(bank, "70");
-        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, card_no, pay_amount, oper_date, memo) values (1, 1, @f, 'CRD', 'A', @c, 70, @d, @m)",
+        // The receipt was paid cash 10, card 70, cash 20; only the card payment is refunded.
+        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, card_no, pay_amount, oper_date, memo) values (1, 1, @f, 'RMB', 'A', '', 10, @d, ''), (2, 2, @f, 'CRD', 'A', @c, 70, @d, @m), (3, 3, @f, 'RMB', 'A', '', 20, @d, 'x')",
             new SQLiteParameter("@f", Flow), new SQLiteParameter("@c", paid.Card_no), new SQLiteParameter("@d", DateTime.Now), new SQLiteParameter("@m", paid.Memo));
+        File.Delete("LPT1"); // a refund cancelled at its reference prints no slip, not the sale's again
+        using (new Dialogs().On<velbeRio.FrmSysTranno>(f => f.CancelButton.PerformClick()))
+            Assert.Equal(0m, bank.SelectCardRET(90m, 0m, "01", "1001", Flow, "B").Pay_amount);
+        Assert.Equal("", Printed());
 
         BankResult refunded;
         string reference = paid.Memo.Split('/')[0];
@@ -218,6 +223,8 @@ public class UnionPayTests : IDisposable
     public void Bank00CancelledDialogReturnsAnEmptyBank()
     {
         Bank00 bank = SetUpBank00();
+        Bank00Sale(bank, "70");
+        File.Delete("LPT1"); // the paid sale's slip is not printed again
         BankResult paid;
         using (var d = new Dialogs().On<velbeRio.FrmPayAmount>(f => f.CancelButton.PerformClick()))
         {
@@ -276,6 +283,36 @@ public class UnionPayTests : IDisposable
         Assert.Equal(40m, form.ReturnMoney);
         Assert.Equal("ok", form.ReturnMemo);
         Assert.Equal("9001", Sql(false, "select other1 from t_rm_operator_log where oper_type = 'GRA'"));
+    }
+
+    // FrmPayWayNew is FrmPayWay with the payment-way group under the keypad: under Mono's font scaling the group, the
+    // amount box and the keys stay inside their places, and a clicked key types into the box that has the focus.
+    [Fact]
+    public void FrmPayWayNewShowsItsWaysAndItsKeypadTypesIntoTheFocusedBox()
+    {
+        var form = new FrmPayWayNew("CRD", 50m, true);
+        bool groupApart = false, amountInside = false, keysInside = false;
+        using (new Dialogs().On<FrmPayWayNew>(f =>
+        {
+            Control pad = f.Controls.Find("keyBoardWithBg1", true)[0], group = f.Controls.Find("gbWay", true)[0];
+            var amount = (TextBox)f.Controls.Find("txtAmount", true)[0];
+            groupApart = f.ClientRectangle.Contains(group.Bounds) && !group.Bounds.IntersectsWith(pad.Bounds);
+            amountInside = f.ClientRectangle.Contains(amount.Parent.Bounds);
+            keysInside = pad.Controls.Cast<Control>().All(k => pad.ClientRectangle.Contains(k.Bounds));
+            ((RadioButton)f.Controls.Find("rbFenqi", true)[0]).PerformClick();
+            amount.Select();
+            amount.SelectAll();
+            foreach (string key in new[] { "←", "1", "2", ".", "5", "00", "Enter" })
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pad.Controls.Cast<Control>().First(k => k.Text == key), new object[] { EventArgs.Empty });
+            f.Close(); // (as cancelled, should Enter not have reached the form)
+        }))
+            form.ShowDialog();
+        Assert.True(groupApart);
+        Assert.True(amountInside);
+        Assert.True(keysInside);
+        Assert.False(form.IsCancel);
+        Assert.Equal(12.5m, form.ReturnMoney);
+        Assert.Equal(2m, form.ReturnWay);
     }
 
     [Theory]
