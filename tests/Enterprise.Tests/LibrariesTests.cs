@@ -145,11 +145,11 @@ public class LibrariesTests
         foreach (var c in new[] { new[] { "10", "食品", "" }, new[] { "20", "日用", "" }, new[] { "1001", "水果", "10" } })
             item.ExecuteSql("insert into t_bd_item_cls(item_clsno, item_clsname, item_flag, cls_parent) values (@no, @name, '0', @parent)",
                 P("@no", c[0], "@name", c[1], "@parent", c[2]));
-        foreach (var i in new[] { new object[] { "A1", "苹果", "PG", 5m }, new object[] { "A2", "香蕉", "XJ", 3m }, new object[] { "A3", "梨", "LI", 4m } })
+        foreach (var i in new[] { new object[] { "A1", "苹果", "PG", 5m }, new object[] { "A2", "香蕉", "XJ", 3.5m }, new object[] { "A3", "梨", "LI", 4m } })
             item.ExecuteSql("insert into t_bd_item_info(item_no, item_name, item_rem, item_clsno, sale_price) values (@no, @name, @rem, '1001', @price)",
                 P("@no", i[0], "@name", i[1], "@rem", i[2], "@price", i[3]));
         // A promotion running now makes A1 the cheapest.
-        item.ExecuteSql("insert into t_rm_spec_price(flow_no, item_no, spe_price, start_date, end_date) values (1, 'A1', 2, @s, @e)",
+        item.ExecuteSql("insert into t_rm_spec_price(flow_no, item_no, spe_price, start_date, end_date) values (1, 'A1', 1.99, @s, @e)",
             P("@s", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"), "@e", DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss")));
 
         var bll = new TouchScreenItemBll();
@@ -167,10 +167,12 @@ public class LibrariesTests
         Assert.Equal(3, count);
         Assert.Equal(2, page.Rows.Count);
         Assert.Equal("A1", page.Rows[0]["item_no"]);
-        Assert.Equal(2m, Convert.ToDecimal(page.Rows[0]["unit_price"]));
+        Assert.Equal(1.99m, Convert.ToDecimal(page.Rows[0]["unit_price"]));
         Assert.Equal("A3", bll.GetItemPage("00", new List<string> { "1001", "20" }, 2, 2, ref count, true, false, false).Rows[0]["item_no"]);
 
         DataTable all = bll.GetItemAllData("00", true, true, false);
+        // By mnemonic the whole price (LI) comes first; the sale and promotion prices after it keep their fractions.
+        Assert.Equal(new[] { 4m, 1.99m, 3.5m }, Array.ConvertAll(all.Select(), r => Convert.ToDecimal(r["unit_price"])));
         DataTable found = bll.GetItemAllByRem(all, "PG", 0, 10, ref count);
         Assert.Equal(1, count);
         Assert.Equal("苹果", found.Rows[0]["item_name"]);

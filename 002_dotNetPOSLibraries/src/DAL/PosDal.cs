@@ -14,10 +14,10 @@ namespace dotNetPOS.Libraries.DAL
         /// Sale price, or the price of a promotion of t_rm_spec_price running now for the branch.
         /// </summary>
         private const string ItemSelect = @"select i.item_no, i.item_name, i.item_rem, c.item_flag,
-                ifnull((select s.spe_price from t_rm_spec_price s
+                cast(ifnull((select s.spe_price from t_rm_spec_price s
                         where s.item_no = i.item_no and @now between s.start_date and s.end_date
                           and (ifnull(s.branch_no, '') = '' or s.branch_no = @branch_no)
-                        order by s.flow_no desc limit 1), i.sale_price) as unit_price
+                        order by s.flow_no desc limit 1), i.sale_price) as real) as unit_price
             from t_bd_item_info i left join t_bd_item_cls c on c.item_clsno = i.item_clsno ";
 
         private DataTable QueryItems(string branchNo, string where, List<SQLiteParameter> paras, int start, int pageSize, out int count,
