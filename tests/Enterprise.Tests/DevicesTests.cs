@@ -224,6 +224,10 @@ public class DevicesTests : IDisposable
         string sent = Ascii(Received(log)).Substring(shown);
         Assert.EndsWith(lines("", "TOT:".PadRight(17) + "0.1"), sent);
         Assert.InRange(sent.Split('\f').Length - 1, 3, 5);
+
+        // A display on an absent port is told once; the init command goes nowhere.
+        display.Open("VFD-220", "COM8");
+        Assert.Equal(new[] { string.Format(Language.GetString("#0244"), "COM8") }, _messages);
     }
 
     [Fact]
@@ -240,6 +244,11 @@ public class DevicesTests : IDisposable
         Ini("[pos]", "drawer=LPT1");
         RetailGlobal.PosCashBox.OpenCashBox();
         Assert.Equal(kick, File.ReadAllBytes("LPT1"));
+
+        // A drawer on an absent port is told, and the sale goes on.
+        Ini("[pos]", "drawer=COM9");
+        RetailGlobal.PosCashBox.OpenCashBox();
+        Assert.Equal(new[] { string.Format(Language.GetString("#0225"), "COM9") }, _messages);
 
         // A drawer on the receipt printer's port gets its kick through the printer.
         string printer = Device("COM6", "record");

@@ -50,7 +50,7 @@ namespace dotNetPOS.Libraries.Devices
 
         public void Write(byte[] data)
         {
-            _port.Write(data, 0, data.Length);
+            if (Opened) _port.Write(data, 0, data.Length);
         }
 
         public void Close()
