@@ -269,10 +269,15 @@ public class DevicesTests : IDisposable
         printer.PrintOut(new List<t_pos_printer_out> {
             new t_pos_printer_out { Text = "合计: 12.00", BigFont = true }, new t_pos_printer_out { Text = "Milk 1 x 3.50" } });
         printer.PrintCut();
+        // The big line is followed by the init command, which returns the printer to its normal size.
         var expected = new List<byte> { 27, 64, 29, 33, 17 };
-        expected.AddRange(Encoding.GetEncoding(936).GetBytes("合计: 12.00\r\nMilk 1 x 3.50\r\n"));
+        expected.AddRange(Encoding.GetEncoding(936).GetBytes("合计: 12.00\r\n\x1b@Milk 1 x 3.50\r\n"));
         expected.AddRange(new byte[] { 29, 86, 66, 0 });
         Assert.Equal(expected.ToArray(), Received(log));
+
+        // A printer on an absent port is told.
+        printer.OpenPrinter("POS-58", "COM9");
+        Assert.Equal(new[] { string.Format(Language.GetString("#0223"), "COM9") }, _messages);
     }
 
     [Fact]

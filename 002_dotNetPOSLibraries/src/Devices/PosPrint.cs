@@ -19,6 +19,7 @@ namespace dotNetPOS.Libraries.Devices
     {
         private PortCom _com = null;
         private PortLpt _lpt = null;
+        private byte[] _initCmd = null;
         private byte[] _bigCmd = null;
         private byte[] _cutCmd = new byte[] { 29, 86, 66, 0 };
 
@@ -49,11 +50,11 @@ namespace dotNetPOS.Libraries.Devices
             DataTable dt = RetailGlobal.Bll._dal.dbPosItem.Query("select * from t_sys_pos_printer where dev_name = @dev_name",
                 new SQLiteParameter[] { new SQLiteParameter("@dev_name", printerName) });
             DataRow row = dt.Rows.Count > 0 ? dt.Rows[0] : null;
-            byte[] initCmd = null;
+            _initCmd = null;
             if (row != null)
             {
                 _isHzPrinter = SIString.TryStr(row["printer_hz"]) == "1";
-                initCmd = ToBytes(SIString.TryStr(row["printer_init"]));
+                _initCmd = ToBytes(SIString.TryStr(row["printer_init"]));
                 _bigCmd = ToBytes(SIString.TryStr(row["printer_big"]));
                 _cutCmd = ToBytes(SIString.TryStr(row["printer_cut"])) ?? _cutCmd;
             }
@@ -67,17 +68,18 @@ namespace dotNetPOS.Libraries.Devices
                 else
                     _com.Open(Convert.ToInt32(port.Substring(3)), SIString.TryInt(row["baudrate"]), SIString.TryChar(row["parity"]),
                         SIString.TryInt(row["databit"]), SIString.TryInt(row["stopbit"]));
+                if (!_com.Opened) MsgBox.Show(string.Format(Language.GetString("#0223"), printerPort), RetailGlobal.AppTitle);
             }
             else if (port.StartsWith("LPT"))
             {
                 _lpt = new PortLpt();
-                _lpt.Open(port);
+                if (!_lpt.Open(port)) MsgBox.Show(string.Format(Language.GetString("#0223"), printerPort), RetailGlobal.AppTitle);
             }
             else
             {
                 IsWindowPrinter = true;
             }
-            if (initCmd != null) PrintOut(initCmd);
+            if (_initCmd != null) PrintOut(_initCmd);
         }
 
         /// <summary>
@@ -96,6 +98,7 @@ namespace dotNetPOS.Libraries.Devices
             {
                 if (line.BigFont && _bigCmd != null) PrintOut(_bigCmd);
                 PrintOut(gbk.GetBytes(line.Text + "\r\n"));
+                if (line.BigFont && _bigCmd != null && _initCmd != null) PrintOut(_initCmd);
             }
         }
 
