@@ -13,6 +13,7 @@ using dotNetPOS.Libraries.DAL;
 using dotNetPOS.Libraries.ExtendedPay.CardPay;
 using dotNetPOS.Libraries.Models;
 using dotNetPOS.Libraries.OrderService;
+using dotNetPOS.Libraries.Utils;
 using Xunit;
 
 // Part 002's services against the stand-ins in stubs/ (KeZhi member points, take-out orders, extended card payment)
@@ -99,6 +100,26 @@ public class ServicesTests
         string otherIni = WriteKeZhiIni(Path.Combine(Path.GetTempPath(), "zm9-otherkey.ini"), "Q1w2E3r4");
         using (new StandIn("KeZhiService", keZhiPort, otherIni, "8800001:Zhang:100"))
             Assert.Null(service.GetKeZhiMember(new LoginParam { vipno = "8800001" }));
+    }
+
+    [Fact]
+    public void KeZhi_start_that_adds_the_missing_sale_return_url_keeps_the_account_in_zm9_ini()
+    {
+        string saved = File.ReadAllText(keZhiIni);
+        File.WriteAllLines(keZhiIni, File.ReadAllLines(keZhiIni).Where(l => !l.StartsWith("sale_return_kezhi_url")));
+        try
+        {
+            // A POS start of its own (the settings are read once per process, here once per domain).
+            AppDomain pos = AppDomain.CreateDomain("pos", null, AppDomain.CurrentDomain.SetupInformation);
+            pos.DoCallBack(() => new KeZhiMemberSevice());
+            AppDomain.Unload(pos);
+            Assert.Equal("pos01", IniFileHelper.GetLocalSysParam("kezhi", "authorization_kezhi_name", "", keZhiIni));
+            Assert.Equal("s3cret", IniFileHelper.GetLocalSysParam("kezhi", "authorization_kezhi_pwd", "", keZhiIni));
+        }
+        finally
+        {
+            File.WriteAllText(keZhiIni, saved);
+        }
     }
 
     /// <summary>

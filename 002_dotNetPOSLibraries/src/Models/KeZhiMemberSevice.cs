@@ -78,8 +78,8 @@ namespace dotNetPOS.Libraries.Models
                 IniFileHelper.SetLocalSysParam("kezhi", "pay_kezhi_url", _payKeZhiUrl, iniFile);
                 IniFileHelper.SetLocalSysParam("kezhi", "settlement_kezhi_url", _settlementKeZhiUrl, iniFile);
                 IniFileHelper.SetLocalSysParam("kezhi", "sale_return_kezhi_url", _keZhiSaleReturnUrl, iniFile);
-                IniFileHelper.SetLocalSysParam("kezhi", "authorization_kezhi_name", "", iniFile);
-                IniFileHelper.SetLocalSysParam("kezhi", "authorization_kezhi_pwd", "", iniFile);
+                IniFileHelper.SetLocalSysParam("kezhi", "authorization_kezhi_name", _authorizationUserName, iniFile);
+                IniFileHelper.SetLocalSysParam("kezhi", "authorization_kezhi_pwd", _authorizationPassword, iniFile);
             }
         }
 
