@@ -3,7 +3,8 @@
 // that it doesn't hold yet, "CancelOrder" cancels one that it holds and that isn't cancelled. Success is
 // answered with ErrorCode "Sucess", anything else with an error code and message. Like the service, it
 // answers the response JSON as a JSON string.
-// Usage: mono TakOrderService.exe <port>   (listens on http://127.0.0.1:<port>/MiddleWareService/OrderOper)
+// Usage: mono TakOrderService.exe <port>   (listens on http://127.0.0.1:<port>/MiddleWareService/OrderOper, and answers
+// the service's own host name order-service.example:<port> too while that name resolves to this machine)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,8 @@ namespace Stubs.TakOrderService
 {
     public static class Program
     {
+        private const string ServiceHost = "order-service.example";
+
         // shop id + "/" + order id -> "received" or "cancelled"
         private static readonly Dictionary<string, string> orders = new Dictionary<string, string>();
 
@@ -23,8 +26,16 @@ namespace Stubs.TakOrderService
         {
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + int.Parse(args[0]) + "/");
+            // Mono binds a host name's prefix to the address the name resolves to (to all addresses when it resolves
+            // to none), so the service's host name is added only when it resolves to this machine alone.
+            try
+            {
+                if (Array.TrueForAll(Dns.GetHostAddresses(ServiceHost), IPAddress.IsLoopback))
+                    listener.Prefixes.Add("http://" + ServiceHost + ":" + int.Parse(args[0]) + "/");
+            }
+            catch (System.Net.Sockets.SocketException) { }
             listener.Start();
-            Console.WriteLine("TakOrderService listening on http://127.0.0.1:" + args[0] + "/MiddleWareService/OrderOper");
+            Console.WriteLine("TakOrderService listening on " + string.Join(", ", listener.Prefixes) + " (MiddleWareService/OrderOper)");
             while (true)
             {
                 HttpListenerContext ctx = listener.GetContext();
