@@ -224,6 +224,10 @@ public class DevicesTests : IDisposable
         string sent = Ascii(Received(log)).Substring(shown);
         Assert.EndsWith(lines("", "TOT:".PadRight(17) + "0.1"), sent);
         Assert.InRange(sent.Split('\f').Length - 1, 3, 5);
+
+        // A display on an absent port is told once; the init command goes nowhere.
+        display.Open("VFD-220", "COM8");
+        Assert.Equal(new[] { string.Format(Language.GetString("#0244"), "COM8") }, _messages);
     }
 
     [Fact]
@@ -240,6 +244,11 @@ public class DevicesTests : IDisposable
         Ini("[pos]", "drawer=LPT1");
         RetailGlobal.PosCashBox.OpenCashBox();
         Assert.Equal(kick, File.ReadAllBytes("LPT1"));
+
+        // A drawer on an absent port is told, and the sale goes on.
+        Ini("[pos]", "drawer=COM9");
+        RetailGlobal.PosCashBox.OpenCashBox();
+        Assert.Equal(new[] { string.Format(Language.GetString("#0225"), "COM9") }, _messages);
 
         // A drawer on the receipt printer's port gets its kick through the printer.
         string printer = Device("COM6", "record");
@@ -260,10 +269,15 @@ public class DevicesTests : IDisposable
         printer.PrintOut(new List<t_pos_printer_out> {
             new t_pos_printer_out { Text = "合计: 12.00", BigFont = true }, new t_pos_printer_out { Text = "Milk 1 x 3.50" } });
         printer.PrintCut();
+        // The big line is followed by the init command, which returns the printer to its normal size.
         var expected = new List<byte> { 27, 64, 29, 33, 17 };
-        expected.AddRange(Encoding.GetEncoding(936).GetBytes("合计: 12.00\r\nMilk 1 x 3.50\r\n"));
+        expected.AddRange(Encoding.GetEncoding(936).GetBytes("合计: 12.00\r\n\x1b@Milk 1 x 3.50\r\n"));
         expected.AddRange(new byte[] { 29, 86, 66, 0 });
         Assert.Equal(expected.ToArray(), Received(log));
+
+        // A printer on an absent port is told.
+        printer.OpenPrinter("POS-58", "COM9");
+        Assert.Equal(new[] { string.Format(Language.GetString("#0223"), "COM9") }, _messages);
     }
 
     [Fact]
