@@ -38,9 +38,10 @@ public class DevicesTests : IDisposable
             foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms) forms.Add(f);
             foreach (var f in forms)
             {
-                if (!f.Visible) continue;
                 var text = f.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                _messages.Add(text == null ? f.Text : (string)text.GetValue(f));
+                // Other tests' windows (another thread's, a tray's balloon) are left alone.
+                if (!f.Visible || text == null || f.InvokeRequired) continue;
+                _messages.Add((string)text.GetValue(f));
                 f.Close();
             }
         };

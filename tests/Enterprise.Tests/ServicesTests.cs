@@ -207,7 +207,7 @@ public class ServicesTests
         // The amounts below are over the amount due, so OK refuses them with a message box (closed here) and the
         // dialog stays open with what its card-number check decided.
         Timer closer = new Timer { Interval = 50 };
-        closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray()) f.Close(); };
+        closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && !f.InvokeRequired).ToArray()) f.Close(); };
         closer.Start();
         FrmPayWay form = new FrmPayWay("CRD", 12.50m, false);
         form.Show();

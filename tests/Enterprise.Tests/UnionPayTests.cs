@@ -113,7 +113,7 @@ public class UnionPayTests : IDisposable
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (f.IsDisposed || !f.IsHandleCreated || !f.Visible || seen.Contains(f)) continue;
+                    if (f.IsDisposed || !f.IsHandleCreated || !f.Visible || seen.Contains(f) || f.InvokeRequired) continue;
                     seen.Add(f);
                     Action<Form> answer;
                     if (f.GetType().Name == "MessageBoxForm")

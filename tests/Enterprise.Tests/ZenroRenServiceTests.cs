@@ -139,13 +139,13 @@ public class ZenroRenServiceTests : IDisposable
         EventHandler read = (s, e) =>
         {
             foreach (Form f in Application.OpenForms)
-                if (f.GetType().Name == "MessageBoxForm" && text == null) text = (string)Field(f, "msgbox_text");
+                if (f.GetType().Name == "MessageBoxForm" && !f.InvokeRequired && text == null) text = (string)Field(f, "msgbox_text");
         };
         var timer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
             foreach (Form f in Application.OpenForms)
-                if (f.GetType().Name == "MessageBoxForm") { timer.Stop(); read(s, e); f.DialogResult = DialogResult.OK; return; }
+                if (f.GetType().Name == "MessageBoxForm" && !f.InvokeRequired) { timer.Stop(); read(s, e); f.DialogResult = DialogResult.OK; return; }
         };
         Application.Idle += read;
         timer.Start();

@@ -405,7 +405,8 @@ namespace Enterprise.Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
-                    if (!f.Visible || seen.Contains(f))
+                    // Forms of other threads are other tests' (they run in parallel).
+                    if (!f.Visible || seen.Contains(f) || f.InvokeRequired)
                     {
                         continue;
                     }
