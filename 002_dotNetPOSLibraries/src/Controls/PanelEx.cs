@@ -50,24 +50,25 @@ namespace dotNetPOS.Libraries.Controls
         }
         protected override void OnPaint(PaintEventArgs pe)
         {
+            base.OnPaint(pe);
 
             using (Pen p = new Pen(_borderColor, 1))
             {
                 switch (_borderType)
                 {
                     case DockStyle.Top:
-                        // Top, Left, Right and Bottom take their extent from the clip rectangle,
-                        // not the control size. Fill uses the full control size.
+                        // Top and Left take their extent from the clip rectangle, not the control
+                        // size. Right, Bottom and Fill use the full control size.
                         pe.Graphics.DrawLine(p, 0, 0, pe.ClipRectangle.Width - 1, 0);
                         break;
                     case DockStyle.Left:
                         pe.Graphics.DrawLine(p, 0, 0, 0, pe.ClipRectangle.Height - 1);
                         break;
                     case DockStyle.Right:
-                        pe.Graphics.DrawLine(p, pe.ClipRectangle.Width - 1, 0, pe.ClipRectangle.Width - 1, pe.ClipRectangle.Height - 1);
+                        pe.Graphics.DrawLine(p, this.Width - 1, 0, this.Width - 1, this.Height - 1);
                         break;
                     case DockStyle.Bottom:
-                        pe.Graphics.DrawLine(p, 0, pe.ClipRectangle.Height - 1, pe.ClipRectangle.Width - 1, pe.ClipRectangle.Height - 1);
+                        pe.Graphics.DrawLine(p, 0, this.Height - 1, this.Width - 1, this.Height - 1);
                         break;
                     case DockStyle.Fill:
                         // Width - 1 and Height - 1 keep the one-pixel right and bottom edges
@@ -75,9 +76,8 @@ namespace dotNetPOS.Libraries.Controls
                         pe.Graphics.DrawRectangle(p, 0, 0, this.Width - 1, this.Height - 1);
                         break;
                     default:
-                        // Only the no-border case calls base.OnPaint. The border cases skip it, so
-                        // Paint handlers are not raised for them.
-                        base.OnPaint(pe);
+                        // base.OnPaint is called above for every border type, so Paint handlers
+                        // are always raised.
                         break;
                 }
             }
