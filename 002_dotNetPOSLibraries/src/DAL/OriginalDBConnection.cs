@@ -20,6 +20,7 @@ namespace dotNetPOS.Libraries.DAL
         /// </summary>
         private static SqlConnection _longSqlConnecion = null;
         private static System.Timers.Timer _connectServerTimer = null;
+        private static readonly object _connectionLock = new object();
         /// <summary>
         /// The probe interval comes from the local ini file (default 5000 ms); a non-numeric value
         /// makes Convert.ToInt32 throw during type initialization.
@@ -99,53 +100,56 @@ namespace dotNetPOS.Libraries.DAL
         /// <returns></returns>
         public static bool ConnectServer()
         {
-            try
+            lock (_connectionLock)
             {
-                // Close before Open so a Broken or half-open connection is reset; Open throws
-                // unless the state is Closed.
-                if (_longSqlConnecion.State != ConnectionState.Open)
+                try
                 {
-                    _longSqlConnecion.Close();
-                    _longSqlConnecion.Open();
-                }
-                using (SqlCommand cmd = _longSqlConnecion.CreateCommand())
-                {
-                    // A cheap round trip: an open local state alone does not prove the server is
-                    // still reachable.
-                    cmd.CommandText = @"SELECT @@SPID";
-                    object o = cmd.ExecuteScalar();
-                }
-                // On recovery after a failure, pooled connections may be dead, so all pools are
-                // flushed before reporting online.
-                if (!IsConnected)
-                {
-                    SqlConnection.ClearAllPools();
-                }
-                IsConnected = true;
-                // The app connection string is derived only once, from the same text with only the
-                // Application Name tag changed.
-                if (IsConnected && string.IsNullOrEmpty(RetailGlobal.AppConnectionString))
-                {
-                    string createAppLoginID = RetailGlobal.DbLoginID + "_app";
-                    RetailGlobal.AppConnectionString = LongConnectionString.Replace("Application Name=melrolia", "Application Name=melrolia_app");
-                    if (string.IsNullOrEmpty(RetailGlobal.Bll._dal.dbHelper.ConnectionString))
+                    // Close before Open so a Broken or half-open connection is reset; Open throws
+                    // unless the state is Closed.
+                    if (_longSqlConnecion.State != ConnectionState.Open)
                     {
-                        RetailGlobal.Bll._dal.dbHelper.ConnectionString = RetailGlobal.AppConnectionString;
+                        _longSqlConnecion.Close();
+                        _longSqlConnecion.Open();
+                    }
+                    using (SqlCommand cmd = _longSqlConnecion.CreateCommand())
+                    {
+                        // A cheap round trip: an open local state alone does not prove the server is
+                        // still reachable.
+                        cmd.CommandText = @"SELECT @@SPID";
+                        object o = cmd.ExecuteScalar();
+                    }
+                    // On recovery after a failure, pooled connections may be dead, so all pools are
+                    // flushed before reporting online.
+                    if (!IsConnected)
+                    {
+                        SqlConnection.ClearAllPools();
+                    }
+                    IsConnected = true;
+                    // The app connection string is derived only once, from the same text with only the
+                    // Application Name tag changed.
+                    if (IsConnected && string.IsNullOrEmpty(RetailGlobal.AppConnectionString))
+                    {
+                        string createAppLoginID = RetailGlobal.DbLoginID + "_app";
+                        RetailGlobal.AppConnectionString = LongConnectionString.Replace("Application Name=melrolia", "Application Name=melrolia_app");
+                        if (string.IsNullOrEmpty(RetailGlobal.Bll._dal.dbHelper.ConnectionString))
+                        {
+                            RetailGlobal.Bll._dal.dbHelper.ConnectionString = RetailGlobal.AppConnectionString;
+                        }
                     }
                 }
-            }
-            catch (Exception ex)
-            {
-                // On any failure the shared connection is left Closed so the next probe can reopen
-                // it cleanly.
-                if (_longSqlConnecion.State != ConnectionState.Closed)
+                catch (Exception ex)
                 {
-                    _longSqlConnecion.Close();
+                    // On any failure the shared connection is left Closed so the next probe can reopen
+                    // it cleanly.
+                    if (_longSqlConnecion.State != ConnectionState.Closed)
+                    {
+                        _longSqlConnecion.Close();
+                    }
+                    Logger.Error(ex);
+                    IsConnected = false;
                 }
-                Logger.Error(ex);
-                IsConnected = false;
+                return IsConnected;
             }
-            return IsConnected;
         }
         /// <summary>
         /// 去连接服务器  根据连接参数
@@ -225,19 +229,25 @@ namespace dotNetPOS.Libraries.DAL
         public static void Chang2OffLine()
         {
             // The timer is not stopped here; if running, its next tick will reconnect.
-            if (_longSqlConnecion.State != ConnectionState.Closed)
+            lock (_connectionLock)
             {
-                _longSqlConnecion.Close();
+                if (_longSqlConnecion.State != ConnectionState.Closed)
+                {
+                    _longSqlConnecion.Close();
+                }
+                IsConnected = false;
             }
-            IsConnected = false;
         }
         public static bool Change2OnLine()
         {
             try
             {
                 // Forces a fresh open even if the connection currently reports Open.
-                Chang2OffLine();
-                IsConnected = ConnectServer();
+                lock (_connectionLock)
+                {
+                    Chang2OffLine();
+                    IsConnected = ConnectServer();
+                }
             }
             catch (Exception ex)
             {
