@@ -94,8 +94,9 @@ namespace dotNetPOS.Libraries.DAL
         {
             DataTable resultTable = new DataTable();
 
-            // No OpenConnection call here: the command is bound to whatever _localConnection is
-            // now. Fill opens a closed connection by itself and closes it again afterwards.
+            // OpenConnection creates and opens the shared _localConnection first, so the command
+            // is bound to it and Fill runs on it.
+            this.OpenConnection();
             using (SQLiteCommand cmd = new SQLiteCommand(commandText, _localConnection))
             {
                 using (SQLiteDataAdapter da = new SQLiteDataAdapter(cmd))
@@ -137,6 +138,7 @@ namespace dotNetPOS.Libraries.DAL
                     }
 
                     this.OpenConnection();
+                    cmd.Connection = _localConnection;
 
                     object obj = cmd.ExecuteScalar();
                     if ((object.Equals(obj, null)) || (object.Equals(obj, DBNull.Value)) || obj.ToString() == "0")
@@ -172,6 +174,7 @@ namespace dotNetPOS.Libraries.DAL
                 try
                 {
                     this.OpenConnection();
+                    cmd.Connection = _localConnection;
 
                     // CommandTimeout is in seconds.
                     cmd.CommandTimeout = dotNetPOS.Libraries.Common.RetailGlobal.CmdTimeOut;
@@ -212,6 +215,7 @@ namespace dotNetPOS.Libraries.DAL
                     }
 
                     this.OpenConnection();
+                    cmd.Connection = _localConnection;
 
                     result = cmd.ExecuteNonQuery();
                 }
@@ -373,6 +377,7 @@ namespace dotNetPOS.Libraries.DAL
                         cmd.Parameters.AddRange(paras);
                     }
                     this.OpenConnection();
+                    cmd.Connection = _localConnection;
                     object obj = cmd.ExecuteScalar();
                     return obj;
                 }
@@ -394,6 +399,7 @@ namespace dotNetPOS.Libraries.DAL
         {
             // The connection constructor that takes another SQLiteConnection clones it, so the
             // fill runs on its own connection, which is disposed at the end of the using block.
+            this.OpenConnection();
             using (SQLiteConnection con = new SQLiteConnection(_localConnection))
             {
                 try
