@@ -20,7 +20,7 @@ namespace dotNetPOS.Libraries.Devices
 
         /// <summary>
         /// Sends a single poll byte and reads whatever has arrived 500 ms later. The reply needs at
-        /// least 11 chars and a 'G' after index 0. The weight is the first 6 of the 8 chars just
+        /// least 11 chars and a 'G' at index 8 or later. The weight is the first 6 of the 8 chars just
         /// before the 'G': with the 'G' at index 10, chars 2..9 are taken and chars 2..7 kept.
         /// </summary>
         public override bool GetData(ref decimal decValue, ref string retmsg)
@@ -39,10 +39,10 @@ namespace dotNetPOS.Libraries.Devices
                 retmsg = "未取到数据！请重试！";
                 return false;
             }
-            if (val.Length >= 11 && val.IndexOf('G') > 0)
+            if (val.Length >= 11 && val.IndexOf('G') >= 8)
             {
-                // A 'G' before index 8 makes Substring throw ArgumentOutOfRangeException, which is
-                // not caught in this method.
+                // A 'G' before index 8 is rejected above, since Substring would throw
+                // ArgumentOutOfRangeException, which is not caught in this method.
                 val = val.Substring(val.IndexOf('G') - 8, 8);
                 val = val.Substring(0, 6);
 
