@@ -135,6 +135,10 @@ namespace dotNetPOS.Libraries.Devices
             {
                 if (port.StartsWith("COM", StringComparison.InvariantCultureIgnoreCase))
                 {
+                    if (_boxPortType == PortType.COM)
+                    {
+                        _com.Close();
+                    }
                     _com = new PortCom();
                     _boxPortType = PortType.COM;
                     try
