@@ -480,7 +480,7 @@ namespace dotNetPOS.Libraries.Devices
             if (_displayer.dev_name == "海信HK_VC110acbd")
             {
                 // This device takes a numeric transaction type plus the amount text. PAY sends
-                // line2 as type 3, CHG sends line1 as type 4, and other states send type 2 (total)
+                // line2 as type 3, CHG sends line2 as type 4, and other states send type 2 (total)
                 // or type 1 (subtotal).
                 switch (state)
                 {
@@ -488,7 +488,7 @@ namespace dotNetPOS.Libraries.Devices
                         VC110_Display(3, line2, line2.Length);
                         break;
                     case PosOpState.CHG:
-                        VC110_Display(4, line1, line1.Length);
+                        VC110_Display(4, line2, line2.Length);
                         break;
                     default:
                         if (RetailGlobal.MoneyDispWay.Equals("0"))
