@@ -26,9 +26,10 @@ namespace dotNetPOS.Libraries.Devices {
                 return false;
             }
 
-            // Uses the last 9 characters of the buffer, of which the first 7 are the weight, so
-            // with several frames buffered only the newest counts.
+            // Uses the last 9 characters up to the final newline, of which the first 7 are the
+            // weight, so with several frames buffered only the newest complete one counts.
             if (sWeight.Length > 0 && sWeight.IndexOf('\n') >= 9) {
+                sWeight = sWeight.Substring(0, sWeight.LastIndexOf('\n') + 1);
                 sWeight = sWeight.Substring(sWeight.Length - 9, 9);
                 sWeight = sWeight.Substring(0, 7);
               
