@@ -86,6 +86,7 @@ namespace dotNetPOS.Libraries.Devices
                     Int16 iPortNum = Convert.ToInt16(_PortNum);
 
                     //初始化
+                    _BaudRate = baudrate;
                     nRet = rf_init_com(_hDev, iPortNum, _BaudRate);
                     if (nRet != 0)
                     {
@@ -121,8 +122,6 @@ namespace dotNetPOS.Libraries.Devices
                         rf_ClosePort();
                         return;
                     }
-
-                    _BaudRate = baudrate;
 
                     _DevRwPass = new byte[] { 0xff, 0xff, 0xff, 0xff, 0xff, 0xff };
                     if (!string.IsNullOrEmpty(devRwPass))
@@ -528,8 +527,11 @@ namespace dotNetPOS.Libraries.Devices
                     data1 = new byte[16];
 
                     nRet = rf_M1_write(_hDev, 0x08, data1);
+                    if (nRet != 0) throw new ApplicationException(Language.GetString("#0457"));
                     nRet = rf_M1_write(_hDev, 0x09, data1);
+                    if (nRet != 0) throw new ApplicationException(Language.GetString("#0463"));
                     nRet = rf_M1_write(_hDev, 0x0A, data1);
+                    if (nRet != 0) throw new ApplicationException(Language.GetString("#0461"));
                 }
                 catch (Exception ex)
                 {
