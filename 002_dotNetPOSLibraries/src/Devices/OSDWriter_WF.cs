@@ -104,7 +104,7 @@ namespace dotNetPOS.Libraries.Devices
         public int Send(string strmsg)
         {
             short ret = WFOSD_set(_szcIP, _uiPort, strmsg, 0, 0, _szcSerial);
-            return 1;
+            return ret;
         }
         #endregion
     }
