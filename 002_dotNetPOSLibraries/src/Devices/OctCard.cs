@@ -490,7 +490,7 @@ namespace dotNetPOS.Libraries.Devices {
                 else if (octviptype.Equals("龙飞(RF-01)")) {
                     m1pass = Gfunc.GetDicValue(RetailGlobal.SysParm, "M1", "");
                     _devReadWirter = new RW_X86_LF_M1();
-                    _devReadWirter.Init("USB", 115200, "");
+                    _devReadWirter.Init("USB", 115200, m1pass);
                 }
                 
             }            
@@ -539,7 +539,11 @@ namespace dotNetPOS.Libraries.Devices {
                                 // it the stored date is kept as is.
                                 if ((vipinfo.bth_flag == "农历") && ((vipinfo.birthday.Year >= 1901) && (vipinfo.birthday.Year <= 2100))) {
                                     System.Globalization.ChineseLunisolarCalendar ccal = new System.Globalization.ChineseLunisolarCalendar();
-                                    DateTime vdt = ccal.ToDateTime(vipinfo.birthday.Year, vipinfo.birthday.Month, vipinfo.birthday.Day, vipinfo.birthday.Hour, vipinfo.birthday.Minute, vipinfo.birthday.Second, vipinfo.birthday.Millisecond);
+                                    int lmonth = vipinfo.birthday.Month;
+                                    int leapmonth = ccal.GetLeapMonth(vipinfo.birthday.Year);
+                                    if (leapmonth > 0 && lmonth >= leapmonth) lmonth++;
+                                    int lday = Math.Min(vipinfo.birthday.Day, ccal.GetDaysInMonth(vipinfo.birthday.Year, lmonth));
+                                    DateTime vdt = ccal.ToDateTime(vipinfo.birthday.Year, lmonth, lday, vipinfo.birthday.Hour, vipinfo.birthday.Minute, vipinfo.birthday.Second, vipinfo.birthday.Millisecond);
                                     vipinfo.birthday = vdt;
                                 }
                             }
