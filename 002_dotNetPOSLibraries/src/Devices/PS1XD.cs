@@ -120,7 +120,11 @@ namespace dotNetPOS.Libraries.Devices
         }
         public override bool SetWeight()
         {
-           return Peelskin();
+            if (Isps1xdCom)
+            {
+                return base.SetWeight();
+            }
+            return Peelskin();
         }
         /// <summary>
         /// 读取秤面数据
