@@ -106,6 +106,7 @@ namespace dotNetPOS.Libraries.Devices
                 if (dev < 0)
                 {
                     MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                    this._PortNum = -1;
                     rf_exit(dev);
                     return;
                 }
@@ -657,8 +658,20 @@ namespace dotNetPOS.Libraries.Devices
                 // Zeroes the member number, balance and password blocks. A zeroed id block reads
                 // back as an empty string.
                 status = rf_write(this._hDev, 8, buffer);
+                if (status != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0457"));
+                }
                 status = rf_write(this._hDev, 9, buffer);
+                if (status != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0463"));
+                }
                 status = rf_write(this._hDev, 10, buffer);
+                if (status != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0461"));
+                }
 
                 rf_beep(this._hDev, 10);
 
