@@ -302,7 +302,7 @@ namespace dotNetPOS.Libraries.Devices
             // default text is used.
             if (string.IsNullOrEmpty(strPWD))
             {
-                keyACB = System.Text.Encoding.Default.GetBytes("00000000000");
+                keyACB = System.Text.Encoding.Default.GetBytes("000000000000");
             }
             else
             {
