@@ -491,8 +491,20 @@ namespace dotNetPOS.Libraries.Devices
                 //3：清空卡号、余额和卡密码
                 cardIdByteArray = new byte[16];
                 ret = rf_write(_hDev, 0x08, cardIdByteArray);
+                if (ret != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0457"));
+                }
                 ret = rf_write(_hDev, 0x09, cardIdByteArray);
+                if (ret != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0463"));
+                }
                 ret = rf_write(_hDev, 0x0A, cardIdByteArray);
+                if (ret != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0461"));
+                }
 
                 rf_beep(_hDev, 10);
             }
