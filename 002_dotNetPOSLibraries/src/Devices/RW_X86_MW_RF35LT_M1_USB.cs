@@ -87,15 +87,16 @@ namespace dotNetPOS.Libraries.Devices
 
                 // The port number goes to rf_init 0-based, so COM1 becomes 0.
                 short portNum = Convert.ToInt16(_PortNum - 1);
+                _BaudRate = baudrate;
                 ic = rf_init(portNum, _BaudRate);
                 Common.RetailGlobal.hDev = ic;
                 if (ic < 0)
                 {
                     Common.MsgBox.Show("初始化读卡器接口失败!", Common.RetailGlobal.AppTitle);
                     rf_exit(ic);
+                    _PortNum = -1;
                     return;
                 }
-                _BaudRate = baudrate;
                 // The key is six bytes. Each character of devRwPass is cast to a byte, and any
                 // beyond the sixth are ignored. A shorter text keeps 0xFF in the remaining bytes.
                 // For example, "1234" gives 0x31 0x32 0x33 0x34 0xFF 0xFF.
@@ -228,7 +229,10 @@ namespace dotNetPOS.Libraries.Devices
                 if (!(_hDev < 0))
                 {
                     rf_reset(_hDev, 10);
-                    rf_exit(_hDev);
+                    if (!Common.RetailGlobal.IsUsePCScale)
+                    {
+                        rf_exit(_hDev);
+                    }
                 }
                 // Setting the handle back to -1 makes the next call's catch and finally skip
                 // rf_beep and rf_exit if PrepareRwCard throws before opening the port.
@@ -338,7 +342,10 @@ namespace dotNetPOS.Libraries.Devices
                 if (!(_hDev < 0))
                 {
                     rf_reset(_hDev, 10);
-                    rf_exit(_hDev);
+                    if (!Common.RetailGlobal.IsUsePCScale)
+                    {
+                        rf_exit(_hDev);
+                    }
                 }
                 _hDev = -1;
             }
@@ -380,7 +387,10 @@ namespace dotNetPOS.Libraries.Devices
                 if (!(_hDev < 0))
                 {
                     rf_reset(_hDev, 10);
-                    rf_exit(_hDev);
+                    if (!Common.RetailGlobal.IsUsePCScale)
+                    {
+                        rf_exit(_hDev);
+                    }
                 }
                 _hDev = -1;
             }
@@ -456,7 +466,10 @@ namespace dotNetPOS.Libraries.Devices
                 if (!(_hDev < 0))
                 {
                     rf_reset(_hDev, 10);
-                    rf_exit(_hDev);
+                    if (!Common.RetailGlobal.IsUsePCScale)
+                    {
+                        rf_exit(_hDev);
+                    }
                 }
                 _hDev = -1;
             }
@@ -511,7 +524,10 @@ namespace dotNetPOS.Libraries.Devices
                 if (!(_hDev < 0))
                 {
                     rf_reset(_hDev, 10);
-                    rf_exit(_hDev);
+                    if (!Common.RetailGlobal.IsUsePCScale)
+                    {
+                        rf_exit(_hDev);
+                    }
                 }
                 _hDev = -1;
             }
@@ -592,7 +608,10 @@ namespace dotNetPOS.Libraries.Devices
                 if (!(_hDev < 0))
                 {
                     rf_reset(_hDev, 10);
-                    rf_exit(_hDev);
+                    if (!Common.RetailGlobal.IsUsePCScale)
+                    {
+                        rf_exit(_hDev);
+                    }
                 }
                 _hDev = -1;
             }
@@ -642,8 +661,20 @@ namespace dotNetPOS.Libraries.Devices
                 bCardId = new Byte[16];
                 // The fourth step, write a block content
                 st = rf_write(_hDev, 8, bCardId);
+                if (st != 0)
+                {
+                    throw new ApplicationException(Common.Language.GetString("#0457"));
+                }
                 st = rf_write(_hDev, 9, bCardId);
+                if (st != 0)
+                {
+                    throw new ApplicationException(Common.Language.GetString("#0463"));
+                }
                 st = rf_write(_hDev, 10, bCardId);
+                if (st != 0)
+                {
+                    throw new ApplicationException(Common.Language.GetString("#0461"));
+                }
 
                 rf_beep(_hDev, 10);
             }
@@ -658,7 +689,10 @@ namespace dotNetPOS.Libraries.Devices
                 if (!(_hDev < 0))
                 {
                     rf_reset(_hDev, 10);
-                    rf_exit(_hDev);
+                    if (!Common.RetailGlobal.IsUsePCScale)
+                    {
+                        rf_exit(_hDev);
+                    }
                 }
                 _hDev = -1;
             }
