@@ -227,6 +227,7 @@ namespace dotNetPOS.Libraries.Devices
                 if (hVal < 0)
                 {
                     MsgBox.Show("初始化读卡器接口失败!", RetailGlobal.AppTitle);
+                    _PortNum = -1;
                     Close_USB(hVal);
                     return;
                 }
@@ -733,11 +734,23 @@ namespace dotNetPOS.Libraries.Devices
                     throw new ApplicationException(Language.GetString("#0465"));
                 }
                 buffer = new byte[16];
-                // These three writes have no status check, so a failed clear still ends with the
-                // success beep.
+                // Each of these three writes is checked, so a failed clear ends with the failure
+                // beep.
                 pStatusVal = rf_write(_hDev, 8, buffer);
+                if (pStatusVal != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0457"));
+                }
                 pStatusVal = rf_write(_hDev, 9, buffer);
+                if (pStatusVal != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0463"));
+                }
                 pStatusVal = rf_write(_hDev, 10, buffer);
+                if (pStatusVal != 0)
+                {
+                    throw new ApplicationException(Language.GetString("#0461"));
+                }
                 rf_beep(_hDev, 10);
             }
             catch (Exception ex)
