@@ -35,11 +35,13 @@ namespace dotNetPOS.Libraries.Devices
             if (RetailGlobal.IsPrnHeadLogo && !string.IsNullOrEmpty(RetailGlobal.HeadLogoPath) && System.IO.File.Exists(RetailGlobal.HeadLogoPath) && (_listPrint == null || _listPrint.Count != 1 || _listPrint[0].Text != "."))
             {
                 string fileName = RetailGlobal.HeadLogoPath;
-                // The image is never disposed, so the logo file stays locked and the memory is
-                // held after printing.
-                Image image = Image.FromFile(fileName);
-                gr.DrawImage(image, x, y);
-                pointY = y + image.Height + 4;
+                // The image is disposed after drawing, so the logo file is released and the memory
+                // is freed after printing.
+                using (Image image = Image.FromFile(fileName))
+                {
+                    gr.DrawImage(image, x, y);
+                    pointY = y + image.Height + 4;
+                }
             }
 
 
@@ -82,8 +84,10 @@ namespace dotNetPOS.Libraries.Devices
             {
                 pointY = pointY + 4;
                 string fileName = RetailGlobal.FootLogoPath;
-                Image image = Image.FromFile(fileName);
-                gr.DrawImage(image, x, pointY);
+                using (Image image = Image.FromFile(fileName))
+                {
+                    gr.DrawImage(image, x, pointY);
+                }
             }
         }
 
