@@ -680,8 +680,12 @@ namespace dotNetPOS.Libraries.Devices
 
                 readdata = new byte[16];
                 rltd = rf_write(_hDev, 0x08, readdata);
-                rltd = rf_write(_hDev, 0x09, readdata);          //写卡余额，写成功返回值应该是0的 
-                rltd = rf_write(_hDev, 0x0A, readdata);               //写卡密码，写成功返回值应该是0的                                                                   
+                if (rltd == 0) rltd = rf_write(_hDev, 0x09, readdata);          //写卡余额，写成功返回值应该是0的 
+                if (rltd == 0) rltd = rf_write(_hDev, 0x0A, readdata);               //写卡密码，写成功返回值应该是0的                                                                   
+                if (rltd != 0)                                      //rltd!=0 表示失败
+                {
+                    throw new System.ApplicationException(Language.GetString("#0465"));
+                }
 
                 dv_beep(_hDev, 10);
             }
