@@ -202,7 +202,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string TransAmount = "";
             // Amount in fen, zero-padded to 12 digits: 45.60 becomes 4560, then "000000004560".
             // Int32 overflows beyond about 21.4 million.
-            TransAmount = Convert.ToInt32(Money * 100).ToString().PadLeft(12, '0');
+            TransAmount = Convert.ToInt32(Math.Abs(Money) * 100).ToString().PadLeft(12, '0');
 
             // The memo stored at payment time is "trace/batch" (see UseBankCardPay); without the
             // separator the refund is refused.
@@ -238,9 +238,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             }
             else
             {
-                // For a return, the current month and day are appended after the stored batch
-                // value: batch "000123" on 7 March gives "0001230307".
-                TransDate = TransDate + System.DateTime.Now.Date.Month.ToString().PadLeft(2, '0') + System.DateTime.Now.Date.Day.ToString().PadLeft(2, '0');
+                // For a return, the original payment's month and day are appended after the stored
+                // batch value: batch "000123" paid on 7 March gives "0001230307".
+                TransDate = TransDate + OldOperDate.Month.ToString().PadLeft(2, '0') + OldOperDate.Day.ToString().PadLeft(2, '0');
                 str = str + TransDate;
             }
 
@@ -300,7 +300,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             if (!RetailGlobal.IsPayAsSaleTotalAmt)
             {
                 if (RetailGlobal.PosDctMax == 0.1M) { countMoney = ((countMoney * 100) - (countMoney * 100) % 10) / 100; } //PosDctMax当前系统计算可用金额类型:0.01元 0.1元 1元 5元 10元 0:有四舍五入 -1:无四舍五入
-                if (RetailGlobal.PosDctMax == 0.01M) { countMoney = ((countMoney * 100) - (countMoney * 100) % 100) / 100; }
+                if (RetailGlobal.PosDctMax == 0.01M) { countMoney = ((countMoney * 100) - (countMoney * 100) % 1) / 100; }
                 if (RetailGlobal.PosDctMax == 0.05M) { decimal s1 = countMoney; countMoney = s1; }
                 if (RetailGlobal.PosDctMax == 0.5M) { decimal s1 = countMoney; countMoney = s1; }
             }
