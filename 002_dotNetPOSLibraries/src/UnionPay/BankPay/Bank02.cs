@@ -71,7 +71,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     break;
                 case "5"://重打印
                     // With a non-empty ticket number, the "13" branch looks up the memo and
-                    // returns before the terminal is called, so this path prints nothing.
+                    // sends its reference number to the terminal for the reprint.
                     ICBCMisPos(0, 0, "13", flow, cashNo, cashierNo);
                     break;
             }
@@ -229,7 +229,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     bk.Pay_amount = 0;
                     bk.Memo = "";
                     // A refund arrives with a negative difference; Math.Abs is used for the
-                    // comparisons below, while the signed value is what gets encoded.
+                    // comparisons below and for the encoded amount.
                     sumCountMonery = sumCount;
                     spay = sumPay;
                     _monery = sumCountMonery - spay;
@@ -295,7 +295,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     string pos_dateMONTH = opDate.Month.ToString().PadLeft(2, '0');
                     string pos_dateDAY = opDate.Day.ToString().PadLeft(2, '0');
                     string date_yymmdd = string.Concat(pos_dateYEAR, pos_dateMONTH, pos_dateDAY);//原交易日期
-                    monery = Convert.ToInt32(_monery * 100);//转换成分金额
+                    monery = Convert.ToInt32(Math.Abs(_monery) * 100);//转换成分金额
                     amount = monery.ToString().PadLeft(12, '0');//金额，前补0，金额单位为分
                     icbc_in.amount = amount.ToCharArray();
                     icbc_in.referno = icbc_no.ToCharArray();
@@ -320,7 +320,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     break;
                 case ("13")://重打印
                     // An empty reference means a balance query, which goes on to the terminal
-                    // call. Otherwise this is a reprint, which only prepares fields and returns.
+                    // call. Otherwise this is a reprint, which prepares fields and then calls the terminal.
                     if (icbcrefno_old.Trim() == "") memo = ""; else
                     {
                         sTmp = string.Concat(icbcrefno_old, '%');
@@ -345,7 +345,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         icbc_in.referno = icbc_no.ToCharArray();
                         icbc_in.platid = s_os_code.ToCharArray();
                         icbc_in.operid = s_operid.ToCharArray();
-                        return bk;
+                        break;
                     }
                     break;
                 default:
@@ -357,13 +357,13 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             // can be traced in the log.
             Logger.Info("传入工商银联接口参数" + icbc_in);
             misposTrans(ref icbc_in, ref icbc_out);
-            string retcode = icbc_out.returncode.ToString();
-            string retmsg = icbc_out.message.ToString();
-            string amountde = icbc_out.amount.ToString();
-            string cardnode = icbc_out.cardno.ToString();
-            string referne = icbc_out.referno.ToString();
-            string referend = icbc_out.terminalid.ToString();
-            string amounts = icbc_in.amount.ToString();
+            string retcode = new string(icbc_out.returncode);
+            string retmsg = new string(icbc_out.message);
+            string amountde = new string(icbc_out.amount);
+            string cardnode = new string(icbc_out.cardno);
+            string referne = new string(icbc_out.referno);
+            string referend = new string(icbc_out.terminalid);
+            string amounts = new string(icbc_in.amount);
             Logger.Info("工商银行接口返回参数" + retcode + "," + retmsg + "," + amountde + "," + cardnode + "," + referne + "," + referend + "," + amounts);
             // Only "00" counts as success. On success the amount the terminal reports is used, not
             // the amount requested, for example "000000001230" gives 12.30.
