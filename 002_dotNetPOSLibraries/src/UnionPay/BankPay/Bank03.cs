@@ -204,7 +204,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01m)
                         {
-                            sumCountMonery = ((sumCountMonery * 100 - (sumCountMonery * 100) % 100) / 100);
+                            sumCountMonery = ((sumCountMonery * 100 - (sumCountMonery * 100) % 1) / 100);
                         }
                         if (RetailGlobal.PosDctMax == 0.05m)
                         {
@@ -293,7 +293,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // The memo stored on success is the ticket number from the reply; it is padded
                     // to 12 characters as the reference.
                     eee = eee.Trim().PadRight(12, '0');      //系统参考号12位向后对齐
-                    monery = Convert.ToInt32(_monery * 100);         //银联退款金额，分
+                    monery = Convert.ToInt32(Math.Abs(_monery) * 100);         //银联退款金额，分
                     amount = monery.ToString().PadLeft(12, '0');//金额，前补0，金额单位为分
                     // A same-day refund is sent as void "5" and an earlier one as refund "4", with
                     // the same field layout.
