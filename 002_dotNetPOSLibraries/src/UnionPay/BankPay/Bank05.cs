@@ -309,7 +309,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         + dtm.Day.ToString().PadLeft(2, '0');
 
                     //金额
-                    i32Ret = Convert.ToInt32(ret * 100);
+                    i32Ret = Convert.ToInt32(Math.Abs(ret) * 100);
                     strReid = i32Ret.ToString().PadLeft(12, '0');
 
                     input.transamount = strReid.ToCharArray();
