@@ -190,9 +190,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
 
                     ls_operator = d3["memo"];
                     ls_operator = ls_operator.Trim().PadRight(8, '0');
-                    // ldec_tmp is normally negative for a refund, so the amount field can carry a
-                    // minus sign.
-                    ls_temp = Convert.ToInt32(ldec_tmp * 100).ToString().PadLeft(12, '0');
+                    // ldec_tmp is normally negative for a refund, so its absolute value is sent in
+                    // the amount field.
+                    ls_temp = Convert.ToInt32(Math.Abs(ldec_tmp) * 100).ToString().PadLeft(12, '0');
                     string ls_tillid = (dotNetPOS.Libraries.Common.RetailGlobal.BranchNo + cashNo).PadRight(10, ' ');
                     if (adi_delete == 1)
                         ls_temp = ls_tillid + cashierNo.PadRight(10, ' ') + type + ls_temp;
