@@ -154,10 +154,10 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             int li_num = 0;
             int li_len_NL_OpenCom = 0;
             int li_len_NL_VoidSale = 0;
-            // Port number and timeout come from the local ini file, defaulting to 1 and 10; a
+            // Port number and timeout come from the local ini file, defaulting to 1 and 10000 ms; a
             // failed parse leaves 0.
             int.TryParse(IniFileHelper.GetLocalSysParam("pos", "banckcard_comno", "1", RetailGlobal.InitFile), out li_num);
-            int.TryParse(IniFileHelper.GetLocalSysParam("pos", "nl_timeout", "10", RetailGlobal.InitFile), out li_len_NL_OpenCom);
+            int.TryParse(IniFileHelper.GetLocalSysParam("pos", "nl_timeout", "10000", RetailGlobal.InitFile), out li_len_NL_OpenCom);
 
             li_ret = NL_OpenCom(li_num, li_len_NL_OpenCom);
             // If the port cannot be opened, no void is attempted and a zero-amount result is
@@ -269,7 +269,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             int li_len_NL_OpenCom = 0;
             int li_len_NL_MagSale = 0;
             int.TryParse(IniFileHelper.GetLocalSysParam("pos", "banckcard_comno", "1", RetailGlobal.InitFile), out li_num);
-            int.TryParse(IniFileHelper.GetLocalSysParam("pos", "nl_timeout", "10", RetailGlobal.InitFile), out li_len_NL_OpenCom);
+            int.TryParse(IniFileHelper.GetLocalSysParam("pos", "nl_timeout", "10000", RetailGlobal.InitFile), out li_len_NL_OpenCom);
 
             li_ret = NL_OpenCom(li_num, li_len_NL_OpenCom);
 
