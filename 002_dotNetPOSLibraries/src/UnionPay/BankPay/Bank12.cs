@@ -285,7 +285,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // later day.
                     string sTransDate = pos_date.Year.ToString() + pos_date.Month.ToString().PadLeft(2, '0') + pos_date.Day.ToString().PadLeft(2, '0');
 
-                    decimal dbAmount1 = Convert.ToInt32(dbReturn1 * 100);
+                    decimal dbAmount1 = Convert.ToInt32(Math.Abs(dbReturn1) * 100);
                     string sAmount1 = dbAmount1.ToString().PadLeft(12, '0');
                     struct_in.transAmount = sAmount1;
 
