@@ -242,7 +242,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // This terminal takes the original date as MMdd only. For example, March 5
                     // becomes "0305".
                     string sTransDate = pos_date.Month.ToString().PadLeft(2, '0') + pos_date.Day.ToString().PadLeft(2, '0');
-                    decimal dbAmount1 = Convert.ToInt32(dbReturn * 100);
+                    decimal dbAmount1 = Convert.ToInt32(Math.Abs(dbReturn) * 100);
                     string sAmount1 = dbAmount1.ToString().PadLeft(12, '0');
                     // The reference number is zero-padded to 12 digits and the trace number to 6,
                     // to fit the terminal's fixed-width fields.
