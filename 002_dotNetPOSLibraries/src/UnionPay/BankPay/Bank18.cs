@@ -203,7 +203,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         PreAuthNum2 = loadMemo1.Trim();
                         BizDateNew2 = loadMemo2.Trim();
                         // This library takes the amount as decimal text in yuan, not padded fen.
-                        str_sInParam = money.ToString();
+                        str_sInParam = Math.Abs(money).ToString();
                         // A same-day void (iReq 2) sends the current time. A later-day refund
                         // (iReq 7) sends the original sale time, both as yyyyMMddHHmmss.
                         if (dateDiff >= 0 && dateDiff < 1)
@@ -306,9 +306,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     {
                         transAmount = spInfo4[0];//交易金额
                         rPay_mount = Math.Round(Convert.ToDecimal(transAmount), 2);
-                        refNra = spInfo4[1];//出票单号
-                        authNum = spInfo4[2];//银行授权码
-                        refNo2 = spInfo4[7];//流水号
+                        refNra = spInfo4.Length > 1 ? spInfo4[1] : "";//出票单号
+                        authNum = spInfo4.Length > 2 ? spInfo4[2] : "";//银行授权码
+                        refNo2 = spInfo4.Length > 7 ? spInfo4[7] : "";//流水号
                     }
                 }
                 // Auth comes first so that a later refund reads it back as the sequence number.
