@@ -130,6 +130,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             // These defaults make up the "nothing paid" result that every early return hands back:
             // card CRD, currency RMB, rate 1, amount 0.
             Bank bank = new Bank();
+            bool succeeded = false;
             decimal dbPaid = sumCount;
 
             string TermNumber = cashNo;
@@ -316,7 +317,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // and day zero-padded.
                     string strDate = true_time.Year.ToString() + true_time.Month.ToString().PadLeft(2, '0') + true_time.Day.ToString().PadLeft(2, '0');
 
-                    strAmount = needMoney.ToString();
+                    strAmount = Math.Abs(needMoney).ToString();
 
                     // A void (03) needs only the original trace number. A refund (04) needs the
                     // original host serial number and the date of the original transaction.
@@ -484,6 +485,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     if (type == "1")
                         base.ib_sign_in = true;
                     base.ib_print = true;
+                    succeeded = true;
                 }
                 else//交易拒绝
                 {
@@ -505,14 +507,15 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             }
 
             // This switches on the remapped type. Sign-in and "18" never print. Every other type
-            // prints the slip file from the fixed path when card printing is switched on.
+            // prints the slip file from the fixed path when card printing is switched on and the
+            // terminal accepted the transaction.
             switch (type)
             {
                 case "1":
                 case "18":
                     break;
                 default:
-                    if (RetailGlobal.IsUseYLK && Bank.Card_inter == "1" && Bank.Print_card == "1")
+                    if (succeeded && RetailGlobal.IsUseYLK && Bank.Card_inter == "1" && Bank.Print_card == "1")
                     {
                         string filepath = "C:\\ALLINPAY\\ALLINPAY\\Print.txt";
                         PrintBank(filepath, "PATH");
