@@ -305,9 +305,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                             return bank;
                         }
 
-                        // payAmt is usually negative for a return, so this int may carry a minus
-                        // sign inside the 12-character amount field.
-                        int int_ex = Convert.ToInt32(payAmt * 100);
+                        // payAmt is usually negative for a return, so its absolute value is sent
+                        // in the 12-character amount field.
+                        int int_ex = Convert.ToInt32(Math.Abs(payAmt) * 100);
                         string strAmt = int_ex.ToString().PadLeft(12, '0');
 
                         if (In_day == 1)
@@ -798,8 +798,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             }
 
             string printText = "umstoprint.txt";
-            // Query and sign-in print nothing; every other type sends the slip file to the
-            // printer, even if it was not rewritten this time.
+            // Query and sign-in print nothing; every other type prints the slip file, which
+            // PrintBank does only when this call rewrote it and set ib_print.
             switch (txn_type)
             {
                 case "I":
