@@ -233,9 +233,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     String oldDay = operDate.Day.ToString().PadLeft(2, '0');
                     // Original date is sent as mmdd only, e.g. 7 March gives 0307.
                     string orgdate = oldMon + oldDay;
-                    // Refund amount is the remaining due; with a negative remainder this yields a
-                    // negative fen value before padding.
-                    int amount2 = Convert.ToInt32(payRefundRemain * 100); //金额
+                    // Refund amount is the absolute value of the remaining due, converted to fen
+                    // before padding.
+                    int amount2 = Convert.ToInt32(Math.Abs(payRefundRemain) * 100); //金额
                     string szamount2 = amount2.ToString().PadLeft(12, '0');
 
                     // Reference is left-padded to 12 and trace to 6 with zeros, e.g. trace 123
