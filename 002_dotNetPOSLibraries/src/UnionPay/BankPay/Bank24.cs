@@ -85,7 +85,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string typeid = type;
             string msg_in = "";
             // The reply buffer is 2048 spaces so the native call has room to write; a shorter
-            // reply still leaves at least 88 characters for the parsing below.
+            // reply is padded to 88 characters before it is parsed.
             string msg_out = Space(2048);
             // Field widths are fixed: the cash register number takes 10 characters and the cashier
             // number 6; longer values are not cut, so they would shift every later field.
@@ -229,7 +229,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
 
                     string origdate = flowDate.Month.ToString().PadLeft(2, '0') + flowDate.Day.ToString().PadLeft(2, '0');  //原交易日期
 
-                    retptap = Convert.ToInt32(curr_money * 100).ToString().PadLeft(12, '0');
+                    retptap = Convert.ToInt32(Math.Abs(curr_money) * 100).ToString().PadLeft(12, '0');
 
                     // Same-day refunds go as a void (V01) keyed by the stored first memo field;
                     // older ones go as a refund (R01) with the stored sequence and the original
@@ -275,6 +275,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             //开始拆分结果
             if (msg_out.Length < 1)
                 return model;
+            msg_out = msg_out.PadRight(88, ' ');
 
             string retcode;  //响应代码 2
             string retmsg;  //响应消息r 36
