@@ -204,7 +204,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // zeros to 8 characters. Bank30 pads to 12, so the two terminals expect
                     // different widths.
                     memo = memo.Trim().PadRight(8, '0');
-                    i = Convert.ToInt32(ReturnMoney * 100);
+                    i = Convert.ToInt32(Math.Abs(ReturnMoney) * 100);
                     result = i;
                     st = result.ToString().PadLeft(12, '0');
                     oper_dt = DateTime.Now.Date.ToString("yyyy-MM-dd");
