@@ -186,7 +186,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // The original reference is padded with zeros to 12 characters for this
                     // terminal.
                     memo = memo.Trim().PadRight(12, '0');
-                    i = Convert.ToInt32(ReturnMoney * 100);
+                    i = Convert.ToInt32(Math.Abs(ReturnMoney) * 100);
                     result = i;
                     st = result.ToString().PadLeft(12, '0');
                     oper_dt = DateTime.Now.Date.ToString("yyyy-MM-dd");
