@@ -256,7 +256,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     int runDay = ldt_Flow.Day;
                     string dt_base = year.ToString()+ runMonth.ToString().PadLeft(2, Convert.ToChar("0")) + runDay.ToString().PadLeft(2, Convert.ToChar("0"));
                     Payment_no = "0";
-                    Payment_no = Convert.ToInt32(re * 100).ToString().PadLeft(12, Convert.ToChar("0"));
+                    Payment_no = Convert.ToInt32(Math.Abs(re) * 100).ToString().PadLeft(12, Convert.ToChar("0"));
                     // A same-day void sends only the search number. A refund on a later day also
                     // sends the 15-digit reference number.
                     if (ldt_Flow == dtNow)
