@@ -180,7 +180,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         return retObj;
                     }
                     refno = refno.Trim().PadLeft(6, Convert.ToChar("0"));
-                    Payment_no = Convert.ToInt32(re * 100).ToString().PadLeft(12, Convert.ToChar("0"));
+                    Payment_no = Convert.ToInt32(Math.Abs(re) * 100).ToString().PadLeft(12, Convert.ToChar("0"));
                     int year = ldt_Flow.Year;
                     int runMonth = ldt_Flow.Month;
                     int runDay = ldt_Flow.Day;
@@ -251,14 +251,14 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string AmoutNumberSource = "";
             string returnMessage = "";
             // Replies to the function codes carry only a return code. Payment replies are sliced
-            // at fixed offsets, and a reply shorter than 88 characters throws.
+            // at fixed offsets, and a reply shorter than 88 characters is padded with spaces first.
+            ls_erro = ls_erro.PadRight(88);
             if (as_type == "03" || as_type == "04" || as_type == "05" || as_type == "06")
             {
                 if (as_type == "05")
                 {
-                    // This flag is set whenever the call returns, before the return code has been
-                    // checked.
-                    ib_sign_in = true;
+                    // This flag is set only when the return code shows success.
+                    ib_sign_in = ls_erro.Substring(0, 2) == "00";
                 }
                 returnCode = ls_erro.Substring(0, 2);
             }
