@@ -369,6 +369,16 @@ public class UnionPayTests : IDisposable
         var again = refund(50m);
         Assert.Equal(new[] { "交易失败 代码: 25 原因：找不到原始交易" }, again.Item2);
         Assert.Equal(0m, again.Item1.Pay_amount);
+
+        // A return receipt's total is negative: the terminal gets its absolute value.
+        using (new Dialogs().On<FrmPayWay>(f => Click(f, "btnOk_Click")))
+            paid = bank.SelectCardPay(20m, 0m, "01", "1001", Flow, "A");
+        Sql(false, "insert into t_rm_payflow(com_no, flow_id, flow_no, pay_way, sell_way, card_no, pay_amount, oper_date, memo) values (2, 1, @f, 'CRD', 'A', @c, 20, @d, @m)",
+            new SQLiteParameter("@f", Flow), new SQLiteParameter("@c", paid.Card_no), new SQLiteParameter("@d", DateTime.Now), new SQLiteParameter("@m", paid.Memo));
+        trace = paid.Memo.Split('/')[0];
+        var negative = refund(-20m);
+        Assert.Empty(negative.Item2);
+        Assert.Equal(20m, negative.Item1.Pay_amount);
     }
 
     [Fact]

@@ -303,9 +303,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     ls_flownow = trace_no.Trim().PadLeft(6, '0');
                     sysRef_no = sysRef_no.Trim().PadLeft(12, '0');
 
-                    // ldec_paycount is sumCount minus sumPay and may be negative on a return; a
-                    // negative value yields a minus sign inside the padded amount string.
-                    ldec_paycount2 = Convert.ToInt32(ldec_paycount * 100);
+                    // ldec_paycount is sumCount minus sumPay and may be negative on a return; the
+                    // absolute value is sent so the padded amount string holds digits only.
+                    ldec_paycount2 = Convert.ToInt32(Math.Abs(ldec_paycount) * 100);
                     str_inbankgh = ldec_paycount2.ToString().PadLeft(12, '0');
 
                     string d = operDate.Month.ToString().PadLeft(2, '0') + operDate.Day.ToString().PadLeft(2, '0');
@@ -388,6 +388,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             catch (Exception)
             {
                 MsgBox.Show("连接银联pos失败！");
+                return bank;
             }
 
             // Any nonzero result from TransProcess ends the call with the empty Bank record and no
