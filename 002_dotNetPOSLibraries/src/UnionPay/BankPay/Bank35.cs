@@ -328,8 +328,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     string s_oldTransDate = s_month + s_day;
                     // Amount goes to the terminal in cents, zero-padded to 12 digits, e.g. 12.34
                     // becomes 1234 and then "000000001234". For a refund decPayMoney is usually
-                    // negative, and the sign is passed through as it stands.
-                    i = Convert.ToInt32(decPayMoney * 100);
+                    // negative, and its absolute value is sent.
+                    i = Convert.ToInt32(Math.Abs(decPayMoney) * 100);
                     s_transAmount = i.ToString().PadLeft(12, '0');
                     str_input.transAmount = s_transAmount;	//金额 
                     str_input.CashTraceNum = Common.Gfunc.GetFlowNo().Trim().PadRight(20);
@@ -402,11 +402,11 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 }
                 else
                 {
-                    bank.Card_no = cardNum.Substring(0, 20);
+                    bank.Card_no = cardNum.Substring(0, Math.Min(20, cardNum.Length));
                 }
-                // Substring(0, 20) needs CardNum to be at least 20 characters long, whichever
-                // branch above ran.
-                bank.Card_no = cardNum.Substring(0, 20);
+                // The card number is cut to at most 20 characters, and a blank one stays
+                // empty.
+                bank.Card_no = cardNum.Trim() == "" ? "" : cardNum.Substring(0, Math.Min(20, cardNum.Length));
                 bank.Pay_way = "CRD";
                 bank.Pay_amount = tmpDecMount;
                 bank.Memo = s_memo;
