@@ -256,9 +256,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                     // 12.
                     string tempRef = ls_ref.Trim().PadLeft(6, '0');
                     ls_cardno = ls_cardno.Trim().PadLeft(12, '0');
-                    // sumReturnAmt1 can be negative on a return receipt; a negative value here
-                    // would give a signed string, since only the comparisons above use Math.Abs.
-                    int tempNumber = Convert.ToInt32(sumReturnAmt1 * 100);//金额结算成为分发送
+                    // sumReturnAmt1 can be negative on a return receipt, so the amount sent uses
+                    // its absolute value, as the comparisons above do.
+                    int tempNumber = Convert.ToInt32(Math.Abs(sumReturnAmt1) * 100);//金额结算成为分发送
                     ls_ref = tempNumber.ToString().PadLeft(12, '0');
 
                     int month = opDate.Month;
@@ -301,7 +301,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                     tobj_RequestData.PutValue("CardType", "01"); //卡类别2位
 
                     // Sign-in starts as failed and is only set true after TransProcess returns 0
-                    // below.
+                    // with RejCode "00" below.
                     if (ls_type == "1") {
                         ib_sign_in = false;
                     }
@@ -343,6 +343,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                 WriteLog("return_long:" + result);
             } catch (Exception) {
                 MsgBox.Show("连接银联pos失败！");
+                return bank;
             }
             if (result != 0) {
                 string tmp = tobj_ResponseData.GetValue("RejCodeExplain");
@@ -356,8 +357,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
             string Amount = "";  // 金额
             string Tips = "";
 
-            // Sign-in counts as done once the call returns 0, whatever the RejCode.
-            if (ls_type == "1") {
+            // Sign-in counts as done once the call returns 0 and the terminal answers RejCode "00".
+            if (ls_type == "1" && tobj_ResponseData.GetValue("RejCode") == "00") {
                 ib_sign_in = true;
             }
 
@@ -600,10 +601,10 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                         sameDate = 1;
                     }
 
-                    // Within the original card amount the request becomes a cancel; the refund
-                    // type set in the else branch is never sent because that branch returns first.
+                    // Within the original card amount the request becomes a cancel on the same day
+                    // and a refund on a later day; the else branch returns before anything is sent.
                     if (funPayMoney >= Math.Abs(sumReturnAmt)) {
-                        ls_type = "1";
+                        ls_type = sameDate == 1 ? "1" : "2";
                         // Same rule as the other interface: a same-day cancel must be for the full
                         // card amount.
                         if (sameDate == 1 && funPayMoney != Math.Abs(sumReturnAmt)) {
