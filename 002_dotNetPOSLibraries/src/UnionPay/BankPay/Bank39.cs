@@ -129,7 +129,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     MisPosInterface(0, 0, "6", "");
                     break;
                 case "4": //手工输入小票号退货
-                    MisPosInterface(0, 0, "7", "");
+                    MisPosInterface(0, 0, "5", "");
                     break;
                 case "5":
                     // The voided transaction number from the menu is passed as refNo, which type
@@ -237,9 +237,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01m)   //均为1分
                         {
-                            // With modulo 100 this cuts to whole yuan, e.g. 12.37 -> (1237 - 37) /
-                            // 100 = 12.00.
-                            amount = ((amount * 100 - amount * 100 % 100)) / 100;
+                            // With modulo 1 this cuts to whole fen, e.g. 12.37 -> (1237 - 0) /
+                            // 100 = 12.37.
+                            amount = ((amount * 100 - amount * 100 % 1)) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.05m)
                         {
@@ -353,7 +353,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     string payMonthDay_new = payMonth_new + payDay_new;
 
                     //退货金额
-                    int idiff_new = Convert.ToInt32(diff * 100);//先转化为分
+                    int idiff_new = Convert.ToInt32(Math.Abs(diff) * 100);//先转化为分
 
                     string sAmt_new = idiff_new.ToString().PadLeft(12, '0');
                     str_input.tr_amount = sAmt_new;
@@ -469,8 +469,11 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 case "7":
                     // The slip path comes from the terminal's PrintFilePath reply.
                     savePath = sFilePath;
-                    PrintBank(savePath, "PATH");
-                    File.Delete(savePath);
+                    if (!string.IsNullOrEmpty(savePath))
+                    {
+                        PrintBank(savePath, "PATH");
+                        File.Delete(savePath);
+                    }
                     break;
             }
             return bankData;
