@@ -156,8 +156,6 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string p5 = "000000000000";
             ///原交易日期
             string p6 = "0000";
-            //初始化
-            int handle = PosProxyInit2();
 
             bankData.Card_no = "";
             bankData.Pay_way = "CRD";
@@ -185,7 +183,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01m)   //均为1分
                         {
-                            amount = ((amount * 100 - amount * 100 % 100)) / 100;
+                            amount = ((amount * 100 - amount * 100 % 1)) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.05m)
                         {
@@ -292,7 +290,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     string payDay_new = operDate.Day.ToString().PadLeft(2, '0');
                     p6 = payMonth_new + payDay_new;
                     //退货金额
-                    int idiff_new = Convert.ToInt32(diff * 100);//先转化为分
+                    int idiff_new = Convert.ToInt32(Math.Abs(diff) * 100);//先转化为分
                     p2 = idiff_new.ToString().PadLeft(12, '0');
                     // Sale-day refunds go as "U" (void), later ones as "R" with the original date
                     // in p6.
@@ -320,6 +318,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 default:
                     return bankData;
             }
+            //初始化
+            int handle = PosProxyInit2();
             try
             {
                 //调用接口方法
