@@ -249,7 +249,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         // The original date is sent as yyyyMMdd, for example 2 March becomes
                         // "…0302".
                         operate_date = "" + d_machinedate.Year + d_machinedate.Month.ToString().PadLeft(2, '0') + d_machinedate.Day.ToString().PadLeft(2, '0');
-                        operate = Convert.ToInt32(tAbs_cnt * 100).ToString().PadLeft(12, '0');
+                        operate = Convert.ToInt32(Math.Abs(tAbs_cnt) * 100).ToString().PadLeft(12, '0');
                         // Same day sends "03" and any later day sends "04". The print step below
                         // also keys on this rewritten type.
                         if (i_isDT == 1)
