@@ -190,7 +190,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // This value is worked out here but is not placed in the request.
                     threeBank = threeBank.Trim().PadRight(8, '0'); //第三方参考号
 
-                    string objAmt = Convert.ToInt32(tAbs_cnt * 100).ToString().PadLeft(12, '0');    //pos交易金额
+                    string objAmt = Convert.ToInt32(Math.Abs(tAbs_cnt) * 100).ToString().PadLeft(12, '0');    //pos交易金额
                     if (d_diff >= 0 && d_diff < 1)
                     {
                         strIn = m_CashPort + operaterCode + postype + objAmt;
