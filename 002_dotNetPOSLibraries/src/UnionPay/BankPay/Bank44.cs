@@ -296,7 +296,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         // The original date is sent as MMDD, e.g. 5 March becomes "0305".
                         trans_time = old.Month.ToString().PadLeft(2, '0') + old.Day.ToString().PadLeft(2, '0');
-                        arguments = (Convert.ToInt32(dseno * 100)).ToString().PadLeft(12, '0');
+                        arguments = (Convert.ToInt32(Math.Abs(dseno) * 100)).ToString().PadLeft(12, '0');
                         // The RRN is padded to 12 digits and the trace to 6 so that each fills its
                         // fixed field exactly.
                         card2_cardno = card2_cardno.PadLeft(12, '0');
