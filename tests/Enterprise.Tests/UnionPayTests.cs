@@ -430,7 +430,7 @@ public class UnionPayTests : IDisposable
     [InlineData("08", "DllNotFoundException: C:\\ricom\\trans.dll")]
     [InlineData("09", "DllNotFoundException: sPosDll.dll")]
     [InlineData("10", "DllNotFoundException: sPosDll.dll")]
-    [InlineData("11", "FileNotFoundException")]
+    [InlineData("11", "连接银联pos失败！")]
     [InlineData("12", "连接银联pos失败:KeeperClient.DLL")]
     [InlineData("13", "DllNotFoundException: posmis.DLL")]
     [InlineData("14", "lymis/request.txt")]

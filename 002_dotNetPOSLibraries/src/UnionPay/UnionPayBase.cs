@@ -452,15 +452,26 @@ namespace dotNetPOS.Libraries.UnionPay
                             type = operDate == todayDate ? "D" : "R";
                             break;
                         case "10":
+                            string[] memoFields = flow["memo"].Split('/');
+                            if (memoFields.Length > 2)
+                            {
+                                traceNo = memoFields[0];
+                                RRN = memoFields[1];
+                                extraInfo = memoFields[2];
+                            }
                             type = operDate == todayDate ? "02" : "09";
                             break;
                         case "14":
+                            string[] traceParts = flow["memo"].Split('/');
+                            oldTraceNo = traceParts[0];
+                            if (traceParts.Length > 1)
+                                RRN = traceParts[1];
                             type = operDate == todayDate ? "02" : "03";
                             break;
                     }
-                    // A refund amount is negative (sumcount < pay_count), so the padded string can
-                    // start with '-'. It is passed on exactly as computed.
-                    pay_amount = Convert.ToInt32(dec_diff_pay * 100).ToString().PadLeft(12, '0');
+                    // A refund amount is negative (sumcount < pay_count), so its absolute value is
+                    // padded and sent.
+                    pay_amount = Convert.ToInt32(Math.Abs(dec_diff_pay) * 100).ToString().PadLeft(12, '0');
                     break;
                 #endregion
             }
@@ -648,9 +659,9 @@ namespace dotNetPOS.Libraries.UnionPay
                     {
                         Logger.Error(ex);
                         MsgBox.Show("连接银联pos失败！", RetailGlobal.AppTitle);
+                        return bank;
                     }
-                    // If the process failed to start, this still reads whatever PFACE.TXT remains
-                    // from an earlier run. A missing file throws here.
+                    // This reads the PFACE.TXT written by the process. A missing file throws here.
                     termarea = File.ReadAllText(Application.StartupPath + "\\PFACE.TXT", Encoding.Default);
                     // An empty reply file aborts with an empty Bank. A reply shorter than 92
                     // characters makes the Substring calls below throw.
@@ -696,6 +707,8 @@ namespace dotNetPOS.Libraries.UnionPay
                     }
                     // The request goes to the terminal program through request.txt in the lymis
                     // folder. The process arguments are not used as the request here.
+                    if (File.Exists(Application.StartupPath + "\\lymis\\response.txt"))
+                        File.Delete(Application.StartupPath + "\\lymis\\response.txt");
                     File.WriteAllText(Application.StartupPath + "\\lymis\\request.txt", request);
                     try
                     {
@@ -711,6 +724,7 @@ namespace dotNetPOS.Libraries.UnionPay
                         Logger.Error(ex);
                         MsgBox.Show("连接银联pos失败！", RetailGlobal.AppTitle);
                     }
+                    if (!File.Exists(Application.StartupPath + "\\lymis\\response.txt")) return bank;
                     // The reply file is read as UTF-16 (Encoding.Unicode), while the other
                     // interfaces' files are read with the system ANSI code page.
                     termarea = File.ReadAllText(Application.StartupPath + "\\lymis\\response.txt", Encoding.Unicode);
