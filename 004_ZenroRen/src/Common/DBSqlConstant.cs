@@ -153,6 +153,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.num2 <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -188,6 +189,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.num2 <> 0)  
 					open cur_online
 					fetch cur_online into
