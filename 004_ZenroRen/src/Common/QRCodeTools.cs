@@ -40,8 +40,7 @@ namespace ZenroRen.Common
                     //判断文件更新时间是不是大于或等于二维码创建时间，即是否需要删除重建二维码
                     if (lastTime >= item.QRCodeBuildDate)
                     {
-                        // Success is set here only; on a successful download below it is left as
-                        // the caller passed it in.
+                        // Success is set here and also after a successful download below.
                         response.Success = true;
                         response.Data = filePath;
                         return response;
@@ -68,6 +67,7 @@ namespace ZenroRen.Common
                         // DownloadFile overwrites any older image at filePath, which updates its
                         // write time for the next freshness check.
                         wb.DownloadFile(strImageUrl, filePath);
+                        response.Success = true;
                         response.Data = filePath;
                     }
                     catch (Exception e)
