@@ -68,6 +68,7 @@ namespace ZenroRen
                 if (serviceSetting.UserSettingInfo.InitSuccess)
                 {
                     chIsRegister.Checked = false;
+                    cbProgrameType.Enabled = false;
                 }
             }
             if (_startParam != null && !string.IsNullOrEmpty(_startParam.ProductName))
