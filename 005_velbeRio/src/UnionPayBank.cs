@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using System.Security;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using Microsoft.Win32;
@@ -214,52 +215,52 @@ namespace velbeRio
             returnStr = returnStr + "<TransType>" + output.TransType.GetHashCode() + "</TransType>";
             returnStr = returnStr + "<Response>" + output.Response.ToString() + "</Response>";
             if (!string.IsNullOrEmpty(output.FlowNo))
-                returnStr = returnStr + "<FlowNo>" + output.FlowNo + "</FlowNo>";
+                returnStr = returnStr + "<FlowNo>" + SecurityElement.Escape(output.FlowNo) + "</FlowNo>";
             else
                 returnStr += "<FlowNo></FlowNo>";
             if (!string.IsNullOrEmpty(output.CardNo))
-                returnStr = returnStr + "<CardNo>" + output.CardNo + "</CardNo>";
+                returnStr = returnStr + "<CardNo>" + SecurityElement.Escape(output.CardNo) + "</CardNo>";
             else
                 returnStr += "<CardNo></CardNo>";
             returnStr = returnStr + "<Amount>" + output.Amount.ToString() + "</Amount>";
             if (!string.IsNullOrEmpty(output.PrintFile))
-                returnStr = returnStr + "<PrintFile>" + output.PrintFile + "</PrintFile>";
+                returnStr = returnStr + "<PrintFile>" + SecurityElement.Escape(output.PrintFile) + "</PrintFile>";
             else
                 returnStr += "<PrintFile></PrintFile>";
             if (!string.IsNullOrEmpty(output.ReferenceNo))
-                returnStr = returnStr + "<ReferenceNO>" + output.ReferenceNo + "</ReferenceNO>";
+                returnStr = returnStr + "<ReferenceNO>" + SecurityElement.Escape(output.ReferenceNo) + "</ReferenceNO>";
             else
                 returnStr += "<ReferenceNO></ReferenceNO>";
             if (!string.IsNullOrEmpty(output.OperID))
-                returnStr = returnStr + "<OperID>" + output.OperID + "</OperID>";
+                returnStr = returnStr + "<OperID>" + SecurityElement.Escape(output.OperID) + "</OperID>";
             else
                 returnStr += "<OperID></OperID>";
             if (!string.IsNullOrEmpty(output.OperName))
-                returnStr = returnStr + "<OperName>" + output.OperName + "</OperName>";
+                returnStr = returnStr + "<OperName>" + SecurityElement.Escape(output.OperName) + "</OperName>";
             else
                 returnStr += "<OperName></OperName>";
             // OperDate uses the current culture's date format.
             returnStr = returnStr + "<OperDate>" + output.OperDate + "</OperDate>";
 
             if (!string.IsNullOrEmpty(output.PosID))
-                returnStr = returnStr + "<PosID>" + output.PosID + "</PosID>";
+                returnStr = returnStr + "<PosID>" + SecurityElement.Escape(output.PosID) + "</PosID>";
             else
                 returnStr += "<PosID></PosID>";
             if (!string.IsNullOrEmpty(output.TerminalNo))
-                returnStr = returnStr + "<TerminalNo>" + output.TerminalNo + "</TerminalNo>";
+                returnStr = returnStr + "<TerminalNo>" + SecurityElement.Escape(output.TerminalNo) + "</TerminalNo>";
             else
                 returnStr += "<TerminalNo></TerminalNo>";
             if (!string.IsNullOrEmpty(output.MerchantNo))
-                returnStr = returnStr + "<MerchantNo>" + output.MerchantNo + "</MerchantNo>";
+                returnStr = returnStr + "<MerchantNo>" + SecurityElement.Escape(output.MerchantNo) + "</MerchantNo>";
             else
                 returnStr += "<MerchantNo></MerchantNo>";
 
             if (!string.IsNullOrEmpty(output.MessageText))
-                returnStr = returnStr + "<MessageText>" + output.MessageText + "</MessageText>";
+                returnStr = returnStr + "<MessageText>" + SecurityElement.Escape(output.MessageText) + "</MessageText>";
             else
                 returnStr += "<MessageText></MessageText>";
             if (!string.IsNullOrEmpty(output.Memo))
-                returnStr = returnStr + "<Memo>" + output.Memo + "</Memo>";
+                returnStr = returnStr + "<Memo>" + SecurityElement.Escape(output.Memo) + "</Memo>";
             else
                 returnStr += "<Memo></Memo>";
             returnStr += "</xml>";
