@@ -208,10 +208,13 @@ namespace dotNetPOS.Libraries.DAL
                 }
                 // Reassigning ConnectionString is only allowed while the connection is not open,
                 // hence the state check.
-                if (_longSqlConnecion.State != ConnectionState.Open)
+                lock (_connectionLock)
                 {
-                    _longSqlConnecion.ConnectionString = LongConnectionString;
-                    _longSqlConnecion.Open();
+                    if (_longSqlConnecion.State != ConnectionState.Open)
+                    {
+                        _longSqlConnecion.ConnectionString = LongConnectionString;
+                        _longSqlConnecion.Open();
+                    }
                 }
             }
             catch (Exception ex)
