@@ -159,6 +159,10 @@ namespace dotNetPOS.Libraries.Devices
                 }
                 else if (port.StartsWith("LPT"))
                 {
+                    if (_boxPortType == PortType.LPT)
+                    {
+                        _lpt.Close();
+                    }
                     _lpt = new PortLpt();
                     _boxPortType = PortType.LPT;
                     //店长版升级时，不需要初始化LPT
