@@ -57,12 +57,12 @@ namespace dotNetPOS.Libraries.Controls
                 switch (_borderType)
                 {
                     case DockStyle.Top:
-                        // Top and Left take their extent from the clip rectangle, not the control
-                        // size. Right, Bottom and Fill use the full control size.
-                        pe.Graphics.DrawLine(p, 0, 0, pe.ClipRectangle.Width - 1, 0);
+                        // Every border takes its extent from the control size, not the clip
+                        // rectangle.
+                        pe.Graphics.DrawLine(p, 0, 0, this.Width - 1, 0);
                         break;
                     case DockStyle.Left:
-                        pe.Graphics.DrawLine(p, 0, 0, 0, pe.ClipRectangle.Height - 1);
+                        pe.Graphics.DrawLine(p, 0, 0, 0, this.Height - 1);
                         break;
                     case DockStyle.Right:
                         pe.Graphics.DrawLine(p, this.Width - 1, 0, this.Width - 1, this.Height - 1);
