@@ -51,8 +51,8 @@ namespace dotNetPOS.Libraries.Devices
         /// </summary>
         private short _PortNum = -1;
         /// <summary>
-        /// The baud rate for every rf_init. It starts at 9600, and Init replaces it only after its
-        /// probe open succeeds.
+        /// The baud rate for every rf_init. It starts at 9600, and Init sets it to the given rate
+        /// before its probe open.
         /// </summary>
         private int _BaudRate = 9600;
         private readonly byte _LoadMode = 0;
@@ -102,6 +102,7 @@ namespace dotNetPOS.Libraries.Devices
                 }
                 // The native call takes a zero-based port, so COM3 becomes 2.
                 short intPort = Convert.ToInt16(this._PortNum - 1);
+                this._BaudRate = baudrate;
                 dev = rf_init(intPort, this._BaudRate);
                 if (dev < 0)
                 {
@@ -110,7 +111,6 @@ namespace dotNetPOS.Libraries.Devices
                     rf_exit(dev);
                     return;
                 }
-                this._BaudRate = baudrate;
                 // Each of the first six characters of devRwPass replaces one 0xFF byte with its
                 // char code cut to 8 bits. For example, "ABC" gives 41 42 43 FF FF FF, and any
                 // characters after the sixth are ignored.
