@@ -318,6 +318,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.num2 <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -353,6 +354,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.num2 <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -484,6 +486,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -519,6 +522,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -661,6 +665,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -698,6 +703,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -832,6 +838,7 @@ end
 						where b.item_no = c.item_no
 						and a.sheet_no = b.sheet_no
 						and a.approve_flag = '1'
+						and a.sheet_no = @sheet_no
 						and (b.real_qty <> 0 or b.send_qty <> 0)  
 				open cur_online
 				fetch cur_online into @sheet_no,@item_no,@item_clsno,@item_name,@item_brand,@unit_no,@item_size,@product_area,@order_qty,
@@ -864,6 +871,7 @@ end
 							where b.item_no = c.item_no
 							and a.sheet_no = b.sheet_no
 							and a.approve_flag = '1'
+							and a.sheet_no = @sheet_no
 							and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -996,6 +1004,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -1031,6 +1040,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -2817,6 +2827,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.num2 <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2852,6 +2863,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.num2 <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -2979,6 +2991,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -3014,6 +3027,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into

@@ -2164,6 +2164,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.num2 <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2199,6 +2200,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.num2 <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -2328,6 +2330,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.num2 <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2363,6 +2366,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.num2 <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -2488,6 +2492,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.num2 <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2523,6 +2528,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.num2 <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -2653,6 +2659,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2688,6 +2695,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -2817,6 +2825,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2852,6 +2861,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -2995,6 +3005,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -3032,6 +3043,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -3168,6 +3180,7 @@ end
 						where b.item_no = c.item_no
 						and a.sheet_no = b.sheet_no
 						and a.approve_flag = '1'
+						and a.sheet_no = @sheet_no
 						and (b.real_qty <> 0 or b.send_qty <> 0)  
 				open cur_online
 				fetch cur_online into @sheet_no,@item_no,@item_clsno,@item_name,@item_brand,@unit_no,@item_size,@product_area,@order_qty,
@@ -3200,6 +3213,7 @@ end
 							where b.item_no = c.item_no
 							and a.sheet_no = b.sheet_no
 							and a.approve_flag = '1'
+							and a.sheet_no = @sheet_no
 							and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
@@ -3331,6 +3345,7 @@ begin
 				 where b.item_no = c.item_no
 				   and a.sheet_no = b.sheet_no
 				   and a.approve_flag = '1'
+				   and a.sheet_no = @sheet_no
 				   and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -3366,6 +3381,7 @@ begin
 						 where b.item_no = c.item_no
 						   and a.sheet_no = b.sheet_no
 						   and a.approve_flag = '1'
+						   and a.sheet_no = @sheet_no
 						   and (b.real_qty <> 0 or b.send_qty <> 0)  
 					open cur_online
 					fetch cur_online into
