@@ -1193,6 +1193,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -1367,6 +1368,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -1543,6 +1545,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -1740,6 +1743,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -1923,6 +1927,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -2128,6 +2133,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2300,6 +2306,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -2488,6 +2495,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2666,6 +2674,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into

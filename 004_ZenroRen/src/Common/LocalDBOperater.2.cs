@@ -707,6 +707,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -886,6 +887,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -1070,6 +1072,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -1214,6 +1217,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -1395,6 +1399,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -1537,6 +1542,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -1717,6 +1723,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
@@ -1859,6 +1866,7 @@ begin
 				 where b.ch_materialno = c.ch_materialno
 				   and a.ch_stockno = b.ch_stockno
 				   and a.ch_state = 'Y'
+				   and a.ch_stockno = @sheet_no
 				 --  and (b.real_qty <> 0 or b.send_qty <> 0)  
 			open cur_online
 			fetch cur_online into
@@ -2037,6 +2045,7 @@ begin
 			 where b.ch_materialno = c.ch_materialno
 			   and a.ch_voucherno = b.ch_voucherno
 			   and a.ch_state = 'Y'
+			   and a.ch_voucherno = @sheet_no
 			   
 		open cur_online
 		fetch cur_online into
