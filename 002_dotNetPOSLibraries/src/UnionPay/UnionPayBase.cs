@@ -904,7 +904,7 @@ namespace dotNetPOS.Libraries.UnionPay
                         case "09":
                             // The refund amount is recomputed here in cents and overrides the
                             // value set by the earlier switch.
-                            pay_amount = Convert.ToInt32(dec_diff_pay * 100).ToString().PadLeft(12, '0');
+                            pay_amount = Convert.ToInt32(Math.Abs(dec_diff_pay) * 100).ToString().PadLeft(12, '0');
                             if (RetailGlobal.SelectRet == "CX")
                             {
                                 // The old trace is cut to 6 characters, because the memo may carry
@@ -1373,7 +1373,7 @@ namespace dotNetPOS.Libraries.UnionPay
                         }
                         DateTime dt1 = Convert.ToDateTime(dt["oper_date"]);
                         string cp = dt1.Year.ToString() + dt1.Month.ToString().PadLeft(2, '0') + dt1.Day.ToString().PadLeft(2, '0');
-                        string voidAmount = Convert.ToInt32(dec_diff_pay * 100).ToString().PadLeft(12, '0');
+                        string voidAmount = Convert.ToInt32(Math.Abs(dec_diff_pay) * 100).ToString().PadLeft(12, '0');
                         switch (as_type)
                         {
                             case "01":

@@ -230,8 +230,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     string m_Strmemo = d2["memo"];
                     m_Strmemo = m_Strmemo.Trim().PadRight(8, '0');
                     // As in a sale, the void amount goes in whole cents left-padded to 12 digits;
-                    // ret may be negative here.
-                    string mBuffTmp = Convert.ToInt32(ret * 100).ToString().PadLeft(12, '0');
+                    // ret may be negative here, so its absolute value is sent.
+                    string mBuffTmp = Convert.ToInt32(Math.Abs(ret) * 100).ToString().PadLeft(12, '0');
                     strBufin = strD
                       + Space(6 - strD.Trim().Length)
                     + " " + strP + Space(6 - strP.Trim().Length) + " 20 " + mBuffTmp;

@@ -216,7 +216,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         string BizDate2 = (oper_date.Year).ToString() + (oper_date.Month).ToString().PadLeft(2, '0') + (oper_date.Day).ToString().PadLeft(2, '0');
                         // The amount is sent in fen, left-padded to 12 digits, e.g. 12.34 gives
                         // "000000001234".
-                        intTemp = Convert.ToInt32(money * 100);
+                        intTemp = Convert.ToInt32(Math.Abs(money) * 100);
                         PayAmtNew = intTemp.ToString().PadLeft(12, '0');
                         if (dateDiff >= 0 && dateDiff < 1)
                         {

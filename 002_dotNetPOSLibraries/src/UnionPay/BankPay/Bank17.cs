@@ -212,7 +212,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         BizDateNew2 = loadMemo2.Trim().PadRight(12, '0');
                         // The amount is sent in fen, padded to 12 digits, e.g. 12.34 gives
                         // "000000001234".
-                        intTemp = Convert.ToInt32(money * 100);
+                        intTemp = Convert.ToInt32(Math.Abs(money) * 100);
                         PayAmtNew = intTemp.ToString().PadLeft(12, '0');
                         // A same-day refund stays type "23" and needs only the old trace. Later
                         // days use "25", which also needs the original date and reference.

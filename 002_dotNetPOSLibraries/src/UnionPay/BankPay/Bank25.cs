@@ -273,7 +273,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // The original date is sent as YYYYMMDD, for example 20240305.
                     origdate = oDate.ToString() + flowDate.Month.ToString().PadLeft(2, '0') + flowDate.Day.ToString().PadLeft(2, '0');  //原交易日期
 
-                    retptap = Convert.ToInt32(curr_money * 100).ToString().PadLeft(12, '0');
+                    retptap = Convert.ToInt32(Math.Abs(curr_money) * 100).ToString().PadLeft(12, '0');
 
 
                     // Points purchases from an earlier day use request 42; every other refund uses

@@ -621,7 +621,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                         MessageBox.Show("系统流水号有误！请重新输入！", RetailGlobal.AppTitle);
                         return bank;
                     }
-                    ls_strpay = sumReturnAmt.ToString("0.00");
+                    ls_strpay = Math.Abs(sumReturnAmt).ToString("0.00");
                     // The number entered in the dialog is read only after the lookup and is passed
                     // to the terminal as the original reference.
                     ls_refno = Frm.returnNO;
