@@ -397,6 +397,10 @@ public class UnionPayTests : IDisposable
         using (new Dialogs().On<velbeRio.FrmPayAmount>(f => { offered = f.Controls.Find("txtAmount", true)[0].Text; ((Button)f.AcceptButton).PerformClick(); }))
             Assert.Equal(12.3m, bank.SelectCardPay(12.37m, 0m, "01", "1001", Flow, "A").Pay_amount);
         Assert.Equal("12.30", offered);
+        RetailGlobal.PosDctMax = 0.01M;
+        using (new Dialogs().On<velbeRio.FrmPayAmount>(f => { offered = f.Controls.Find("txtAmount", true)[0].Text; ((Button)f.AcceptButton).PerformClick(); }))
+            Assert.Equal(12.37m, bank.SelectCardPay(12.37m, 0m, "01", "1001", Flow, "A").Pay_amount);
+        Assert.Equal("12.37", offered);
     }
 
     // A stored memo without the parts a refund needs is refused before the terminal is called.

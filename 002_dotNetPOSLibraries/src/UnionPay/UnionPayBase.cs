@@ -302,7 +302,7 @@ namespace dotNetPOS.Libraries.UnionPay
                         if (RetailGlobal.PosDctMax == 0.1m)
                             sumcount = (sumcount * 100 - sumcount * 100 % 10) / 100;
                         if (RetailGlobal.PosDctMax == 0.01m)
-                            sumcount = (sumcount * 100 - sumcount * 100 % 100) / 100;
+                            sumcount = (sumcount * 100 - sumcount * 100 % 1) / 100;
                     }
                     pay_count = adec_sumpay;
                     dec_diff_pay = sumcount - pay_count;
@@ -1308,7 +1308,7 @@ namespace dotNetPOS.Libraries.UnionPay
                             if (RetailGlobal.PosDctMax == 0.1m)
                                 sumcount = (sumcount * 100 - sumcount * 100 % 10) / 100;
                             if (RetailGlobal.PosDctMax == 0.01m)
-                                sumcount = (sumcount * 100 - sumcount * 100 % 100) / 100;
+                                sumcount = (sumcount * 100 - sumcount * 100 % 1) / 100;
                         }
                         pay_count = adec_sumpay;
                         dec_diff_pay = sumcount - pay_count;

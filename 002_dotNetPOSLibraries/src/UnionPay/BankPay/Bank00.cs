@@ -107,9 +107,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 {
                     // Drops the amount to whole tenths: 12.37 gives 1237 - 7 = 1230, then 12.30.
                     if (RetailGlobal.PosDctMax == 0.1M) { countMoney = ((countMoney * 100) - (countMoney * 100) % 10) / 100; } //PosDctMax当前系统计算可用金额类型:0.01元 0.1元 1元 5元 10元 0:有四舍五入 -1:无四舍五入
-                    // Despite the 0.01 step this drops to whole yuan: 12.37 gives 1237 - 37 =
-                    // 1200, then 12.00.
-                    if (RetailGlobal.PosDctMax == 0.01M) { countMoney = ((countMoney * 100) - (countMoney * 100) % 100) / 100; }
+                    // Keeps whole fen: 12.37 stays 12.37.
+                    if (RetailGlobal.PosDctMax == 0.01M) { countMoney = ((countMoney * 100) - (countMoney * 100) % 1) / 100; }
                     if (RetailGlobal.PosDctMax == 0.05M) { decimal s1 = countMoney; countMoney = s1; }
                     if (RetailGlobal.PosDctMax == 0.5M) { decimal s1 = countMoney; countMoney = s1; }
                 }

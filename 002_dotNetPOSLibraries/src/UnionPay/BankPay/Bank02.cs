@@ -184,9 +184,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01m)
                         {
-                            // Drops everything below 1 yuan, for example 12.37 gives 1237 - 37 =
-                            // 1200, then 12.00.
-                            sumCountMonery = ((sumCountMonery * 100 - (sumCountMonery * 100) % 100) / 100);
+                            // Keeps whole fen: 12.37 stays 12.37.
+                            sumCountMonery = ((sumCountMonery * 100 - (sumCountMonery * 100) % 1) / 100);
                         }
                         if (RetailGlobal.PosDctMax == 0.05m)
                         {

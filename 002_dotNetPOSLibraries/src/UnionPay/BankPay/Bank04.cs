@@ -129,9 +129,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            // Drops both fractional digits, for example 12.34 gives (1234 - 34) /
-                            // 100 = 12.00.
-                            sumCount = (sumCount * 100 - (sumCount * 100) % 100) / 100;
+                            // Keeps whole fen: 12.34 stays 12.34.
+                            sumCount = (sumCount * 100 - (sumCount * 100) % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.5M)
                         {

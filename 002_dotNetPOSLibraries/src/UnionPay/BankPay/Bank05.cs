@@ -213,12 +213,12 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         if (RetailGlobal.PosDctMax == 0.1M)
                         {
                             // Same truncation as the sale path: 12.34 becomes 12.30 here, and
-                            // 12.00 in the 0.01 branch below.
+                            // stays 12.34 in the 0.01 branch below.
                             sumCount = (sumCount * 100 - (sumCount * 100) % 10) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            sumCount = (sumCount * 100 - (sumCount * 100) % 100) / 100;
+                            sumCount = (sumCount * 100 - (sumCount * 100) % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.5M)
                         {

@@ -107,9 +107,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     }
                     if (RetailGlobal.PosDctMax == 0.01m)
                     {
-                        // Drops all fractional cents when the step is 0.01: e.g. 12.34 becomes
-                        // (1234 - 34) / 100 = 12.00.
-                        ldec_needpay_card = (ldec_needpay_card * 100 - ldec_needpay_card * 100 % 100) / 100;
+                        // Keeps whole fen when the step is 0.01: e.g. 12.34 stays 12.34.
+                        ldec_needpay_card = (ldec_needpay_card * 100 - ldec_needpay_card * 100 % 1) / 100;
                     }
                 }
 

@@ -249,8 +249,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 }
                 if (RetailGlobal.PosDctMax == 0.01m)
                 {
-                    // Step 0.01 keeps whole units: 12.34 gives 12.00.
-                    ldec_needpay_card = (ldec_needpay_card * 100 - ldec_needpay_card * 100 % 100) / 100;
+                    // Step 0.01 keeps whole fen: 12.34 stays 12.34.
+                    ldec_needpay_card = (ldec_needpay_card * 100 - ldec_needpay_card * 100 % 1) / 100;
                 }
             }
 

@@ -162,9 +162,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01m)
                         {
-                            // With a step of 0.01, this drops everything below one yuan. For
-                            // example, 12.37 becomes (1237 - 37) / 100 = 12.00.
-                            bank_sumcount = (bank_sumcount * 100 - bank_sumcount * 100 % 100) / 100;
+                            // With a step of 0.01, this keeps whole fen: 12.37 stays 12.37.
+                            bank_sumcount = (bank_sumcount * 100 - bank_sumcount * 100 % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.005m)
                         {

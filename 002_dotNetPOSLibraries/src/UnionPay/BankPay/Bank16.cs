@@ -257,10 +257,10 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             {
                 if (!RetailGlobal.IsPayAsSaleTotalAmt)
                 {
-                    // With PosDctMax 0.1 the fen are dropped (12.34 becomes 12.30). With 0.01 both
-                    // jiao and fen are dropped (12.34 becomes 12.00).
+                    // With PosDctMax 0.1 the fen are dropped (12.34 becomes 12.30). With 0.01 whole
+                    // fen are kept (12.34 stays 12.34).
                     if (RetailGlobal.PosDctMax == (decimal)0.1) { money = (((money * 100) - (money * 100) % 10) / 100); }
-                    if (RetailGlobal.PosDctMax == (decimal)0.01) { money = (((money * 100) - (money * 100) % 100) / 100); }
+                    if (RetailGlobal.PosDctMax == (decimal)0.01) { money = (((money * 100) - (money * 100) % 1) / 100); }
                     if (RetailGlobal.PosDctMax == (decimal)0.005) { decimal ddd = money; money = ddd; }
                     if (RetailGlobal.PosDctMax == (decimal)0.05) { decimal aaa = money; money = aaa; }
                 }

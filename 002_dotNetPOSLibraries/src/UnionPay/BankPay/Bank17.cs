@@ -243,9 +243,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         return myBank;
                     if (!RetailGlobal.IsPayAsSaleTotalAmt)
                     {
-                        // With PosDctMax 0.1, 12.34 becomes 12.30. With 0.01, it becomes 12.00.
+                        // With PosDctMax 0.1, 12.34 becomes 12.30. With 0.01, it stays 12.34.
                         if (RetailGlobal.PosDctMax == (decimal)0.1) { money = (((money * 100) - (money * 100) % 10) / 100); }
-                        if (RetailGlobal.PosDctMax == (decimal)0.01) { money = (((money * 100) - (money * 100) % 100) / 100); }
+                        if (RetailGlobal.PosDctMax == (decimal)0.01) { money = (((money * 100) - (money * 100) % 1) / 100); }
                         if (RetailGlobal.PosDctMax == (decimal)0.005) { decimal ddd = money; money = ddd; }
                         if (RetailGlobal.PosDctMax == (decimal)0.05) { decimal aaa = money; money = aaa; }
                     }

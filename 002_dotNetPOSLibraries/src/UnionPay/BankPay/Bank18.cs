@@ -249,7 +249,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 if (!RetailGlobal.IsPayAsSaleTotalAmt)
                 {
                     if (RetailGlobal.PosDctMax == (decimal)0.1) { money = (((money * 100) - (money * 100) % 10) / 100); }
-                    if (RetailGlobal.PosDctMax == (decimal)0.01) { money = (((money * 100) - (money * 100) % 100) / 100); }
+                    if (RetailGlobal.PosDctMax == (decimal)0.01) { money = (((money * 100) - (money * 100) % 1) / 100); }
                     if (RetailGlobal.PosDctMax == (decimal)0.005) { decimal ddd = money; money = ddd; }
                     if (RetailGlobal.PosDctMax == (decimal)0.05) { decimal aaa = money; money = aaa; }
                 }

@@ -179,12 +179,12 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01m)
                         {
-                            // With PosDctMax 0.01 the amount is truncated to whole units, for
-                            // example 12.37 becomes (1237 - 37) / 100 = 12.00.
+                            // With PosDctMax 0.01 the amount keeps whole fen, for example 12.37
+                            // stays 12.37.
                             dbPaid = (dbPaid * 100
                                          - dbPaid * 100
-                                              % 100
-                                         ) / 100; //xx.00 角位应该为零
+                                              % 1
+                                         ) / 100;
                         }
 
                         if (RetailGlobal.PosDctMax == 0.05m)

@@ -186,9 +186,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                             }
                             if (RetailGlobal.PosDctMax == 0.01m)
                             {
-                                // Drops the whole fractional part: 12.37 gives (1237 - 37) / 100 =
-                                // 12.00.
-                                decimal amt_ex = (amount * 100 - amount * 100 % 100) / 100;
+                                // Keeps whole fen: 12.37 stays 12.37.
+                                decimal amt_ex = (amount * 100 - amount * 100 % 1) / 100;
                                 amount = amt_ex;
                             }
                             if (RetailGlobal.PosDctMax == 0.05m)

@@ -117,13 +117,13 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         if (RetailGlobal.PosDctMax == 0.1M)
                         {
                             // Cuts the amount to whole tenths, e.g. 12.37 becomes 12.30; the next
-                            // block cuts to whole yuan, e.g. 12.37 becomes 12.00.
+                            // block keeps whole fen, e.g. 12.37 stays 12.37.
                             amount = ((amount * 100) - ((amount * 100) % 10)) / 100;
                         }
 
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            amount = ((amount * 100) - ((amount * 100) % 100)) / 100;
+                            amount = ((amount * 100) - ((amount * 100) % 1)) / 100;
                         }
                     }
 

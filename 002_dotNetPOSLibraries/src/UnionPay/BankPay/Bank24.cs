@@ -120,9 +120,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            // Drops both decimal digits, for example 12.37 becomes (1237 - 37) /
-                            // 100 = 12.00.
-                            dj = (dj * 100 - dj * 100 % 100) / 100;
+                            // Keeps whole fen: 12.37 stays 12.37.
+                            dj = (dj * 100 - dj * 100 % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.05M)
                         {

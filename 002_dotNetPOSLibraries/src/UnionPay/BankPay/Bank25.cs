@@ -121,7 +121,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            dj = (dj * 100 - dj * 100 % 100) / 100;
+                            dj = (dj * 100 - dj * 100 % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.05M)
                         {

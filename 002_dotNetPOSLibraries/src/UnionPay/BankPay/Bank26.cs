@@ -105,7 +105,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     #region 计算尾数
                     // Trims sub-unit cents from the amount to charge when the sale total is not
                     // paid as-is. With PosDctMax 0.1, 12.34 becomes (1234 - 4) / 100 = 12.30. With
-                    // 0.01, 12.34 becomes (1234 - 34) / 100 = 12.00. The 0.005 and 0.05 branches
+                    // 0.01, 12.34 stays 12.34. The 0.005 and 0.05 branches
                     // leave the amount unchanged.
                     if (!RetailGlobal.IsPayAsSaleTotalAmt)
                     {
@@ -116,7 +116,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            sum_count = (sum_count * 100 - (sum_count * 100) % 100) / 100;
+                            sum_count = (sum_count * 100 - (sum_count * 100) % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.005M)
                         {

@@ -92,7 +92,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     if (sum_count <= 0) return bank;
                     #region 计算尾数
                     // Trims sub-unit cents from the amount when the sale total is not paid as-is.
-                    // With 0.1, 12.34 becomes 12.30. With 0.01, 12.34 becomes 12.00. The other two
+                    // With 0.1, 12.34 becomes 12.30. With 0.01, 12.34 stays 12.34. The other two
                     // settings change nothing.
                     if (!RetailGlobal.IsPayAsSaleTotalAmt)
                     {
@@ -103,7 +103,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            sum_count = (sum_count * 100 - (sum_count * 100) % 100) / 100;
+                            sum_count = (sum_count * 100 - (sum_count * 100) % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.005M)
                         {

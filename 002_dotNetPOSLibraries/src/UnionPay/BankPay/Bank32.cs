@@ -118,9 +118,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            // Drops the whole fractional part: 12.37 becomes (1237 - 37) / 100 =
-                            // 12.00.
-                            adec_sumcount = (adec_sumcount * 100 - (adec_sumcount * 100) % 100) / 100;
+                            // Keeps whole fen: 12.37 stays 12.37.
+                            adec_sumcount = (adec_sumcount * 100 - (adec_sumcount * 100) % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.05M)
                         {

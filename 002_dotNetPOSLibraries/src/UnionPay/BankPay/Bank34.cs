@@ -184,12 +184,12 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         {
                             // With PosDctMax 0.1 the amount is cut down to whole yuan, not tenths:
                             // 123.45 gives 12345 - 45 = 12300, so 123.00. The 0.01 branch below
-                            // also truncates to whole yuan.
+                            // keeps whole fen.
                             ldec_paycount = (ldec_paycount * 100 - ldec_paycount * 100 % 10) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)
                         {
-                            ldec_paycount = (ldec_paycount * 100 - ldec_paycount * 100 % 100) / 100;
+                            ldec_paycount = (ldec_paycount * 100 - ldec_paycount * 100 % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.05M)
                         {

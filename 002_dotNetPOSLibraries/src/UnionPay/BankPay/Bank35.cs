@@ -186,14 +186,14 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     {
                         if (RetailGlobal.PosDctMax == (decimal)0.1)
                         {
-                            // PosDctMax 0.1 drops the cents, e.g. 12.34 becomes 12.30; 0.01 drops
-                            // the jiao as well, e.g. 12.34 becomes 12.00. The amount is truncated,
+                            // PosDctMax 0.1 drops the cents, e.g. 12.34 becomes 12.30; 0.01 keeps
+                            // whole fen, e.g. 12.34 stays 12.34. The amount is truncated,
                             // not rounded.
                             decMount = (decMount * 100 - decMount * 100 % 10) / 100;
                         }
                         if (RetailGlobal.PosDctMax == (decimal)0.01)
                         {
-                            decMount = (decMount * 100 - decMount * 100 % 100) / 100;
+                            decMount = (decMount * 100 - decMount * 100 % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == (decimal)0.05)
                         {

@@ -164,9 +164,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                         }
 
                         if (RetailGlobal.PosDctMax == 0.01m) {
-                            // With PosDctMax 0.01 the total is cut down to whole yuan, e.g. 123.47
-                            // -> (12347 - 47) / 100 = 123.00.
-                            ldec_pay = (ldec_pay * 100 - ldec_pay * 100 % 100) / 100;
+                            // With PosDctMax 0.01 the total keeps whole fen, e.g. 123.47 stays
+                            // 123.47.
+                            ldec_pay = (ldec_pay * 100 - ldec_pay * 100 % 1) / 100;
                         }
                     }
 
@@ -558,7 +558,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay {
                         }
 
                         if (RetailGlobal.PosDctMax == 0.01m) {
-                            ldec_pay = (ldec_pay * 100 - ldec_pay * 100 % 100) / 100;
+                            ldec_pay = (ldec_pay * 100 - ldec_pay * 100 % 1) / 100;
                         }
                     }
 

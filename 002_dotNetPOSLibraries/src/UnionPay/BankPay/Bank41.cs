@@ -158,8 +158,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)  //小票金额取整
                         {
-                            // Drops both decimal places: 12.37 gives 1237 - 37 = 1200, so 12.00.
-                            d_cnt = (d_cnt * 100 - d_cnt * 100 % 100) / 100;
+                            // Keeps whole fen: 12.37 stays 12.37.
+                            d_cnt = (d_cnt * 100 - d_cnt * 100 % 1) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.05M) //小票金额四舍五入
                         {

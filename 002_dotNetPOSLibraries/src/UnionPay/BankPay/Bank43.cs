@@ -120,12 +120,12 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         if (RetailGlobal.PosDctMax == 0.1M) //小票金额取整
                         {
                             // Same truncation as for the other bank: to 0.1 removes the cents
-                            // digit, to 0.01 removes both decimals.
+                            // digit, to 0.01 keeps whole fen.
                             d_cnt = (d_cnt * 100 - d_cnt * 100 % 10) / 100;
                         }
                         if (RetailGlobal.PosDctMax == 0.01M)  //小票金额取整
                         {
-                            d_cnt = (d_cnt * 100 - d_cnt * 100 % 100) / 100;
+                            d_cnt = (d_cnt * 100 - d_cnt * 100 % 1) / 100;
                         }
                     }
 
