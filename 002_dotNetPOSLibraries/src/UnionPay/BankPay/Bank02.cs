@@ -157,6 +157,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string s_os_code = string.Concat(cashNo.Trim(), Space(20 - cashNo.Trim().Length));//操作系统编码，平台客户定义，一般为机器IP，MAC地址
             string s_operid = string.Concat(cashierNo.Trim(), Space(20 - cashierNo.Trim().Length));//操作员编号，平台客户定义，一般为收银员编号
 
+            ib_print = false;
             bk.Card_no = "";
             // Every path returns this default Bank with amount 0 unless the terminal answers "00",
             // so callers can read a zero amount as "not paid".
@@ -396,7 +397,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 }
             }
             // Sign-in and sign-out print nothing. Sale, refund, detail and balance print the
-            // terminal's ticket file whatever the return code was.
+            // terminal's ticket file only when this call succeeded.
             switch (type)
             {
                 case "09":

@@ -120,6 +120,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             struct_in.cashPcNum = bcCashNo.Trim() + Space(20 - bcCashNo.Trim().Length)  ;
             struct_in.cashierNum = bcCashierNo.Trim() + Space(20 - bcCashierNo.Trim().Length);
 
+            ib_print = false;
             bank.Card_no = "";
             bank.Pay_way = "CRD";
             bank.Pay_amount = 0.0m;
@@ -355,8 +356,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 MsgBox.Show("交易失败 代码: " + sRspMsg, RetailGlobal.AppTitle);
             }
 
-            // Every type except sign-in and sign-out prints the slip file the terminal wrote, even
-            // when the transaction failed.
+            // Every type except sign-in and sign-out prints the slip file the terminal wrote, only
+            // when this call succeeded (Q3 prints in any case).
             switch (type)
             {
                 case "Q1":

@@ -136,6 +136,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             decimal dbReturn = bank_sumcount - dbPayAmt;
             string sTranType = type;
 
+            ib_print = false;
             bank.Card_no = "";
             bank.Pay_way = "CRD";
             bank.Pay_amount = 0.0m;

@@ -116,6 +116,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 oper_id = oper_id.PadRight(7, ' ');
             }
             transType = type;
+            ib_print = false;
 
             myBank.Card_no = "";
             myBank.Pay_way = "CRD";

@@ -123,6 +123,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             decimal amt = sumCount;
             decimal payAmt = sumPay;
             decimal payRemain = amt - payAmt;
+            ib_print = false;
             bank.Card_no = "";
             bank.Pay_way = "CRD";
             bank.Pay_amount = 0;
@@ -343,7 +344,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             }
 
             // Sign-in and the other listed types print nothing; every other type prints trans.rpt,
-            // whether or not it succeeded.
+            // only when it succeeded.
             switch (tranType)
             {
                 case "00":
