@@ -427,7 +427,7 @@ public class UnionPayTests : IDisposable
     [InlineData("01", "DllNotFoundException: LibSand.dll")]
     [InlineData("02", "DllNotFoundException: KeeperClient.dll")]
     [InlineData("03", "连接银联pos失败！")]
-    [InlineData("04", "C:/bmp/PFACE.TXT")]
+    [InlineData("04", "连接银联pos失败！")]
     [InlineData("05", "连接银联pos失败！")]
     [InlineData("06", "连接银联pos失败:c:\\gmc\\softpos.dll")]
     [InlineData("07", "DllNotFoundException: nlnxsw.dll")]

@@ -272,6 +272,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             {
                 Logger.Error(e);
                 MsgBox.Show("连接银联pos失败！", RetailGlobal.AppTitle);
+                return bankTemp;
             }
 
             // This read is outside the try block. A missing reply file, or one shorter than 86
