@@ -243,6 +243,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             }
             // Empty reply means the native call threw; the zero-amount result is returned.
             if (s.Length < 1) return retModel;
+            s = s.PadRight(52, ' ');
 
             // Reply layout: 2-char result code, 19-char card number, 1-char card type, 12-digit
             // amount in cents, then the reference number at offset 40.

@@ -294,6 +294,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             }
             if (str_sOutParam.Length < 1)
                 return myBank;
+            str_sOutParam = str_sOutParam.PadRight(68, ' ');
             //返回码
             string rspCode = str_sOutParam.Substring(0, 2);
             //卡号

@@ -368,6 +368,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             //开始拆分结果
             if (msg_out.Length < 1)
                 return model;
+            msg_out = msg_out.PadRight(1460, ' ');
 
             string retcode = "";  //响应代码 2
             string retmsg = "";  //响应消息 100
