@@ -52,7 +52,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 case "1":
                     var de = ALLINPAY(0, 0, "1", flowNo, cashNo, cashierNo);
                     // ib_sign_in is reset at the start of ALLINPAY and set only after a type 1
-                    // call returns 0.
+                    // call returns 0 with RejCode "00".
                     if (ib_sign_in == true)
                     {
                         MsgBox.Show("签到成功。", "提示");
@@ -408,8 +408,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string ls_rejcodedetail = "";//应答详细附解释
 
 
-            // Sign-in is marked successful whenever TransProcess returns 0, regardless of RejCode.
-            if (ls_transtype == "1")
+            // Sign-in is marked successful when TransProcess returns 0 and RejCode is "00".
+            if (ls_transtype == "1" && RSD.GetValue("RejCode") == "00")
             {
                 ib_sign_in = true;
             }
