@@ -212,7 +212,7 @@ namespace velbeRio
         {
             string returnStr = "<xml>";
             // The enum is written as its numeric value, for example Pay becomes 11.
-            returnStr = returnStr + "<TransType>" + output.TransType.GetHashCode() + "</TransType>";
+            returnStr = returnStr + "<TransType>" + (int)output.TransType + "</TransType>";
             returnStr = returnStr + "<Response>" + output.Response.ToString() + "</Response>";
             if (!string.IsNullOrEmpty(output.FlowNo))
                 returnStr = returnStr + "<FlowNo>" + SecurityElement.Escape(output.FlowNo) + "</FlowNo>";

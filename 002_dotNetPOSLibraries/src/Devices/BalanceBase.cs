@@ -306,7 +306,7 @@ namespace dotNetPOS.Libraries.Devices
         private static string startFlag = char.ConvertFromUtf32(0x02);
         private static string endflag = char.ConvertFromUtf32(0x03);
         private static string esc = char.ConvertFromUtf32(0x1B);
-        private static string overloadFlag = char.ConvertFromUtf32((int)'^');
+        private static string overloadFlag = char.ConvertFromUtf32('^');
     }
     /// <summary>
     /// 凯士普通打印

@@ -45,7 +45,7 @@ namespace dotNetPOS.Libraries.Devices
             get {
                 if (_displayer == null)
                     return false;
-                return _displayer.dev_std == (Int16)1;
+                return _displayer.dev_std == 1;
             }
         }
 

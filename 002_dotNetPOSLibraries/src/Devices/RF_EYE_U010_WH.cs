@@ -512,7 +512,7 @@ namespace dotNetPOS.Libraries.Devices
                 // Text that cannot be parsed leaves 0, so the call returns 0 instead of failing.
                 int tmpAmt = 0;
                 int.TryParse(result, out tmpAmt);
-                decimal ret = ((decimal)tmpAmt) / ((decimal)10000);
+                decimal ret = tmpAmt / 10000M;
 
                 return ret;
             }
@@ -571,7 +571,7 @@ namespace dotNetPOS.Libraries.Devices
                 // Scales to ten-thousandths and truncates toward zero, so 12.34567 becomes 123456.
                 // Amounts beyond about 214748.3647 either way throw OverflowException on the int
                 // cast.
-                int tmpAmt = (int)(amount * ((decimal)10000));
+                int tmpAmt = (int)(amount * 10000);
                 tmpId = EncryptionHelper.Encrypt(tmpAmt.ToString());
 
                 buffer = new byte[16];

@@ -278,7 +278,7 @@ namespace dotNetPOS.Libraries.Devices
             {
                 com = 0;
             }
-            icDev = rf_init(com, (int)9600);
+            icDev = rf_init(com, 9600);
 
             if (icDev < 0)
             {

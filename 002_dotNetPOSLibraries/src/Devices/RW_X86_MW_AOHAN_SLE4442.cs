@@ -143,7 +143,7 @@ namespace dotNetPOS.Libraries.Devices
         private short _hDev = -1;
         private int _PortNum = -1;
         private int _BaudRate = 9600; // 9600;  
-        private readonly byte _LoadMode = (byte)0x00;// key type A(默认为A，故系统密码只用到了A)
+        private readonly byte _LoadMode = 0x00;// key type A(默认为A，故系统密码只用到了A)
         private bool _IsConvert = false;
         private readonly byte[] _KeyPassNull = { 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF };
 

@@ -29,14 +29,14 @@ namespace dotNetPOS.Libraries.Models
         private string _item_no = "";
         private string _cashier_no = "";
         private string _oper_type = "";
-        private decimal _money =(decimal)0;
+        private decimal _money =0;
         private string _memo = "";
         private string _shift = "";
         private string _other1 = "";
         /// <summary>
         /// Nullable but starts at 0, so it is null only when a caller assigns null.
         /// </summary>
-        private decimal? _num1 = (decimal)0;
+        private decimal? _num1 = 0;
         /// <summary>
         /// Process and Com_flag start at '0', whereas Com_flag in t_rm_log starts null.
         /// </summary>

@@ -20,7 +20,7 @@ namespace dotNetPOS.Libraries.Models
 
         private decimal _flow_id;
         private string _flow_no;
-        private decimal _sale_amount = (decimal)0;
+        private decimal _sale_amount = 0;
         private string _branch_no = "";
         private string _pay_way = "";
         /// <summary>
@@ -35,8 +35,8 @@ namespace dotNetPOS.Libraries.Models
         /// Starts at 1 rather than 0 because 1 is the neutral factor: 25.50 × 1 stays 25.50, while
         /// a 0 default would zero any amount scaled by it.
         /// </summary>
-        private decimal _coin_rate =(decimal)1;
-        private decimal _pay_amount =(decimal)0;
+        private decimal _coin_rate =1;
+        private decimal _pay_amount =0;
         private string _oper_id = "";
         private string _counter_no = "";
         private string _sale_man = "";

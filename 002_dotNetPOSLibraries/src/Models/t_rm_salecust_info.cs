@@ -34,8 +34,8 @@ namespace dotNetPOS.Libraries.Models
         /// Quantity starts at 1, not 0, so qty × price gives the unit price for an untouched row,
         /// e.g. 1 × 3.50 = 3.50 instead of 0.
         /// </summary>
-        private decimal _sale_qty = (decimal)1;
-        private decimal _sale_price =(decimal)0;
+        private decimal _sale_qty = 1;
+        private decimal _sale_price =0;
         /// <summary>
         /// A string here, while t_rm_payflow.sell_way is a char, so "A" and 'A' must be converted
         /// before comparing.

@@ -53,14 +53,14 @@ namespace ZenroRen.Common
             Stream so = new FileStream(FileFullName, FileMode.OpenOrCreate, FileAccess.Write);
             long totalDownloadedByte = 0;
             byte[] by = new byte[1024];
-            int osize = st.Read(by, 0, (int)by.Length);
+            int osize = st.Read(by, 0, by.Length);
             while (osize > 0)
             {
                 totalDownloadedByte = osize + totalDownloadedByte;
                 Application.DoEvents();
                 so.Write(by, 0, osize);
                 so.Flush();
-                osize = st.Read(by, 0, (int)by.Length);
+                osize = st.Read(by, 0, by.Length);
             }
             so.Close();
             st.Close();

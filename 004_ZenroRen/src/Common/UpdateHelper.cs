@@ -189,7 +189,7 @@ namespace ZenroRen.Common
                 long totalDownloadedByte = 0;
                 long currDownload = 0;
                 byte[] by = new byte[1024];
-                int osize = st.Read(by, 0, (int)by.Length);
+                int osize = st.Read(by, 0, by.Length);
                 //显示下载进度
                 while (osize > 0)
                 {
@@ -199,7 +199,7 @@ namespace ZenroRen.Common
                     so.Flush();
                     currDownload += osize;
                     ReportProgress(form, "正在下载助手更新包，请稍候...", totalBytes, currDownload);
-                    osize = st.Read(by, 0, (int)by.Length);
+                    osize = st.Read(by, 0, by.Length);
                 }
                 ReportProgress(form, "助手更新包下载完成。", 100, 100);
                 LogHelper.LogInfo("助手更新包下载完成。", "InfoAppender");

@@ -39,7 +39,7 @@ namespace dotNetPOS.Libraries.ExtendedPay.CardPay
           
             try 
             {
-                string ssss = _FNGETPARAMLIST();
+                _FNGETPARAMLIST();
 
                 StringBuilder FLComName;
                 FLComName = new StringBuilder(RetailGlobal.PosExpComNo);

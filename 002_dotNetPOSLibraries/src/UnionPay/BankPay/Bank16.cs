@@ -173,7 +173,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         dtOldDate = oper_date.Date;
                         // Whole calendar days between the original sale and today. 0 means the
                         // same day, which selects a void instead of a later-day refund.
-                        dateDiff = ((TimeSpan)(dtNow - dtOldDate)).Days;
+                        dateDiff = (dtNow - dtOldDate).Days;
                         if (dateDiff >= 0 && dateDiff < 1)
                         {
                             returnType = 1; //当天退

@@ -165,7 +165,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         oper_date = Convert.ToDateTime(dic[RetailTableHeadersField.FlowBank.Oper_date]);
                         dtNow = DateTime.Now.Date;
                         dtOldDate = oper_date.Date;
-                        dateDiff = ((TimeSpan)(dtNow - dtOldDate)).Days;
+                        dateDiff = (dtNow - dtOldDate).Days;
                         if (dateDiff >= 0 && dateDiff < 1)
                         {
                             returnType = 1; //当天退
