@@ -163,7 +163,6 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             {
                 strP = strPCash.Substring(0, 20);
             }
-            string string1 = strSend;
             //清空信息
             bankTemp.Card_no = "";
             bankTemp.Pay_way = "CRD";
@@ -171,7 +170,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             bankTemp.Memo = "";
             bankTemp.Coin_no = "RMB";
             bankTemp.Coint_rate = 1;
-            switch (string1)
+            switch (strSend)
             {
                 case "00":
                 case "01":
@@ -384,8 +383,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 default:
                     return bankTemp;
             }
-            string1 = strSend;
-            input.transtype = string1.ToCharArray();
+            input.transtype = strSend.ToCharArray();
             input.cashpcnum = strD.ToCharArray();     //设备编号
             input.cashiernum = strP.ToCharArray();    //操作员编号
             // The response code is reset so that a failed DLL call leaves it blank. It then fails
