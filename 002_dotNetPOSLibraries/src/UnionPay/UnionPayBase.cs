@@ -1545,9 +1545,8 @@ namespace dotNetPOS.Libraries.UnionPay
                 bankall(errInfo, termareaWp);
                 termarea = termareaWp.ToString();
                 string astring_ReturnCode = termarea.Substring(0, 2);
-                // Despite its name, this field holds the 12-digit amount in cents, which is used
-                // below as the paid amount.
-                string authCode = termarea.Substring(32, 12);
+                // The 12-digit amount in cents, which is used below as the paid amount.
+                string amountCents = termarea.Substring(32, 12);
                 string cardNo = termarea.Substring(6, 20);
                 string authCode1 = termarea.Substring(26, 6);
                 // The reply must be at least 135 characters long, or these Substring calls throw.
@@ -1557,7 +1556,7 @@ namespace dotNetPOS.Libraries.UnionPay
                     decimal pulsAmount;
                     if (type != "04")
                     {
-                        pulsAmount = Math.Round(Convert.ToDecimal(authCode) / 100, 2);
+                        pulsAmount = Math.Round(Convert.ToDecimal(amountCents) / 100, 2);
                     }
                     else
                     {

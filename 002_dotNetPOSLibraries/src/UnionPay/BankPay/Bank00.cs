@@ -55,12 +55,12 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 // or original date is sent.
                 string XMLdata = SetXML("0", cashNo, cashierNo, flowNo, 0, "", "");
 
-                string aa = string.Empty;
+                string replyXml = string.Empty;
 
-                aa = upbank.Request(XMLdata);
+                replyXml = upbank.Request(XMLdata);
 
                 dotNetPOS.Libraries.Models.Bank bank = new dotNetPOS.Libraries.Models.Bank();
-                bank = SetOutBank(aa, bank);
+                bank = SetOutBank(replyXml, bank);
                 // The receipt is printed only when the terminal reports success; the flags are
                 // then reset so the next call does not inherit this result.
                 if (succ == 1)
@@ -126,11 +126,11 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
 
                 string XMLdata = SetXML("11", cashNo, cashierNo, flowNo, Money, "", "");
 
-                string aa = string.Empty;
+                string replyXml = string.Empty;
 
-                aa = upbank.Request(XMLdata);
+                replyXml = upbank.Request(XMLdata);
 
-                 BankInfo = SetOutBank(aa, BankInfo);
+                 BankInfo = SetOutBank(replyXml, BankInfo);
 
                  // The failure message is shown before the reset, because the reset clears errMsg.
                  if (succ == 0) MsgBox.Show("交易失败：原因：" + (string.IsNullOrEmpty(errMsg) ? ("未知") : errMsg));
@@ -196,11 +196,11 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 // time, with the stored memo as the trace reference.
                 string XMLdata = SetXML("12", cashNo, cashierNo, flowNo, sale_total_amt, TraceNo, TransDate);
 
-                string aa = string.Empty;
+                string replyXml = string.Empty;
 
-                aa = upbank.Request(XMLdata);
+                replyXml = upbank.Request(XMLdata);
 
-                BankInfo = SetOutBank(aa, BankInfo);
+                BankInfo = SetOutBank(replyXml, BankInfo);
 
                 if (succ == 0) MsgBox.Show("交易失败：原因：" + (string.IsNullOrEmpty(errMsg) ? ("未知") : errMsg));
 

@@ -174,7 +174,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string terminfo1 = cashierNo;	//操作员编号，平台客户定义，一般为收银员编号
 
             decimal monery;
-            string era, eee, pos_no;
+            string era, oldRefNo, pos_no;
             decimal old_money;
             #endregion
 
@@ -289,21 +289,21 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         MsgBox.Show("当前退货金额" + Math.Abs(_monery).ToString("###,##0.00") + "大于原单号为" + icbcrefno_old + "]的小票对应CRD的付款金额" + old_money.ToString("###,##0.00") + "，不能撤消银联卡付款！");
                         return bk;
                     }
-                    eee = r["memo"];
+                    oldRefNo = r["memo"];
                     // The memo stored on success is the ticket number from the reply; it is padded
                     // to 12 characters as the reference.
-                    eee = eee.Trim().PadRight(12, '0');      //系统参考号12位向后对齐
+                    oldRefNo = oldRefNo.Trim().PadRight(12, '0');      //系统参考号12位向后对齐
                     monery = Convert.ToInt32(Math.Abs(_monery) * 100);         //银联退款金额，分
                     amount = monery.ToString().PadLeft(12, '0');//金额，前补0，金额单位为分
                     // A same-day refund is sent as void "5" and an earlier one as refund "4", with
                     // the same field layout.
                     if (days >= 0 && days < 1)//撤销
                     {
-                        sItemName = "5|" + amount + "|" + terminfo1 + "||" + eee + "|" + cashNo + "|";
+                        sItemName = "5|" + amount + "|" + terminfo1 + "||" + oldRefNo + "|" + cashNo + "|";
                     }
                     else
                     {
-                        sItemName = "4|" + amount+ "|" + terminfo1 + "||" + eee + "|" + cashNo + "|";
+                        sItemName = "4|" + amount+ "|" + terminfo1 + "||" + oldRefNo + "|" + cashNo + "|";
                     }
                     break;
                 case "7":
@@ -356,23 +356,22 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string retcode = ssOutArray[0];
             #region 银联接口返回值存储
             string card_no = ssOutArray[2];	//刷卡卡号
-            // Despite its name this field is the amount in fen; an empty value counts as 0, for
-            // example "1230" gives 12.30.
-            string serial_num = ssOutArray[3];	//交易金额（分）
+            // The amount in fen; an empty value counts as 0, for example "1230" gives 12.30.
+            string amountFen = ssOutArray[3];	//交易金额（分）
             string	smID = ssOutArray[4];		//流水（小票）号
             string retmsg = ssOutArray[8];
             WriteYLKLog("调用存在返回值：" + retcode);
             if (retcode == "00")
             {//交易成功
                 RetailGlobal.Bll.WriteSysLog("农行银联接口交易成功");
-                WriteYLKLog("交易成功返回值记录：" + serial_num + "|" + smID + card_no);
+                WriteYLKLog("交易成功返回值记录：" + amountFen + "|" + smID + card_no);
 
                 decimal repeMoney;
-                if (serial_num.Length == 0 || serial_num == "")
+                if (amountFen.Length == 0 || amountFen == "")
                 {
-                    serial_num = "0";
+                    amountFen = "0";
                 }
-                repeMoney = Math.Round(Convert.ToDecimal(serial_num) / 100, 2);      //银联扣款金额
+                repeMoney = Math.Round(Convert.ToDecimal(amountFen) / 100, 2);      //银联扣款金额
                 string dat = smID;//流水（小票）号
                 bk.Card_no = card_no;
                 bk.Pay_way = "CRD";

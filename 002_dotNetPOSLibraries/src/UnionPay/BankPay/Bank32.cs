@@ -86,10 +86,10 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string ls_erro = Space(2048);
             string as_cashno = cashNo;
             string as_cashierno = cashierNo;
-            // Despite the names, these are the cash register number and the cashier number, each
-            // padded to 20 characters. Every request ends with these two fields.
-            string tcard_amt = as_cashno.PadRight(20, ' ');
-            string tcard_amtno = as_cashierno.PadRight(20, ' ');
+            // The cash register number and the cashier number, each padded to 20 characters. Every
+            // request ends with these two fields.
+            string paddedCashNo = as_cashno.PadRight(20, ' ');
+            string paddedCashierNo = as_cashierno.PadRight(20, ' ');
             decimal X_POSFlag = 0;
             // Both flags are cleared on every call so that a result left over from an earlier
             // transaction is never reported.
@@ -160,25 +160,25 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     if (pay_source == Decimal.Zero)
                     {
                         as_type = "05";
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + paddedCashNo + paddedCashierNo;
                         X_POSFlag = 0;
                     }
                     if (pay_source == 1)
                     {
                         as_type = "21";
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + paddedCashNo + paddedCashierNo;
                         X_POSFlag = 1;
                     }
                     if (pay_source == 2)
                     {
                         as_type = "12";
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(219) + qishu + Space(512) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(219) + qishu + Space(512) + paddedCashNo + paddedCashierNo;
                         X_POSFlag = 2;
                     }
                     if (pay_source == 3)
                     {
                         as_type = "41";
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + paddedCashNo + paddedCashierNo;
                         X_POSFlag = 3;
                     }
                     break;
@@ -261,13 +261,13 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     if (ldt_Flow == dtNow)
                     {
                         as_type = "04";
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(12) + dt_base + Space(170) + head + Space(535) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(12) + dt_base + Space(170) + head + Space(535) + paddedCashNo + paddedCashierNo;
                     }
                     else
                     {
                         
                         as_type = "04";
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(12) + dt_base + Space(170) + head + Space(6) + foot + Space(514) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(12) + dt_base + Space(170) + head + Space(6) + foot + Space(514) + paddedCashNo + paddedCashierNo;
                     }
                     break;
                 case "10":
@@ -276,19 +276,19 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     Payment_no = "000000000000";
                     if (Serial_number == "")
                     {
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + paddedCashNo + paddedCashierNo;
                     }
                     else
                     {
                         Serial_number = Serial_number.Trim().PadLeft(8, Convert.ToChar("0"));
-                        ls_mis_req = as_type + Space(4) + Payment_no + Space(190) + Serial_number + Space(535) + tcard_amt + tcard_amtno;
+                        ls_mis_req = as_type + Space(4) + Payment_no + Space(190) + Serial_number + Space(535) + paddedCashNo + paddedCashierNo;
                     }
                     break;
                 case "09":
                 case "15":
                 case "52":
                     Payment_no = "000000000000";
-                    ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + tcard_amt + tcard_amtno;
+                    ls_mis_req = as_type + Space(4) + Payment_no + Space(733) + paddedCashNo + paddedCashierNo;
                     break;
                 default:
                     break;

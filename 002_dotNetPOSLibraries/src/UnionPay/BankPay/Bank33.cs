@@ -74,8 +74,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
             string ls_erro = Space(1024);
             // Input longer than 8 characters is not cut to length, which shifts every later field
             // in the request.
-            string tcard_amt = as_cashno.Trim().PadRight(8, ' ');
-            string tcard_amtno = as_cashierno.Trim().PadRight(8, ' ');
+            string paddedCashNo = as_cashno.Trim().PadRight(8, ' ');
+            string paddedCashierNo = as_cashierno.Trim().PadRight(8, ' ');
             ib_sign_in = false;
             ib_print = false;
             retObj.Card_no = "";
@@ -126,7 +126,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     string Payment_no = "0";
                     // The amount in cents, zero-padded to 12 digits: 12.30 becomes "000000001230".
                     Payment_no = Convert.ToInt32(re * 100).ToString().PadLeft(12, Convert.ToChar("0"));
-                    ls_mis_req = tcard_amt + tcard_amtno + "00" + Payment_no + 
+                    ls_mis_req = paddedCashNo + paddedCashierNo + "00" + Payment_no + 
                         Space(170);
                     break;
 
@@ -191,13 +191,13 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // day it uses "02" and also sends the original date as yyyyMMdd.
                     if (ldt_Flow == dtNow)
                     {
-                        ls_mis_req = tcard_amt + tcard_amtno + "01" + Payment_no + Space(20) + refno +
+                        ls_mis_req = paddedCashNo + paddedCashierNo + "01" + Payment_no + Space(20) + refno +
                             Space(144);
 
                     }
                     else
                     {
-                        ls_mis_req = tcard_amt + tcard_amtno + "02" + Payment_no + Flow_timd +
+                        ls_mis_req = paddedCashNo + paddedCashierNo + "02" + Payment_no + Flow_timd +
                             Space(12) + refno + Space(144);
 
                     }
@@ -207,7 +207,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 case "04":
                 case "05":
                 case "06":
-                    ls_mis_req = tcard_amt + tcard_amtno + as_type + "000000000000" + 
+                    ls_mis_req = paddedCashNo + paddedCashierNo + as_type + "000000000000" + 
                         Space(170);
                     // Sign-in starts out unset here and is set only after the call returns.
                     if (as_type == "05")

@@ -219,8 +219,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     // The terminal takes the amount in whole fen as 12 zero-padded digits: 58.30
                     // becomes 5830, then "000000005830". Fractions of a fen are rounded by
                     // Convert.ToInt32.
-                    int aaa = Convert.ToInt32(ldec_paycount * 100);
-                    str_inbankgh = aaa.ToString().PadLeft(12, '0');
+                    int amountFen = Convert.ToInt32(ldec_paycount * 100);
+                    str_inbankgh = amountFen.ToString().PadLeft(12, '0');
 
 
                     RD.PutValue("PosNumber", ls_cashno);

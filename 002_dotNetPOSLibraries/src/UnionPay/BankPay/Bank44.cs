@@ -157,10 +157,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                     
             //=====收银操作==========
             string arguments = "NO ";
-            decimal dd = sumPay;
             // The outstanding amount offered in the pay dialog is the total minus what has already
             // been paid, e.g. 100.00 - 30.00 = 70.00.
-            decimal dseno = sale_money - (dd);
+            decimal amountDue = sale_money - sumPay;
             //----首先初始化变量--赋值为零
             bank.Card_no = "";
             bank.Pay_way = "CRD";
@@ -203,19 +202,19 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                                 sale_money = decimal1;
                             }
                         }
-                        FrmPayWay frmPayWay = new FrmPayWay("CRD", dseno, false);
+                        FrmPayWay frmPayWay = new FrmPayWay("CRD", amountDue, false);
                         frmPayWay.ShowDialog();
-                        dseno = frmPayWay.ReturnMoney;
+                        amountDue = frmPayWay.ReturnMoney;
                         // The cashier may change the amount; zero or less cancels the card payment
                         // without contacting the terminal.
-                        if (dseno <= 0)
+                        if (amountDue <= 0)
                         {
                             return bank;
                         }
                         // The amount goes to the terminal in fen as 12 digits, e.g. 70.00 becomes
                         // "000000007000". Convert.ToInt32 rounds to the nearest even value, so
                         // sub-fen amounts are not simply truncated.
-                        arguments = (Convert.ToInt32(dseno * 100)).ToString().PadLeft(12, '0');
+                        arguments = (Convert.ToInt32(amountDue * 100)).ToString().PadLeft(12, '0');
                         req.szamount = arguments;
                         req.szecrtid = ls_cashno;
                         req.szecruid = ls_cashierno;
@@ -265,9 +264,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                             sz_dtranstype = "23";//撤消不用判断超不超时间，只要是当天的银联卡单就可以撤消退货 
                         }
                         //先判断退款金额与原单退款金额相等，如果是当天的单可以撤消，否则提示不能撤消
-                        if (crd_amount >= Math.Abs(dseno))
+                        if (crd_amount >= Math.Abs(amountDue))
                         {
-                            if ((isCurDay == 1) && (crd_amount != Math.Abs(dseno))) 
+                            if ((isCurDay == 1) && (crd_amount != Math.Abs(amountDue))) 
                             {
                                 MsgBox.Show("当天撤消银联卡付款，必须全退！");
                                 return bank;
@@ -275,7 +274,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         else
                         {
-                            MsgBox.Show("当前退货金额" + Math.Abs(dseno).ToString("###,##0.00") + "大于原单号为" + oldno + "]的小票对应CRD的付款金额" + crd_amount.ToString("###,##0.00") + "，不能撤消银联卡付款！");
+                            MsgBox.Show("当前退货金额" + Math.Abs(amountDue).ToString("###,##0.00") + "大于原单号为" + oldno + "]的小票对应CRD的付款金额" + crd_amount.ToString("###,##0.00") + "，不能撤消银联卡付款！");
                             return bank;
                         }
 
@@ -296,7 +295,7 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         }
                         // The original date is sent as MMDD, e.g. 5 March becomes "0305".
                         trans_time = old.Month.ToString().PadLeft(2, '0') + old.Day.ToString().PadLeft(2, '0');
-                        arguments = (Convert.ToInt32(Math.Abs(dseno) * 100)).ToString().PadLeft(12, '0');
+                        arguments = (Convert.ToInt32(Math.Abs(amountDue) * 100)).ToString().PadLeft(12, '0');
                         // The RRN is padded to 12 digits and the trace to 6 so that each fills its
                         // fixed field exactly.
                         card2_cardno = card2_cardno.PadLeft(12, '0');
