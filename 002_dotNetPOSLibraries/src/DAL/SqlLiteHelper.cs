@@ -412,8 +412,6 @@ namespace dotNetPOS.Libraries.DAL
                     DataTable ret = new DataTable();
                     SQLiteDataAdapter adapter = new SQLiteDataAdapter(cmd);
 
-                    this.OpenConnection();
-
                     adapter.Fill(ret);
                     return ret;
                 }
