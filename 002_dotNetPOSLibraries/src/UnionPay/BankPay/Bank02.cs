@@ -345,7 +345,6 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                         icbc_in.referno = icbc_no.ToCharArray();
                         icbc_in.platid = s_os_code.ToCharArray();
                         icbc_in.operid = s_operid.ToCharArray();
-                        break;
                     }
                     break;
                 default:
