@@ -222,6 +222,11 @@ public class ServicesTests
         {
             Assert.False(ok("120", "table 11, 12 and 13 paid 1500"));
             Assert.True(ok("12.50" + "1012345678901234567", ""));
+            // A key typed after a space leaves the remark as typed.
+            TextBox remark = (TextBox)form.Controls.Find("txtRemark", true)[0];
+            remark.Text = "table 11 ";
+            typeof(FrmPayWay).GetMethod("FrmPayWay_KeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { remark, new KeyEventArgs(Keys.D2) });
+            Assert.Equal("table 11 ", remark.Text);
         }
         finally
         {

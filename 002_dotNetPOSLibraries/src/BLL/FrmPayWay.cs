@@ -312,9 +312,9 @@ namespace dotNetPOS.Libraries.BLL
         /// <param name="e"></param>
         private void FrmPayWay_KeyDown(object sender, KeyEventArgs e)
         {
-            // The remark is trimmed and converted to half-width on every key, before the shortcut
-            // keys run.
-            txtRemark.Text = txtRemark.Text.Trim().ToDBC();
+            // The remark is trimmed and converted to half-width when Return confirms it, before the
+            // shortcut keys run.
+            if (e.KeyCode == Keys.Return) txtRemark.Text = txtRemark.Text.Trim().ToDBC();
             switch (e.KeyCode)
             {
                 case Keys.F1:
