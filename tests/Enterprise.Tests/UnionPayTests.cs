@@ -401,6 +401,11 @@ public class UnionPayTests : IDisposable
         using (new Dialogs().On<velbeRio.FrmPayAmount>(f => { offered = f.Controls.Find("txtAmount", true)[0].Text; ((Button)f.AcceptButton).PerformClick(); }))
             Assert.Equal(12.37m, bank.SelectCardPay(12.37m, 0m, "01", "1001", Flow, "A").Pay_amount);
         Assert.Equal("12.37", offered);
+        // More already paid than the total leaves nothing to charge: no sale goes to the terminal.
+        offered = null;
+        using (new Dialogs().On<velbeRio.FrmPayAmount>(f => { offered = f.Controls.Find("txtAmount", true)[0].Text; f.Close(); }))
+            Assert.Equal(0m, bank.SelectCardPay(12.37m, 12.40m, "01", "1001", Flow, "A").Pay_amount);
+        Assert.Null(offered);
     }
 
     // A stored memo without the parts a refund needs is refused before the terminal is called.

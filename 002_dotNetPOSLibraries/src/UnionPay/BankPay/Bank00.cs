@@ -116,9 +116,9 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 decimal removeMoney = sumPay;
 
                 // Charges only what is still owed: sale total after rounding minus what is already
-                // paid. A zero balance returns without calling the terminal.
+                // paid. A zero or negative balance returns without calling the terminal.
                 decimal Money = countMoney - removeMoney;
-                if (Money == 0)
+                if (Money <= 0)
                 {
                     return BankInfo;
                 }
