@@ -1,6 +1,6 @@
 // Stand-in for the extended-deduction card terminal server that ExtendedPay/CardPay/CardPay01 reaches over
 // TCP at RetailGlobal.PosExpIP / RetailGlobal.PosExpComNo. It keeps the balances of the cards it is given;
-// the first card given is the one on its reader. Each frame it receives is answered in kind: the same
+// the first card given is the one on its reader. Each frame it receives is answered in kind, in two segments: the same
 // length, the card number in the terminal-number field (index 72, 16 characters) and the response status
 // at index 89 ('1' paid, '0' refused). A payment above the card's balance is refused.
 // Usage: mono CardPayService.exe <port> <cardNo>=<balance> [<cardNo>=<balance> ...]
@@ -90,7 +90,11 @@ namespace Stubs.CardPayService
             card.PadRight(16).Substring(0, 16).CopyTo(0, frame, 72, 16);
             frame[89] = paid ? '1' : '0';
             byte[] reply = Encoding.ASCII.GetBytes(frame);
-            ns.Write(reply, 0, reply.Length);
+            // The reply goes out in two segments, as a server may send it.
+            ns.Write(reply, 0, 40);
+            ns.Flush();
+            Thread.Sleep(100);
+            ns.Write(reply, 40, reply.Length - 40);
         }
     }
 }

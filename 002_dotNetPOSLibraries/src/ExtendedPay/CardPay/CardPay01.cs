@@ -67,7 +67,9 @@ namespace dotNetPOS.Libraries.ExtendedPay.CardPay
 
                 lock (ns)
                 {
-                    ns.Read(sendBytes, 0, sendBytes.Length);
+                    int received = 0, count;
+                    while (received < sendBytes.Length && (count = ns.Read(sendBytes, received, sendBytes.Length - received)) > 0)
+                        received += count;
                 }
                 string recStr = Encoding.Default.GetString(sendBytes);
                 tc.Close();
