@@ -263,6 +263,8 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 start.FileName = "BANKMIS.EXE";
                 start.Arguments = strBufin;
                 start.WorkingDirectory = "C:\\bmp\\";
+                // A reply left by an earlier transaction must not be read as this one's.
+                File.Delete("C:\\bmp\\PFACE.TXT");
                 Process p = Process.Start(start);
                 // Blocks the UI thread until the terminal program exits, because its reply file is
                 // read straight afterwards.
@@ -275,9 +277,10 @@ namespace dotNetPOS.Libraries.UnionPay.BankPay
                 return bankTemp;
             }
 
-            // This read is outside the try block. A missing reply file, or one shorter than 86
-            // characters, throws from here or from Substring.
-            strReceive = File.ReadAllText("C:\\bmp\\PFACE.TXT", System.Text.Encoding.Default);
+            // A missing reply file, or one shorter than 86 characters, is read as blank fields, so
+            // the transaction is reported as failed.
+            strReceive = File.Exists("C:\\bmp\\PFACE.TXT") ? File.ReadAllText("C:\\bmp\\PFACE.TXT", System.Text.Encoding.Default) : "";
+            strReceive = strReceive.PadRight(86);
             // Fixed reply layout: code at 0–1, message at 2–41, card number at 42–61, amount in
             // cents at 62–73, and Memo at 80–85.
             string rsult_code = strReceive.Substring(0, 2);
