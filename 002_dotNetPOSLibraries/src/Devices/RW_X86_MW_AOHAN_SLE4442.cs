@@ -381,7 +381,7 @@ namespace dotNetPOS.Libraries.Devices
 
             if (li_secnr < 3)
             {
-                if (MsgBox.Show("你的IC卡操作密码尝试次数只有" + li_secnr.ToString() + "次,少于正常的3次。可能是在其它设备上被错误读写。多次尝试不正确的密码可能导致IC卡报废。是否继续？") == DialogResult.No)
+                if (MsgBox.Show("你的IC卡操作密码尝试次数只有" + li_secnr.ToString() + "次,少于正常的3次。可能是在其它设备上被错误读写。多次尝试不正确的密码可能导致IC卡报废。是否继续？", RetailGlobal.AppTitle, MessageBoxButtons.YesNo) == DialogResult.No)
                 {
                     ic_exit(icdev);
                     return false;
@@ -419,7 +419,6 @@ namespace dotNetPOS.Libraries.Devices
                 throw new ApplicationException("写卡失败!");
             }
 
-            ic_exit(icdev);
             return true;
         }
 
@@ -572,11 +571,11 @@ namespace dotNetPOS.Libraries.Devices
                     {
                         strReturn += (char)(Convert.ToInt32((_cardtemp.Substring(i, 1).ToCharArray())[0]) - (2 * (_cardtemp.Length - i - 2)));
                     }
-                    _cardtemp = strReturn.Substring(0, 31).Trim();
+                    _cardtemp = strReturn.PadRight(31).Substring(0, 31).Trim();
                 }
                 else//新方式解密
                 {
-                    _cardtemp = EncryptionHelper.Decrypt(_cardtemp).Substring(0, 31).Trim();
+                    _cardtemp = EncryptionHelper.Decrypt(_cardtemp).PadRight(31).Substring(0, 31).Trim();
                 }
 
                 ic_exit(hDev);//20150930 忘记关闭连接
@@ -726,7 +725,7 @@ namespace dotNetPOS.Libraries.Devices
                 }
                 sucid = data_asc1.ToString();
                 _cardtemp = sucid;
-                _cardtemp = EncryptionHelper.Decrypt(_cardtemp).Substring(0, 31).Trim();
+                _cardtemp = EncryptionHelper.Decrypt(_cardtemp).PadRight(31).Substring(0, 31).Trim();
                 if (_cardtemp != card)
                 {
                     dv_beep(hDev, 20);
@@ -800,7 +799,7 @@ namespace dotNetPOS.Libraries.Devices
                 {
                     strReturn += (char)(Convert.ToInt32((strReturn1.Substring(i, 1).ToCharArray())[0]) - (2 * (strReturn1.Length - i - 2)));
                 }
-                strReturn1 = strReturn.Substring(0, 31).Trim();
+                strReturn1 = strReturn.PadRight(31).Substring(0, 31).Trim();
                 int iPos = strReturn1.IndexOf('\0');
                 if (iPos > 0)
                 {
@@ -868,7 +867,15 @@ namespace dotNetPOS.Libraries.Devices
                     return;
                 }
 
-                byte[] psw2 = System.Text.Encoding.Default.GetBytes(amount.ToString());
+                // 32 bytes in the layout GetCardAmt reads: the amount padded to 31 and '/', each
+                // character shifted up by 2 * (30 - position).
+                string amountText = amount.ToString().PadRight(31) + "/";
+                string strWrite = string.Empty;
+                for (int i = 0; i < amountText.Length; i++)
+                {
+                    strWrite += (char)(amountText[i] + 2 * (amountText.Length - i - 2));
+                }
+                byte[] psw2 = System.Text.Encoding.Default.GetBytes(strWrite);
                 int i_ret = swr_4442(hDev, 0x60, 32, psw2);
                 if (i_ret != 0)
                 {
