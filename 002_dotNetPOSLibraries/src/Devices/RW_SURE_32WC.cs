@@ -386,7 +386,7 @@ namespace dotNetPOS.Libraries.Devices
 
             string Buff = "";
             string tmpBuff = "";
-            StringBuilder strId = new StringBuilder(Buff);
+            StringBuilder strId = new StringBuilder(Buff, 32);
             if (!CheckIcrwPassSure())
             {
                 power_off();
