@@ -757,6 +757,7 @@ namespace dotNetPOS.Libraries.Devices
                 {
                     dv_beep(icdev, 20);
                     ic_exit(icdev);                       //关闭打开的接口
+                    throw new ApplicationException(Language.GetString("#0463"));
                 }
                 else ic_exit(icdev);                      //关闭打开的接口
             }
