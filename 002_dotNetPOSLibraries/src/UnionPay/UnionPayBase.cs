@@ -651,7 +651,8 @@ namespace dotNetPOS.Libraries.UnionPay
                         startInfo.WorkingDirectory = Application.StartupPath + "\\";
                         // The request is passed on the command line, and the program blocks here
                         // until the external process exits. The reply is then read from a file it
-                        // writes.
+                        // writes; a reply left by an earlier transaction is removed first.
+                        File.Delete(Application.StartupPath + "\\PFACE.TXT");
                         process = Process.Start(startInfo);
                         process.WaitForExit();
                     }
@@ -661,11 +662,12 @@ namespace dotNetPOS.Libraries.UnionPay
                         MsgBox.Show("连接银联pos失败！", RetailGlobal.AppTitle);
                         return bank;
                     }
-                    // This reads the PFACE.TXT written by the process. A missing file throws here.
+                    // This reads the PFACE.TXT written by the process. A missing or empty reply
+                    // file aborts with an empty Bank; a shorter one is read as blank fields.
+                    if (!File.Exists(Application.StartupPath + "\\PFACE.TXT")) return bank;
                     termarea = File.ReadAllText(Application.StartupPath + "\\PFACE.TXT", Encoding.Default);
-                    // An empty reply file aborts with an empty Bank. A reply shorter than 92
-                    // characters makes the Substring calls below throw.
                     if (termarea.Length < 1) return bank;
+                    termarea = termarea.PadRight(92);
                     outType = termarea.Substring(0, 2);
                     hostMessage = termarea.Substring(2, 40);
                     hostAmount = termarea.Substring(74, 12);
